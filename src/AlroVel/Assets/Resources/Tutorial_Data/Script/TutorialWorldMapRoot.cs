@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TutorialWorldMapRoot : MonoBehaviour
+{
+	void OnScaleComplete()
+	{
+		gameObject.GetComponentInParents<TutorialMapCamera>().MovingRoot();
+	}
+}

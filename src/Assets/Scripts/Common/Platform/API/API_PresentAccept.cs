@@ -1,0 +1,38 @@
+using System.Collections;
+using UnityEngine;
+
+public class API_PresentAccept : APIRequestBase<PresentAcceptModel>
+{
+	int mPresentId;
+
+	public static API_PresentAccept Connect(int presentId, System.Action<PresentAcceptModel> onCompleted, System.Action<string> onError, System.Action<float> onProgressChanged = null)
+	{
+		API_PresentAccept api_present_snapshot = new GameObject("API_PresentAccept").AddComponent<API_PresentAccept>();
+		api_present_snapshot.mPresentId = presentId;
+		api_present_snapshot.mOnCompleted += api_present_snapshot.connectCallback;
+		api_present_snapshot.mOnCompleted += onCompleted;
+		api_present_snapshot.mOnProgressChanged += onProgressChanged;
+		api_present_snapshot.mOnError += onError;
+		return api_present_snapshot;
+	}
+
+	protected override string getAPI()
+	{
+		return "/present/accept";
+	}
+
+	protected override Hashtable getPostParams()
+	{
+		return HTTP.MakePostParams("presentId", this.mPresentId);
+	}
+
+	void connectCallback(PresentAcceptModel result)
+	{
+		var user = ModelCacheHelper.GetUser();
+		if (user == null) return;
+
+		user.my = result.my;
+		user.items = result.items;
+		ModelCacheHelper.SetUser(user);
+	}
+}

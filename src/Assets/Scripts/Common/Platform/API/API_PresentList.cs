@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class API_PresentList : APIRequestBase<PresentListModel>
+{
+	public static API_PresentList Connect(System.Action<PresentListModel> onCompleted, System.Action<string> onError, System.Action<float> onProgressChanged = null)
+	{
+		API_PresentList api_present_snapshot = new GameObject("API_PresentList").AddComponent<API_PresentList>();
+		api_present_snapshot.mOnCompleted += onCompleted;
+		api_present_snapshot.mOnProgressChanged += onProgressChanged;
+		api_present_snapshot.mOnError += onError;
+		return api_present_snapshot;
+	}
+
+	protected override string getAPI()
+	{
+		return "/present/list";
+	}
+}

@@ -1,0 +1,45 @@
+using System.Collections;
+using UnityEngine;
+
+public class API_RegisterChangeGooglePassword : APIRequestBase<EmptyModel>
+{
+	const string CACHE_KEY = "Register";
+
+	string mPassword;
+	string mNewPassword;
+	string mConfirmPassword;
+
+	public static API_RegisterChangeGooglePassword Connect(string password, string newPassword, string confirmPassword, System.Action<EmptyModel> onCompleted, System.Action<string> onError, System.Action<float> onProgressChanged = null)
+	{
+		API_RegisterChangeGooglePassword api_register_change_google_password = new GameObject("API_RegisterChangeGooglePassword").AddComponent<API_RegisterChangeGooglePassword>();
+		api_register_change_google_password.mPassword = password;
+		api_register_change_google_password.mNewPassword = newPassword;
+		api_register_change_google_password.mConfirmPassword = confirmPassword;
+		api_register_change_google_password.mOnCompleted += api_register_change_google_password.connectCallback;
+		api_register_change_google_password.mOnCompleted += onCompleted;
+		api_register_change_google_password.mOnProgressChanged += onProgressChanged;
+		api_register_change_google_password.mOnError += onError;
+		return api_register_change_google_password;
+	}
+
+	protected override string getAPI()
+	{
+		return "/register/change-google-password";
+	}
+
+	protected override Hashtable getPostParams()
+	{
+		return HTTP.MakePostParams("password", this.mPassword, "newPassword", this.mNewPassword, "confirmPassword", this.mConfirmPassword);
+	}
+
+	void connectCallback(EmptyModel result)
+	{
+		if (Singleton<ModelCacheManager>.GetInstance().Exists<RegisterModel>(CACHE_KEY))
+		{
+			var model = Singleton<ModelCacheManager>.GetInstance().Get<RegisterModel>(CACHE_KEY);
+			model.type = (int)REGISTER_TYPE.GOOGLE;
+			model.isSetPassword = true;
+			Singleton<ModelCacheManager>.GetInstance().Set(CACHE_KEY, model);
+		}
+	}
+}

@@ -1,0 +1,86 @@
+using UnityEngine;
+using System.Collections;
+
+public class WeaponAnimation : MonoBehaviour {
+
+	public exSprite exsp;
+	public float INTERVAL;
+	private int motion_id = 0;
+	private int sp_id = 0;
+
+	public string[] SpriteName;
+	public bool IsRoopAnimation;
+	public Vector2[] SpriteCustomSize;
+
+
+
+	// Use this for initialization
+	void Start () {
+		Play(0);
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	}
+
+	public void Play(int _motion_id) {
+		ChangeSpriteMotion(_motion_id);
+	}
+
+	private void setSprite() {
+		exsp.SetSprite(exsp.atlas, exsp.atlas.GetIndexByName(getSpriteName(sp_id)), false); 
+		exsp.height = getSpriteCustomSize(sp_id).y;
+		exsp.width = getSpriteCustomSize(sp_id).x;
+		exsp.Commit();
+	}
+
+	private IEnumerator AnimationLoop() {
+		bool IsTimerReset = false;
+		
+		while(!IsTimerReset) {
+			if(!IsTimerReset) {
+				setSprite();
+				ChangeSpriteID();
+				yield return new WaitForSeconds(INTERVAL);
+			}
+		}
+	}
+
+	private void ChangeSpriteMotion(int _motion_id) {
+		sp_id = 0;
+		motion_id = _motion_id;
+	}
+
+	private void ChangeSpriteID() {
+		int sp_name_length = getSpriteNameLength();
+		sp_id++;
+		if(sp_id >= sp_name_length) {
+			if(!getIsRoopAnimation()) {//ROOPしないアニメーションなら
+				sp_id = sp_name_length-1;//最後にして終了
+			}else{
+				sp_id = 0;//ROOPするアニメーション
+			}	
+		}
+	}
+
+	public Vector2 getSpriteCustomSize(int _id) {
+		return SpriteCustomSize[_id];
+	}
+
+	public string getSpriteName(int _id) {
+		return SpriteName[_id];
+	}
+
+	public int getSpriteNameLength() {
+		return SpriteName.Length;
+	}
+
+	public bool getIsRoopAnimation() {
+		return IsRoopAnimation;
+	}
+
+	public float getIINTERVAL() {
+		return INTERVAL;
+	}
+
+}

@@ -1,0 +1,4 @@
+/**
+ * リクエストが失敗した時に通知するデリゲート
+ */
+public delegate void WWWFailed( string errorMessage );

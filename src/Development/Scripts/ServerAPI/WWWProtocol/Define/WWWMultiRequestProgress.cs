@@ -1,0 +1,4 @@
+/**
+ * マルチリクエストの進行状況が変化した際のデリゲート
+ */
+public delegate void WWWMultiRequestProgress(float progress);

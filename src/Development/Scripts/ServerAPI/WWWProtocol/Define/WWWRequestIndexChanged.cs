@@ -1,0 +1,4 @@
+/**
+ * リクエストの実行インデックスが変化した際のデリゲート
+ */
+public delegate void WWWRequestIndexChanged(int index);

@@ -1,0 +1,5 @@
+using LitJson;
+
+public interface IJSONFieldValue {
+	string Serialize();
+}

@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class PaymentsProductModel : BaseModel<PaymentsProductModel>
+{
+    public int id;
+    public string productId;
+    public int isSale;
+}

@@ -1,0 +1,24 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+[Serializable]
+public class PresentListModel : BaseModel<PresentListModel>, IEnumerable<PresentModel>
+{
+    public List<PresentModel> presents;
+
+    public PresentListModel () : base ()
+    {
+        this.presents = new List<PresentModel> ();
+    }
+
+    IEnumerator IEnumerable.GetEnumerator ()
+    {
+        return (this.presents as IEnumerable).GetEnumerator ();
+    }
+
+    public IEnumerator<PresentModel> GetEnumerator ()
+    {
+        return (this.presents as IEnumerable<PresentModel>).GetEnumerator ();
+    }
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class UserAgeMyModel : BaseModel<UserAgeMyModel>
+{
+    public bool isSet;
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class UserConnectFacebookCheckModel : BaseModel<UserConnectFacebookCheckModel>
+{
+	public bool isChecked; 
+}

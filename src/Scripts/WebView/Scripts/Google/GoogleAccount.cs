@@ -1,0 +1,5 @@
+public class GoogleAccount
+{
+    public string name;
+    public string key;
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Map_Decoration : Map_Locator
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class GmailAccount : MonoBehaviour
+{
+    public GoogleAccount Account;
+    public TextMesh Text;
+}
