@@ -28,7 +28,7 @@ public static class FacebookConnectHelper
 		Debug.Log( tag + (Time.realtimeSinceStartup - sDbgTime).ToString() + " [sec]" );
 	}
 
-	public static void ConnectFacebook( Action onComplete, Action onFail )
+	public static void ConnectFacebook( Action onComplete, Action onFail = null )
 	{
 		// fbからユーザデータ取得
 		getMe ( (user) => {
@@ -53,7 +53,7 @@ public static class FacebookConnectHelper
 		}, onFail );
 	}
 
-	public static void LoginFacebook( Action onComplete, Action onFail )
+	public static void LoginFacebook( Action onComplete, Action onFail = null )
 	{
 		// fbからユーザデータ取得
 		getMe ( (user) => {
@@ -134,7 +134,7 @@ public static class FacebookConnectHelper
 		});
 	}
 
-	public static void LogoutFacebook( Action onComplete, Action onFail )
+	public static void LogoutFacebook( Action onComplete, Action onFail = null )
 	{
 		beginConnectingAnimation();
 		API_UserDisconnectFacebook.Connect( (result) => {

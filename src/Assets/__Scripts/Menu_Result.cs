@@ -252,7 +252,7 @@ public class Menu_Result : MenuBase
 			{
 				onClose = delegate
 				{
-					SceneWorld.CleanLoad(firstClear ? World_Main.OpenEffect.FIRST_CLEAR_NORMAL : World_Main.OpenEffect.NORMAL, lastPlayedStageId, newEquipment);
+					SceneWorld.CleanLoad(firstClear ? World_Main.OpenEffect.GOTO_NEXT : World_Main.OpenEffect.NONE, lastPlayedStageId, newEquipment);
 				};
 				Close();
 			});

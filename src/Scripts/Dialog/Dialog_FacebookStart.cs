@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Dialog_FacebookStart : DialogBase
 {
-	public static void Open(System.Action onOKPressed, System.Action onNGPressed)
+	public static void Open(System.Action onOKPressed, System.Action onNGPressed = null)
 	{
 		Singleton<DialogManager>.GetInstance ().Open<Dialog_FacebookStart>(
 			new OpenArgs {

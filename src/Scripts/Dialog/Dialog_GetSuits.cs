@@ -31,7 +31,7 @@ public class Dialog_GetSuits : DialogBase
 
     public override void OnButtonPressed( EX2D_Button iButton )
     {
-		gameSoundBase.seID seid = (iButton.name == BackKeyName) ? gameSoundBase.seID.BTN_OK : gameSoundBase.seID.DECID;
+		gameSoundBase.seID seid = (iButton.name == BackKeyName) ? gameSoundBase.seID.BTN_OK : gameSoundBase.seID.OK;
 		CloseAnimation( seid );
     }
 

@@ -65,7 +65,7 @@ public class Menu_RequestEnergy : MenuBase
 				m_ButtonBuy.gameObject.GetComponentInChildren<EX2D_Label>().text = string.Format("{0}\n{1}", Singleton<LocalizedTextManager>.GetInstance()[Message.Common_msg.ITEM_LIFE_FULL_RECOVER], Native.GetProductPrice(paymentsProductModel.productId));
 				m_ButtonBuy.Enable();
 				mProductId = paymentsProductModel.productId;
-			});
+			}, Dialog_NetworkError.CreateErrorHandler());
 		}
 		Singleton<EnergyManager>.GetInstance().OnEnergyValueChanged += onEnergyValueChanged;
 		ControllerEnabled = true;

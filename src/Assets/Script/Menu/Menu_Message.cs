@@ -20,7 +20,7 @@ public class Menu_Message : MenuBase
 	}
 	public static void Open(IEnumerable<FacebookAppRequestData> requests, Action<IEnumerable<FacebookAppRequestData>> onClose)
 	{
-		Singleton<MenuManager>.GetInstance().Open<Menu_Message>(new OpenArgs { requests = requests, onClose = onClose });
+		Singleton<MenuManager>.GetInstance().Open<Menu_Message>(new OpenArgs { requests = requests, onClose = onClose }, null);
 	}
 
 	public override void OnOpened()

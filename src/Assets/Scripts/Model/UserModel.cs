@@ -18,6 +18,7 @@ public class UserModel : BaseModel<UserModel>
 	public List<int>		stageRewards;
 	public List<InformationModel> informations;
 	public int						newsID;
+	public string					update;
 		
 	public UserModel()
 	{

@@ -11,7 +11,7 @@ public class Menu_MissionClear : MenuBase {
 		
 		private int m_ClearNum = 1;
 	public static void Open(MissionModelWrapper missionInfo) {
-			MenuManager.Instance.Open<Menu_MissionClear>(missionInfo);
+			MenuManager.Instance.Open<Menu_MissionClear>(missionInfo, null);
 	}
 	
 	public override void OnOpened() {

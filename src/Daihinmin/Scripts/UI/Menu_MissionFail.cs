@@ -3,7 +3,7 @@ using UnityEngine;
 public class Menu_MissionFail : MenuBase {
 		
 		public static void Open() {
-			MenuManager.Instance.Open<Menu_MissionFail>();
+			MenuManager.Instance.Open<Menu_MissionFail>(null);
 		}
 		
 		public override void OnButtonPressed(EX2D_Button iButton) {

@@ -23,7 +23,7 @@ public class Menu_MissionInfo : MenuBase,UI_SuitsSelect.IIconProvider {
 		MenuManager.Instance.Open<Menu_MissionInfo>(new OpenArgs() {
 			mission = mission,
 			onCancel = onCancel
-		});
+		}, null);
 	}
 
 	public override void OnOpened() {

@@ -1,5 +1,6 @@
 public enum PaymentId
 {
+	NONE       = 0,
 	LIFE       = 1,
 	UNLOCK     = 2,
 	TIME       = 3,

@@ -230,7 +230,7 @@ public class World_Menu : EX2D_GUIController
 		API_PresentList.Connect((PresentListModel result) =>
 		{
 			onGetPresents(result.presents);
-		});
+		}, null);
 	}
 	
 	void onGetPresents(List<PresentModel> presents)

@@ -1,6 +1,5 @@
 using Message;
 using System.Collections.Generic;
-using GameBase;
 
 public static class ItemIdExtension
 {

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// タイトルのお知らせボタン
+/// </summary>
+public class UICreateAnnounceButton : MonoBehaviour
+{
+	public void Hide()
+	{
+		gameObject.SetActive(false);
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// アプリの設定値
+/// </summary>
+public static class Property
+{
+	public const string BundleIdentifier = "jp.brarovik.zennotec";
+}

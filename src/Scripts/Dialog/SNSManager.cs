@@ -1,0 +1,10 @@
+/// <summary>
+/// 外部サービスのURL
+/// </summary>
+public static class SNSManager
+{
+	public static string GetMarketURL()
+	{
+		return "market://details?id=" + Property.BundleIdentifier;
+	}
+}

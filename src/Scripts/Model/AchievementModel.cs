@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class AchievementModel : BaseModel<AchievementModel>
+{
+	public int id;
+}

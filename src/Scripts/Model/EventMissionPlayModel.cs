@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class EventMissionPlayModel : BaseModel<EventMissionPlayModel>
+{
+	public MyModel my;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ItemModel : BaseModel<ItemModel>
+{
+	public int id;
+	public int count;
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class MissionPlayModel : BaseModel<MissionPlayModel>
+{
+	public MyModel my;
+}

@@ -1,0 +1,6 @@
+// Stands in for LitJson's JsonWriter and IJsonWrapper, the only LitJson types that src/Vallario.LitJson names and does not hold.
+namespace LitJson
+{
+	public class JsonWriter { }
+	public interface IJsonWrapper { }
+}
