@@ -90,7 +90,7 @@ public class Session
 	public void Type(string text) { Host.Type(text); Host.Run(1f); }
 	public void Wait(float seconds) => Host.Run(seconds);
 
-	// Per camera (by depth): the active objects it sees that have a text or an enabled collider.
+	// Per camera (by depth): the active objects it sees that show a text or are buttons (EX2D_Button with an enabled collider).
 	public string Screen()
 	{
 		var sb = new StringBuilder();
@@ -101,12 +101,13 @@ public class Session
 			foreach (var e in all)
 			{
 				if ((cam.cullingMask & (1 << e.Value.layer)) == 0) continue;
-				var text = e.Value.GetComponent<TextMesh>()?.text;
-				bool button = Button(e.Value) != null;
-				if (string.IsNullOrEmpty(text) && !button) continue;
+				var mesh = e.Value.GetComponent<TextMesh>();
+				var text = mesh != null && mesh.color.a > 0.01f ? mesh.text : null;
+				var button = Button(e.Value) != null ? e.Value.GetComponent<EX2D_Button>() : null;
+				if (string.IsNullOrEmpty(text) && button == null) continue;
 				sb.Append("  " + e.Key);
 				if (!string.IsNullOrEmpty(text)) sb.Append(" \"" + text.Replace("\n", "\\n") + "\"");
-				if (button) sb.Append(" (button)");
+				if (button != null) sb.Append(button.IsEnabled ? " (button)" : " (button, disabled)");
 				sb.AppendLine();
 			}
 		}

@@ -13,6 +13,7 @@ namespace GameServer
 			routes["/friend/set-facebook-ids"] = r => {
 				User me = Connected(r);
 				me.Friends = r.List("facebookAccounts").Distinct().ToList();
+				foreach (string a in me.Friends) if (UserByFacebook(a) == null) FriendPlayer(a);
 				List<User> players = FriendsOf(me).ToList();
 				return new {
 					users = players.Select(u => new { userId = u.Id, facebookAccount = u.FacebookAccount, stageId = u.StageId }).ToList(),
@@ -30,6 +31,7 @@ namespace GameServer
 			routes["/friend/require"] = r => {
 				string account = r["facebookAccount"];
 				if (account == "") throw new ApiError(4001, "empty facebook account");
+				if (UserByFacebook(account) == null) throw new ApiError(4006, "no such player");
 				DateTime at;
 				if (r.Me.Required.TryGetValue(account, out at) && (Clock() - at).TotalSeconds < Content.RequireInterval)
 					throw new ApiError(4005, "asked too recently");
@@ -60,6 +62,23 @@ namespace GameServer
 		{
 			if (r.Me.FacebookAccount == null) throw new ApiError(4001, "facebook is not connected");
 			return r.Me;
+		}
+
+		// A friend who plays, new to this server: a player with that Facebook account and progress computed from it.
+		void FriendPlayer(string account)
+		{
+			User u = NewUser(null);
+			u.FacebookAccount = account;
+			long n;
+			long.TryParse(account, out n);
+			foreach (Stage s in Content.Stages.Take(1 + (int)(n % Content.Stages.Length)))
+			{
+				int score = (int)(s.limitValue * ((n + s.id) % 10) / 10);
+				u.Scores[s.id] = score;
+				u.Stars[s.id] = new[] { s.condition1, s.condition2, s.condition3 }.Count(c => score >= c);
+				u.StageId = s.id;
+				u.WorldId = s.worldId;
+			}
 		}
 
 		IEnumerable<User> FriendsOf(User me)

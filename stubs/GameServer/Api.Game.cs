@@ -32,11 +32,12 @@ namespace GameServer
 			routes["/world/unlock-approve"] = r => {
 				int world = r.Int("worldId");
 				if (world <= 0 || r["facebookAccount"] == "") throw new ApiError(12003, "empty param");
-				User me = r.Me, asker = UserByFacebook(r["facebookAccount"]);
-				if (me.FacebookAccount == null || asker == null) throw new ApiError(12005, "no such user");
-				if (asker == me) throw new ApiError(12004, "same user");
-				if (!asker.Approvers.ContainsKey(world)) asker.Approvers[world] = new List<string>();
-				if (!asker.Approvers[world].Contains(me.FacebookAccount)) asker.Approvers[world].Add(me.FacebookAccount);
+				// the caller accepts the unlock help that the friend (facebookAccount) sent for this world
+				User me = r.Me, helper = UserByFacebook(r["facebookAccount"]);
+				if (me.FacebookAccount == null || helper == null) throw new ApiError(12005, "no such user");
+				if (helper == me) throw new ApiError(12004, "same user");
+				if (!me.Approvers.ContainsKey(world)) me.Approvers[world] = new List<string>();
+				if (!me.Approvers[world].Contains(helper.FacebookAccount)) me.Approvers[world].Add(helper.FacebookAccount);
 				return Empty;
 			};
 

@@ -54,10 +54,10 @@ namespace GameServer
 		public static readonly Suit[] Suits = {
 			new Suit { id = 1, type = 1, name = "Standard Suit", desc = "No skill." },
 			new Suit { id = 2, type = 6, value = 3000, cost = 20, name = "H-Ray Suit", desc = "Fires a horizontal ray." },
-			new Suit { id = 3, type = 7, value = 3000, cost = 30, name = "V-Ray Suit", desc = "Fires a vertical ray." },
-			new Suit { id = 4, type = 3, value = 5000, effect = 1, cost = 40, name = "Block Shot Suit", desc = "Shoots through a block." },
-			new Suit { id = 5, type = 8, effect = 1, cost = 50, name = "Flash Suit", desc = "Flashes the room." },
-			new Suit { id = 6, type = 9, effect = 10, cost = 60, name = "Trace Suit", desc = "Traces the laser." },
+			new Suit { id = 3, type = 7, value = 3000, effect = 3, cost = 30, name = "V-Ray Suit", desc = "Fires a vertical ray." },
+			new Suit { id = 4, type = 3, value = 5000, effect = 2, cost = 40, name = "Block Shot Suit", desc = "Shoots through a block." },
+			new Suit { id = 5, type = 8, value = 3, effect = 1, cost = 50, name = "Flash Suit", desc = "Flashes the room." },
+			new Suit { id = 6, type = 9, value = 1111, effect = 10, cost = 60, name = "Trace Suit", desc = "Traces the laser." },
 		};
 
 		public static readonly int[] ItemIds = { 1, 2, 3, 4, 5, 101, 102, 1001, 1002, 1003, 1004, 1005 };

@@ -57,7 +57,9 @@ namespace UnityEngine
 		{
 			try
 			{
-				var req = (HttpWebRequest)WebRequest.Create(Map(new Uri(url)));
+				var uri = new Uri(url);
+				if (uri.IsFile) { bytes = File.ReadAllBytes(uri.LocalPath); return; }  // a local file (e.g. the image cache)
+				var req = (HttpWebRequest)WebRequest.Create(Map(uri));
 				req.Proxy = null;
 				req.Timeout = 30000;
 				req.Method = postData != null ? "POST" : "GET";

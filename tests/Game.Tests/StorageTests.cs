@@ -39,4 +39,14 @@ public class StorageTests : IDisposable
 		game.Restart();
 		Assert.Equal(Tutorial.TutorialStep.PlaySecondStage, TutorialSaveData.TutorialData);
 	}
+
+	[Fact]
+	public void CachedModelsAreKeptEncryptedAcrossRuns()
+	{
+		var me = new FacebookUserData { uid = 100001, first_name = "Alex", last_name = "Player", name = "Alex Player" };
+		game.Call<UserModel>((ok, err) => API_UserCreate.Connect(me, ok, err));
+		Assert.DoesNotContain("Alex", UnityEngine.PlayerPrefs.GetString("FacebookMyProfile"));
+		game.Restart();
+		Assert.Equal("100001", ModelCacheHelper.LoadFacebookMyProfile().uid);
+	}
 }

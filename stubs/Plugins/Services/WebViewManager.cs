@@ -7,6 +7,8 @@ using UnityEngine;
 
 public class WebViewManager : Singleton<WebViewManager>
 {
+	const string QUESTION = "web page message (close)";
+
 	public bool IsOpened { get; private set; }
 
 	public void Open(string path, Action<string> onMessage, bool withToken)
@@ -16,7 +18,7 @@ public class WebViewManager : Singleton<WebViewManager>
 		IsOpened = true;
 		string page = string.IsNullOrEmpty(www.error) ? Regex.Replace(www.text, "<[^>]*>", " ") : www.error;
 		Debug.Log("[WebView] " + url + "\n" + Regex.Replace(page, @"\s+", " ").Trim());
-		Host.Ask("web page message (close)", message =>
+		Host.Ask(QUESTION, message =>
 		{
 			if (IsOpened) onMessage(message);
 		});
@@ -30,8 +32,10 @@ public class WebViewManager : Singleton<WebViewManager>
 	{
 	}
 
+	// The page is gone: its question, when it is the one waiting, is withdrawn (the host has no call for that).
 	public void Close()
 	{
 		IsOpened = false;
+		if (Host.Keyboard == null && Host.Prompts.Count > 0 && Host.Prompts[0] == QUESTION) Host.Type(string.Empty);
 	}
 }

@@ -32,6 +32,8 @@ public class SceneWorld : MonoBehaviour
 	private void Open(object[] parameters)
 	{
 		World_Main.Open((World_Main.OpenEffect)parameters[0], (int)parameters[1], parameters[2] as EquipmentModel);
+		// マップの上のメニュー（ハート・メニューボタン）
+		GUIManager.GetInstance().OpenGUI<World_Menu>();
 	}
 
 	public void StartMapEffect()

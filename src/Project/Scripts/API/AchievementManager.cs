@@ -15,7 +15,8 @@ public class AchievementManager : Singleton<AchievementManager>
 		{
 			int id = achievement.id;
 			Singleton<GooglePlusService>.GetInstance().UnlockAchievement(id);
-			API_AchievementUpload.Connect(id, null, null);
+			// シーンを読み込み直しても送れるように、常駐するこのオブジェクトの下に置く
+			API_AchievementUpload.Connect(id, null, null).transform.parent = transform;
 		}
 	}
 }

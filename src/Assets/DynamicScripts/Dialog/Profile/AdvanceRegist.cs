@@ -300,7 +300,7 @@ public class AdvanceRegist : EX2D_GUIController
 							};
 						},
 						error=>{
-								 Option.alert =Alert.Show(Singleton<LocalizedTextManager>.GetInstance()[Message.Common_msg.ADVANCED_LOGIN_ERROR], false);
+								 alert =Alert.Show(Singleton<LocalizedTextManager>.GetInstance()[Message.Common_msg.ADVANCED_LOGIN_ERROR], false);
 						});
 					}
 				CloseAnimation();
@@ -337,7 +337,7 @@ public class AdvanceRegist : EX2D_GUIController
 						};
 					},
 					error=>{
-							 Option.alert =Alert.Show(Singleton<LocalizedTextManager>.GetInstance()[Message.Common_msg.ADVANCED_LOGIN_ERROR], false);
+							 alert =Alert.Show(Singleton<LocalizedTextManager>.GetInstance()[Message.Common_msg.ADVANCED_LOGIN_ERROR], false);
 					});
 				CloseAnimation();
 		break;
@@ -557,7 +557,7 @@ public class AdvanceRegist : EX2D_GUIController
 					},
 					error=>{
 						Debug.Log("Sukima login error");
-						Option.alert =Alert.Show(Singleton<LocalizedTextManager>.GetInstance()[Message.Common_msg.ADVANCED_LOGIN_ERROR], false);
+						alert =Alert.Show(Singleton<LocalizedTextManager>.GetInstance()[Message.Common_msg.ADVANCED_LOGIN_ERROR], false);
 					});
 				CloseAnimation();
 			break;

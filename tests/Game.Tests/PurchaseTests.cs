@@ -1,0 +1,110 @@
+// Purchases: PurchaseHelper's birthday, limit and safety steps, then the store (which answers unpaid).
+using System;
+using UnityEngine;
+using Xunit;
+
+namespace GameTests;
+
+using Assert = Xunit.Assert;
+
+public class PurchaseTests : IDisposable
+{
+	const string Life = "jp.brarovik.zennotec.life";
+	readonly Harness game = new Harness();
+	string outcome;
+
+	public PurchaseTests()
+	{
+		game.Call<UserModel>((ok, err) => API_UserCreate.Connect(null, ok, err));
+	}
+
+	public void Dispose() { game.Dispose(); }
+
+	void buy()
+	{
+		PurchaseHelper.AuthAndPurchase(Life, () => outcome = "paid", () => outcome = "cancelled", e => outcome = "error " + e);
+		game.Session.Wait(1);
+	}
+
+	void birthday(int yearsAgo)
+	{
+		game.Call<EmptyModel>((ok, err) => API_UserAgeUpdateBirthday.Connect(DateTime.Now.Year - yearsAgo, 1, ok, err));
+	}
+
+	void tap(string name) { Assert.True(game.Session.Tap(name), name); }
+
+	[Fact]
+	public void BirthdayThenSafetyPasswordThenTheStoreAnswersUnpaid()
+	{
+		game.Call<EmptyModel>((ok, err) => API_UserSettingSetPassword.Connect("1234", "1234", ok, err));
+		int energy = Harness.Server.UserOf(CookieManager.GetMainToken()).Action;
+		buy();
+		tap("Auth/btn_ok");
+		tap("0_form_year"); game.Session.Type("1990");
+		tap("1_form_month"); game.Session.Type("5");
+		tap("Birth/btn_ok");
+		tap("AuthOK/btn_ok");
+		Assert.Contains("Dialog_AuthSafety", game.Session.Screen());
+		tap("2_Password"); game.Session.Type("1234");
+		tap("Input/btn_ok");
+		Assert.Equal("cancelled", outcome);
+		Assert.Equal(energy, Harness.Server.UserOf(CookieManager.GetMainToken()).Action);
+	}
+
+	[Theory]
+	[InlineData(10, "Age/btn_ok")]
+	[InlineData(15, "Limit/btn_ok")]
+	public void MinorsAreStoppedBeforeTheStore(int age, string stop)
+	{
+		birthday(age);
+		buy();
+		tap(stop);
+		Assert.Equal("cancelled", outcome);
+		Assert.DoesNotContain("Dialog_AuthPurchase", game.Session.Screen());
+	}
+
+	[Fact]
+	public void StopperStopsThePurchase()
+	{
+		birthday(30);
+		game.Call<UserSettingModel>((ok, err) => API_UserSettingUpdate.Connect(ok, err));
+		buy();
+		Assert.Contains("Stopper", game.Session.Screen());
+		tap("Stopper/btn_ok");
+		Assert.Equal("cancelled", outcome);
+	}
+
+	[Fact]
+	public void WrongSafetyPasswordStopsThePurchase()
+	{
+		birthday(30);
+		game.Call<EmptyModel>((ok, err) => API_UserSettingSetPassword.Connect("1234", "1234", ok, err));
+		Store.MarkNextPurchasePaid();
+		buy();
+		tap("2_Password"); game.Session.Type("4321");
+		tap("Input/btn_ok");
+		tap("Incorrect/btn_ok");
+		Assert.Equal("cancelled", outcome);
+	}
+
+	[Fact]
+	public void APaidPurchaseIsReportedToTheOpenScreensAndSucceeds()
+	{
+		birthday(17);
+		var menu = new GameObject("Menu_Observer").AddComponent<PaymentObserver>();
+		menu.transform.parent = Singleton<MenuManager>.GetInstance().transform;
+		Store.MarkNextPurchasePaid();
+		buy();
+		tap("Limit/btn_no");
+		Assert.Equal(Life, menu.productId);
+		Assert.Contains("Dialog_PurchaseResult", game.Session.Screen());
+		tap("btn_ok");
+		Assert.Equal("paid", outcome);
+	}
+
+	class PaymentObserver : MenuBase
+	{
+		public string productId;
+		public override void PaymentsSuccess(string id) { productId = id; }
+	}
+}

@@ -1,0 +1,93 @@
+// Start and title: the Title scene, the terms on first launch, the saved cookie on the next, sound, and the GUI rules.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace GameTests;
+
+using Assert = Xunit.Assert;
+
+public class TitleTests : IDisposable
+{
+	readonly Harness game = new Harness();
+
+	public void Dispose() { game.Dispose(); }
+
+	string screen() { return game.Session.Screen(); }
+
+	void firstLaunch()
+	{
+		game.Session.Tap("Btn");
+		game.Session.Tap("TermsCheckBox");
+		game.Session.Tap("btn_ok");
+		game.Session.Wait(2);
+	}
+
+	[Fact]
+	public void StartShowsTheTitleWithItsMusic()
+	{
+		Assert.Contains("Title_Init/Btn", screen());
+		Assert.Equal((int)gameSoundBase.bgmID.TITLE, Singleton<gameSoundBase>.GetInstance().getNowBGMID());
+		Assert.NotNull(GameObject.FindWithTag("Common"));
+	}
+
+	[Fact]
+	public void MusicIsOffWhenTheBgmToggleIsOff()
+	{
+		SaveData.SystemSaveData.BGEnabled = false;
+		game.Restart();
+		Assert.Null(GameObject.Find("BGM" + (int)gameSoundBase.bgmID.TITLE));
+	}
+
+	[Fact]
+	public void FirstLaunchCreatesTheAccountOnlyOnceTheTermsAreAgreed()
+	{
+		int users = Harness.Server.Users.Count;
+		game.Session.Tap("Btn");
+		game.Session.Tap("btn_ok");
+		Assert.Contains("Dialog_Terms", screen());
+		Assert.Equal(users, Harness.Server.Users.Count);
+
+		game.Session.Tap("TermsCheckBox");
+		game.Session.Tap("btn_ok");
+		game.Session.Wait(2);
+		Assert.Equal(users + 1, Harness.Server.Users.Count);
+		Assert.Contains("Title_Main/Btn_Start", screen());
+		Assert.DoesNotContain("Btn_Announce", screen());
+	}
+
+	[Fact]
+	public void ReturningLaunchLogsInWithTheSavedCookie()
+	{
+		firstLaunch();
+		int id = ModelCacheHelper.GetUser().my.id;
+		game.Restart();
+		game.Session.Tap("Btn");
+		game.Session.Wait(2);
+		Assert.DoesNotContain("Dialog_Terms", screen());
+		Assert.Contains("Title_Main/Btn_Start", screen());
+		Assert.Equal(id, ModelCacheHelper.GetUser().my.id);
+	}
+
+	[Fact]
+	public void ADialogTakesTheControlsAndTheBackKeyAndGivesThemBack()
+	{
+		firstLaunch();
+		var main = GameObject.Find("Title_Main").GetComponent<Title_Main>();
+		Assert.True(main.ControllerEnabled);
+		bool closed = false;
+		Dialog_RecommendUpdate.Open(null, () => closed = true);
+		game.Session.Wait(1);
+		Assert.False(main.ControllerEnabled);
+
+		game.Session.Back();
+		Assert.True(closed);
+		Assert.Empty(Host.Prompts);
+		Assert.DoesNotContain("Dialog_RecommendUpdate", screen());
+		Assert.True(main.ControllerEnabled);
+
+		game.Session.Back();
+		Assert.Single(Host.Prompts);
+	}
+}
