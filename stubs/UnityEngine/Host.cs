@@ -246,7 +246,7 @@ namespace UnityEngine
 		{
 			var ms = Methods(mb.GetType(), name);
 			if (ms.Length == 0) return false;
-			var m = ms.FirstOrDefault(x => x.GetParameters().Length == (withArg ? 1 : 0)) ?? ms[0];
+			var m = ms.FirstOrDefault(x => x.GetParameters().Length == (withArg && arg != null ? 1 : 0)) ?? ms[0];
 			var ps = m.GetParameters();
 			object[] args = null;
 			if (ps.Length == 1)

@@ -57,6 +57,10 @@ public class Menu_Option : MenuBase
 		ButtonSEOff.gameObject.SetActive(!SaveData.SystemSaveData.SEEnabled);
 		ButtonBGM.gameObject.SetActive(SaveData.SystemSaveData.BGEnabled);
 		ButtonBGMOff.gameObject.SetActive(!SaveData.SystemSaveData.BGEnabled);
+		ButtonStopper.gameObject.SetActive(true);
+		ButtonStopperOff.gameObject.SetActive(false);
+		ButtonSafety.gameObject.SetActive(true);
+		ButtonSafetyOff.gameObject.SetActive(false);
 		if (Singleton<LocalizedTextManager>.GetInstance().Language == MessageData.LANGUAGE.JAPAN)
 		{
 			Language.text = Singleton<LocalizedTextManager>.GetInstance()[Message.Common_msg.ENGLISH];

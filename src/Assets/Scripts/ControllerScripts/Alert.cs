@@ -99,13 +99,6 @@ public class Alert : EX2D_GUIController
 		                              ,"easetype"			,iTween.EaseType.easeInQuad));
 	}		
 
-	// iTween's "Close" reaches EX2D_GUIController.Close(string) under the engine stand-in's SendMessage: finish here
-	public override void OnClosed()
-	{
-		base.OnClosed();
-		Close();
-	}
-
 	public void Close()
 	{
 		Destroy(this.gameObject);

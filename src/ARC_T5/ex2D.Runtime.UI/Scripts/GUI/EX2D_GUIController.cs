@@ -74,11 +74,10 @@ public class EX2D_GUIController : MonoBehaviour
 		StartCoroutine(playAnimation(animationName, OnClosed));
 	}
 
-	// アニメーションが終わってから（"None" なら次のフレームで）done を呼ぶ
+	// "None" ならすぐに、そうでなければアニメーションが終わってから done を呼ぶ
 	private IEnumerator playAnimation(string animationName, Action done)
 	{
 		var anim = GetComponent<Animation>();
-		yield return null;
 		if (animationName != "None" && anim != null && anim.Play(animationName))
 		{
 			while (anim.IsPlaying(animationName)) yield return null;
