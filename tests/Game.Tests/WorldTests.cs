@@ -230,6 +230,9 @@ public class WorldTests : IDisposable
 		game.Session.Wait(2);
 		Assert.DoesNotContain("Content/" + ids[0], screen());
 		Assert.Contains("Content/" + ids[1] + "btn_blue", screen());
+		tap("Menu_PresentList/btn_close");
+		game.Session.Wait(1);
+		Assert.Contains("badge/label_new \"2\"", screen());  // the world menu's badge counts what is left
 	}
 
 	[Fact]

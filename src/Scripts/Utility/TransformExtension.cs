@@ -4,7 +4,7 @@ public static class TransformExtension
 {
 	public static void AddChild(this Transform parent, Transform child)
 	{
-		AddChild(parent, child, false);
+		AddChild(parent, child, true);
 	}
 
 	/// <summary>

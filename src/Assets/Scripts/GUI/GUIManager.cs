@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
@@ -19,8 +20,10 @@ public class GUIManager : Singleton<GUIManager>
 	private Stack<bool> mControllerStates = new Stack<bool>();
 	private bool mControllerEnabled = true;
 
-	void Start()
+	// シーンの各オブジェクトの Start が済んでから開く
+	IEnumerator Start()
 	{
+		yield return null;
 		if (!string.IsNullOrEmpty(m_StartGUI))
 		{
 			open(m_StartGUI, "None", null);
