@@ -95,7 +95,8 @@ namespace GameServer
 				return new { my = My(r.Me) };
 			};
 			routes["/mission/clear"] = r => {
-				Mission m = Content.Missions.First(x => x.id == Finish(r, "mission", 15014, 15015));
+				int id = Finish(r, "mission", 15014, 15015);
+				Mission m = Content.Missions.First(x => x.id == id);
 				r.Me.Grant(m.reward.rewardType, m.reward.rewardId, m.reward.rewardCount);
 				r.Me.MissionCleared[m.id] = Clock();
 				return new { my = My(r.Me), items = ItemsOf(r.Me) };
@@ -109,7 +110,8 @@ namespace GameServer
 				return new { my = My(r.Me) };
 			};
 			routes["/event-mission/clear"] = r => {
-				EventMission e = Content.EventMissions.First(x => x.id == Finish(r, "event", 16014, 16015));
+				int id = Finish(r, "event", 16014, 16015);
+				EventMission e = Content.EventMissions.First(x => x.id == id);
 				int count = r.Me.EventClears[e.id] = EventClears(r.Me, e.id) + 1;
 				Reward w = e.rewards.FirstOrDefault(x => x.clearCount == count) ?? e.rewards.First(x => x.clearCount == 0);
 				r.Me.Grant(w.rewardType, w.rewardId, w.rewardCount);

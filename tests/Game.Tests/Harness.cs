@@ -40,6 +40,7 @@ public class Harness : IDisposable
 		DeviceSettings.Reload();
 		Session = new Session(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Scenes"));
 		Session.Start();
+		TutorialSaveData.TutorialSave(Tutorial.TutorialStep.TutorialEnd);   // a player past the tutorial, unless a test starts it again
 	}
 
 	/// <summary>A second run of the game on the same device (same data folder).</summary>

@@ -1,4 +1,5 @@
-// Missions (Menu_MissionList, Menu_MissionInfo, SceneGame, Menu_MissionClear, Menu_MissionFail) and the tutorial.
+// Missions (World_Menu → Menu_MissionList → Menu_MissionInfo → SceneGame → Menu_MissionClear / Menu_MissionFail)
+// and the tutorial (SceneTutorial → TutorialManager: comics, tutorial stages and map, title; World_Menu → item comic).
 using System;
 using System.Linq;
 using UnityEngine;
@@ -18,20 +19,170 @@ public class MissionTutorialTests : IDisposable
 
 	void tap(string name) { Assert.True(game.Session.Tap(name), name); }
 
-	[Fact]
-	public void Debug2()
+	GameServer.User user { get { return Harness.Server.UserOf(CookieManager.GetMainToken()); } }
+
+	void newUser() { tap("Btn"); tap("TermsCheckBox"); tap("btn_ok"); game.Session.Wait(2); }
+
+	void toWorld() { newUser(); tap("Btn_Start"); game.Session.Wait(3); }
+
+	// from the world map's menu to the info of a mission, started with the standard suit
+	void startMission(string cell)
 	{
-		Singleton<SceneLoader>.GetInstance().CleanLoad("Tutorial");
+		tap("btn_menu"); tap("btn_mission");
 		game.Session.Wait(2);
-		Console.WriteLine("STEP " + TutorialSaveData.TutorialData + "\n" + screen());
-		for (int i = 0; i < 4; i++) game.Session.Tap("NextButton");
+		tap(cell);
+		game.Session.Wait(2);
+		tap("btn_start");
 		game.Session.Wait(3);
-		Console.WriteLine("STEP " + TutorialSaveData.TutorialData + "\n" + screen());
-		game.Session.Tap("TutorialDummyGame");
+	}
+
+	[Fact]
+	public void AMissionIsChosenPlayedAndClearedForItsReward()
+	{
+		toWorld();
+		tap("btn_menu"); tap("btn_mission");
+		game.Session.Wait(2);
+		Assert.Contains("event_1/label_name \"Laser Festival\"", screen());
+		Assert.Contains("mission_2/label_name \"Sharpshooter\"", screen());
+		tap("mission_1");
+		game.Session.Wait(2);
+		Assert.Contains("Menu_MissionInfo/label_condition \"Clear within 60 sec.\"", screen());
+		tap("nextSuits");
+		Assert.Contains("label_suit_name \"H-Ray Suit\"", screen());
+		tap("prevSuits");
+		tap("btn_start");
+		game.Session.Wait(3);
+		tap("ShotButton");
+		game.Session.Wait(3);
+		tap("ShotButton");
 		game.Session.Wait(5);
-		Console.WriteLine("STEP " + TutorialSaveData.TutorialData + "\n" + screen());
-		game.Session.Tap("Target:2");
+		Assert.Contains("Menu_MissionClear/label_reward \"You got Gems x30!\"", screen());
+		Assert.Equal(130, ModelCacheHelper.GetUser().my.money);
+		tap("btn_world");
+		game.Session.Wait(4);
+		Assert.Contains("World_Menu/btn_menu", screen());
+	}
+
+	[Fact]
+	public void AFailedMissionLeadsBackToTheMissionList()
+	{
+		toWorld();
+		startMission("mission_1");
+		game.Session.Wait(62);
+		tap("btn_cancel");   // no continue
+		game.Session.Wait(2);
+		Assert.Contains("Menu_MissionFail/title \"Mission Failed\"", screen());
+		tap("btn_mission");
+		game.Session.Wait(2);
+		Assert.Contains("Menu_MissionList/List/Content/parent/mission_1", screen());
+		Assert.Equal(100, ModelCacheHelper.GetUser().my.money);
+	}
+
+	void clear(bool eventMission, int id)
+	{
+		if (eventMission)
+		{
+			game.Call<EventMissionPlayModel>((ok, err) => API_EventMissionPlay.Connect(id, 1, ok, err));
+			game.Call<EventMissionClearModel>((ok, err) => API_EventMissionClear.Connect(1, new[] { 0, 1 }, ok, err));
+		}
+		else
+		{
+			game.Call<MissionPlayModel>((ok, err) => API_MissionPlay.Connect(id, 1, ok, err));
+			game.Call<MissionClearModel>((ok, err) => API_MissionClear.Connect(1, new[] { 0, 1 }, ok, err));
+		}
+	}
+
+	[Fact]
+	public void GemItemAndSuitRewardsAreAppliedOnClear()
+	{
+		newUser();
+		clear(false, 1);   // 30 gems
+		Assert.Equal(130, ModelCacheHelper.GetUser().my.money);
+		clear(false, 2);   // an IR Laser
+		Assert.Equal(2, ModelCacheHelper.GetUser().items.First(i => i.id == 2).count);
+		lock (Harness.Server.Sync) user.EventClears[1] = 2;
+		clear(true, 1);    // the third clear of the event: the Trace Suit
+		Assert.Contains(ModelCacheHelper.GetUser().equipments, e => e.id == 6);
+		Assert.Equal(6, UI_SuitsSelect.LastEquipment);
+	}
+
+	[Fact]
+	public void TheEventMissionOffersTheRewardOfItsNextClear()
+	{
+		newUser();
+		var next = new string[4];
+		for (int n = 0; n < 4; n++)
+		{
+			lock (Harness.Server.Sync) user.EventClears[1] = n;
+			var list = game.Call<MissionListModel>((ok, err) => API_MissionList.Connect(ok, err));
+			next[n] = new MissionModelWrapper(list.eventMissions[0]).rewardName;
+		}
+		Assert.Equal(new[] { "Gems", "Slow Bomb", "Trace Suit", "Gems" }, next);   // then the reward of any later clear
+		lock (Harness.Server.Sync) user.EventClears[1] = 2;
+		var ev = new MissionModelWrapper(game.Call<MissionListModel>((ok, err) => API_MissionList.Connect(ok, err)).eventMissions[0]);
+		Menu_MissionClear.Open(ev);
+		game.Session.Wait(1);
+		Assert.Contains("label_clear \"Cleared 3 times!\"", screen());
+		Assert.Contains("label_reward \"New suit: Trace Suit!\"", screen());
+	}
+
+	[Fact]
+	public void ANewPlayerWalksTheTutorialFromTheMapThroughItsStagesAndTheTitleToTheItemComic()
+	{
+		TutorialSaveData.InitTutorialStep();
+		toWorld();   // the world map takes a new player into the Tutorial scene
+		game.Session.Wait(2);
+		Assert.Contains("Comic_Opening/NextButton", screen());
+		for (int i = 0; i < 4; i++) tap("NextButton");
+		game.Session.Wait(2);
+		Assert.Contains("TutorialDummyGame/Label \"Dummy Stage01\"", screen());
+		tap("TutorialDummyGame");
+		game.Session.Wait(4);
+		Assert.Equal(Tutorial.TutorialStep.FirstWorldMap, TutorialSaveData.TutorialData);
+		Assert.Contains("Target:2/CrystalRed \"open\"", screen());
+		tap("Target:2");
+		game.Session.Wait(2);
+		Assert.Contains("\"Dummy Stage02\"", screen());
+		tap("TutorialDummyGame");
 		game.Session.Wait(3);
-		Console.WriteLine("STEP " + TutorialSaveData.TutorialData + "\n" + screen());
+		tap("btn_ok");   // the present of stage 2: a suit
+		game.Session.Wait(3);
+		Assert.Contains("Target:3/CrystalRed \"open\"", screen());
+		tap("Target:3");
+		game.Session.Wait(2);
+		tap("TutorialDummyGame");
+		game.Session.Wait(4);
+		Assert.Equal(Tutorial.TutorialStep.OnTitle, TutorialSaveData.TutorialData);
+
+		// back on the title; the next visit to the map shows the item comic and ends the tutorial
+		tap("Btn");
+		game.Session.Wait(2);
+		tap("Btn_Start");
+		game.Session.Type("close");   // the news page shown to a returning player
+		game.Session.Wait(3);
+		Assert.Equal(Tutorial.TutorialStep.ItemDispComic, TutorialSaveData.TutorialData);
+		for (int i = 0; i < 3; i++) tap("Comic_ItemTutorial/NextButton");
+		Assert.Equal(Tutorial.TutorialStep.TutorialEnd, TutorialSaveData.TutorialData);
+		Assert.DoesNotContain("Comic_", screen());
+	}
+
+	[Fact]
+	public void TutorialStarsFollowTheScore()
+	{
+		TutorialManager.CreateTutorialManager();
+		var stars = new[] { 30000, 29999, 15000, 14999 }.Select(score => TutorialManager.Instance.GetStarNum(0, score));
+		Assert.Equal(new[] { 3, 2, 2, 1 }, stars);
+	}
+
+	[Fact]
+	public void AManagerResumesAtTheSavedStepAndNeverRunsPastTheEnd()
+	{
+		TutorialSaveData.TutorialSave(Tutorial.TutorialStep.TutorialEnd);
+		TutorialManager.CreateTutorialManager();
+		Assert.Equal(Tutorial.TutorialStep.TutorialEnd, TutorialManager.Instance.NowTutorialStepID);
+		TutorialManager.Instance.TutorialNextStep();
+		game.Session.Wait(1);
+		Assert.Equal(Tutorial.TutorialStep.TutorialEnd, TutorialSaveData.TutorialData);
+		Assert.DoesNotContain("Comic_", screen());
 	}
 }

@@ -34,6 +34,7 @@ public class StorageTests : IDisposable
 	[Fact]
 	public void TutorialStepNeverMovesBackwardsAndSurvivesARestart()
 	{
+		TutorialSaveData.InitTutorialStep();
 		Assert.True(TutorialSaveData.TutorialSave(Tutorial.TutorialStep.PlaySecondStage));
 		Assert.False(TutorialSaveData.TutorialSave(Tutorial.TutorialStep.PlayFirstStage));
 		game.Restart();

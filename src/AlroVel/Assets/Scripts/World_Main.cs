@@ -323,7 +323,7 @@ public class TutorialWorld_Main : EX2D_GUIController
 
     void GetPresentsAnimationEnd()
     {
-		Singleton<DialogManager>.Instance.Open<Dialog_GetSuits> (2, Init);
+		Singleton<DialogManager>.Instance.Open<Dialog_GetSuits> (new EquipmentModel { id = 2 }, Init);
     }
 		
 	public override void OnButtonPressed(EX2D_Button iButton)
@@ -342,6 +342,10 @@ public class TutorialWorld_Main : EX2D_GUIController
 			int.TryParse(name,out num);
 
             Singleton<gameSoundBase>.GetInstance().PlaySE(gameSoundBase.seID.BTN_START, 9999, false);
+			if (num == stageData.nextStage + 1)
+			{
+				Singleton<CommonFade>.Instance.FadeIn(FadeOut, 0f);
+			}
 		}
     }
 

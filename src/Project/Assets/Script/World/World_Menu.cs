@@ -272,6 +272,17 @@ public class World_Menu : EX2D_GUIController
 			yield return null;
 		}
 		
+		if(TutorialSaveData.TutorialData < Tutorial.TutorialStep.OnTitle)
+		{
+			yield return new WaitForSeconds(2f);	// マップのフェードアウトが終わってから
+			Singleton<CommonFade>.Instance.FadeIn(Singleton<TutorialManager>.Instance.ReturnTutorialWorld, 0f);
+			yield break;
+		}
+		if(TutorialSaveData.TutorialData == Tutorial.TutorialStep.OnTitle)
+		{
+			Singleton<TutorialManager>.Instance.TutorialNextStep();
+		}
+		
 		if(TutorialSaveData.TutorialData == Tutorial.TutorialStep.CreateUserData)
 		{
 			Singleton<TutorialManager>.Instance.TutorialNextStep();
