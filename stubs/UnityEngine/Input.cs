@@ -26,13 +26,13 @@ namespace UnityEngine
 		static Vector2 queuedPos;
 		internal static Vector2 touchPos;
 		static Touch[] current = new Touch[0];
-		static bool mouseDown, mouseUp;
+		static bool mouseUp;
 		internal static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>();
 		static HashSet<KeyCode> keys = new HashSet<KeyCode>();
 
 		internal static void Reset()
 		{
-			queued = down = mouseDown = mouseUp = false;
+			queued = down = mouseUp = false;
 			current = new Touch[0];
 			touchPos = Vector2.zero;
 			pendingKeys.Clear(); keys.Clear();
@@ -43,7 +43,7 @@ namespace UnityEngine
 		// Called at the start of each frame: the queued event becomes this frame's state.
 		internal static void NextFrame()
 		{
-			mouseDown = mouseUp = false;
+			mouseUp = false;
 			keys = new HashSet<KeyCode>(pendingKeys);
 			pendingKeys.Clear();
 			var delta = Vector2.zero;
@@ -55,7 +55,7 @@ namespace UnityEngine
 				delta = queuedPos - touchPos;
 				if (phase == TouchPhase.Began) delta = Vector2.zero;
 				touchPos = queuedPos;
-				if (phase == TouchPhase.Began) { down = true; mouseDown = true; }
+				if (phase == TouchPhase.Began) down = true;
 				if (phase == TouchPhase.Ended) { if (!down) { current = new Touch[0]; return; } down = false; mouseUp = true; }
 			}
 			else if (down) phase = TouchPhase.Stationary;
@@ -67,12 +67,8 @@ namespace UnityEngine
 		public static Touch[] touches => (Touch[])current.Clone();
 		public static Touch GetTouch(int index) => current[index];
 		public static Vector3 acceleration => new Vector3(0, 0, -1);
-		public static Vector3 mousePosition => touchPos;
-		public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
-		public static bool GetMouseButton(int button) => button == 0 && down;
 		public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
 		public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-		public static bool GetKey(KeyCode key) => keys.Contains(key);
 	}
 
 	public class TouchScreenKeyboard

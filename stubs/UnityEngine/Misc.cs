@@ -12,14 +12,12 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public abstract class PropertyAttribute : Attribute { }
 
 	public enum SystemLanguage { Chinese, Dutch, English, French, German, Italian, Japanese, Korean, Portuguese, Russian, Spanish, Unknown }
-	public enum RuntimePlatform { Android, IPhonePlayer }
 
 	public static class Application
 	{
 		internal static readonly List<KeyValuePair<string, bool>> pending = new List<KeyValuePair<string, bool>>();
 
 		public static bool isPlaying => true;
-		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static string loadedLevelName { get; internal set; } = "";
 		public static SystemLanguage systemLanguage =>
 			Enum.TryParse(Environment.GetEnvironmentVariable("UNITY_LANGUAGE") ?? "", true, out SystemLanguage l) ? l : SystemLanguage.English;

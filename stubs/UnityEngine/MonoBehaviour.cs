@@ -64,8 +64,5 @@ namespace UnityEngine
 		public void StopAllCoroutines() => Host.StopAll(this);
 
 		public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, due = Time.now + time });
-		public void CancelInvoke() => Host.invokes.RemoveAll(i => i.owner == (object)this);
-		public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName);
-		public bool IsInvoking(string methodName) => Host.invokes.Exists(i => i.owner == (object)this && i.method == methodName);
 	}
 }

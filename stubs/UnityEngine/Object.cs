@@ -38,7 +38,6 @@ namespace UnityEngine
 		{
 			if (!Dead(obj)) Host.destroys.Add(new KeyValuePair<Object, double>(obj, Time.now + t));
 		}
-		public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj);
 
 		public static void DontDestroyOnLoad(Object target)
 		{

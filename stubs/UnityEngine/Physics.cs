@@ -136,6 +136,5 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask m) => m.value;
 		public static implicit operator LayerMask(int v) => new LayerMask { value = v };
 		public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
-		public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
 	}
 }

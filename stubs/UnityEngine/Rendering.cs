@@ -6,8 +6,6 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum TextureWrapMode { Repeat, Clamp }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum TextAlignment { Left, Center, Right }
 
 	public class Renderer : Component
 	{
@@ -100,7 +98,5 @@ namespace UnityEngine
 		public float characterSize { get; set; } = 1f;
 		public float lineSpacing { get; set; } = 1f;
 		public Font font { get; set; }
-		public TextAnchor anchor { get; set; }
-		public TextAlignment alignment { get; set; }
 	}
 }

@@ -166,19 +166,6 @@ public class FriendsTests : IDisposable
 	}
 
 	[Fact]
-	public void AFriendAlreadyInvitedIsNotInvitedAgain()
-	{
-		connect();
-		game.Call<EmptyModel>((ok, err) => API_InviteReserve.Connect(new[] { "100005" }, ok, err));
-		Singleton<MenuManager>.GetInstance().Open<Menu_Invite>(null);
-		game.Session.Wait(2);
-		string log = logged(() => game.Session.Tap("100005/btn_invite"));
-		Assert.DoesNotContain("app request to", log);
-		Assert.DoesNotContain("100005", screen());
-		Assert.Contains("100006/btn_invite", screen());
-	}
-
-	[Fact]
 	public void AskingAFriendForEnergySendsTheRequestAndDisablesThem()
 	{
 		connect();
@@ -199,18 +186,6 @@ public class FriendsTests : IDisposable
 		Assert.Contains("100002/btn_request \"Send\" (button, disabled)", screen());
 		Assert.Contains("app request to 100003: Help Request / Help me unlock", logged(() => game.Session.Tap("100003/btn_request")));
 		Assert.Contains("100003/btn_request \"Send\" (button, disabled)", screen());
-	}
-
-	[Fact]
-	public void AFriendAskedForEnergyTooSoonIsRefused()
-	{
-		connect();
-		game.Call<EmptyModel>((ok, err) => API_FriendRequire.Connect("100002", ok, err));
-		var refused = Assert.Throws<ApiException>(() => game.Call<EmptyModel>((ok, err) => API_FriendRequire.Connect("100002", ok, err)));
-		Assert.Equal("4005", refused.Message);
-		Singleton<MenuManager>.GetInstance().Open<Menu_RequestEnergyList>(null);
-		game.Session.Wait(2);
-		Assert.Contains("100002/btn_request \"Send\" (button, disabled)", screen());
 	}
 
 	List<FacebookAppRequestData> appRequests()

@@ -64,6 +64,7 @@ public class Harness : IDisposable
 
 	public void Dispose()
 	{
+		Store.MarkNextPurchasePaid(false);   // a paid purchase a test allowed ends with it
 		try { Directory.Delete(DataDir, true); } catch (IOException) { }
 	}
 }

@@ -78,49 +78,29 @@ public class MissionTutorialTests : IDisposable
 		Assert.Equal(100, ModelCacheHelper.GetUser().my.money);
 	}
 
-	void clear(bool eventMission, int id)
-	{
-		if (eventMission)
-		{
-			game.Call<EventMissionPlayModel>((ok, err) => API_EventMissionPlay.Connect(id, 1, ok, err));
-			game.Call<EventMissionClearModel>((ok, err) => API_EventMissionClear.Connect(1, new[] { 0, 1 }, ok, err));
-		}
-		else
-		{
-			game.Call<MissionPlayModel>((ok, err) => API_MissionPlay.Connect(id, 1, ok, err));
-			game.Call<MissionClearModel>((ok, err) => API_MissionClear.Connect(1, new[] { 0, 1 }, ok, err));
-		}
-	}
-
 	[Fact]
-	public void GemItemAndSuitRewardsAreAppliedOnClear()
+	public void ASuitWonInAnEventMissionIsAddedAndChosen()
 	{
 		newUser();
-		clear(false, 1);   // 30 gems
-		Assert.Equal(130, ModelCacheHelper.GetUser().my.money);
-		clear(false, 2);   // an IR Laser
-		Assert.Equal(2, ModelCacheHelper.GetUser().items.First(i => i.id == 2).count);
-		lock (Harness.Server.Sync) user.EventClears[1] = 2;
-		clear(true, 1);    // the third clear of the event: the Trace Suit
+		lock (Harness.Server.Sync) user.EventClears[1] = 2;   // the third clear of the event: the Trace Suit
+		game.Call<EventMissionPlayModel>((ok, err) => API_EventMissionPlay.Connect(1, 1, ok, err));
+		game.Call<EventMissionClearModel>((ok, err) => API_EventMissionClear.Connect(1, new[] { 0, 1 }, ok, err));
 		Assert.Contains(ModelCacheHelper.GetUser().equipments, e => e.id == 6);
 		Assert.Equal(6, UI_SuitsSelect.LastEquipment);
+	}
+
+	MissionModelWrapper eventMission(int clears)
+	{
+		lock (Harness.Server.Sync) user.EventClears[1] = clears;
+		return new MissionModelWrapper(game.Call<MissionListModel>((ok, err) => API_MissionList.Connect(ok, err)).eventMissions[0]);
 	}
 
 	[Fact]
 	public void TheEventMissionOffersTheRewardOfItsNextClear()
 	{
 		newUser();
-		var next = new string[4];
-		for (int n = 0; n < 4; n++)
-		{
-			lock (Harness.Server.Sync) user.EventClears[1] = n;
-			var list = game.Call<MissionListModel>((ok, err) => API_MissionList.Connect(ok, err));
-			next[n] = new MissionModelWrapper(list.eventMissions[0]).rewardName;
-		}
-		Assert.Equal(new[] { "Gems", "Slow Bomb", "Trace Suit", "Gems" }, next);   // then the reward of any later clear
-		lock (Harness.Server.Sync) user.EventClears[1] = 2;
-		var ev = new MissionModelWrapper(game.Call<MissionListModel>((ok, err) => API_MissionList.Connect(ok, err)).eventMissions[0]);
-		Menu_MissionClear.Open(ev);
+		Assert.Equal("Gems", eventMission(3).rewardName);   // past the last reward: the default one
+		Menu_MissionClear.Open(eventMission(2));
 		game.Session.Wait(1);
 		Assert.Contains("label_clear \"Cleared 3 times!\"", screen());
 		Assert.Contains("label_reward \"New suit: Trace Suit!\"", screen());

@@ -79,7 +79,6 @@ public class PurchaseTests : IDisposable
 	{
 		birthday(30);
 		game.Call<EmptyModel>((ok, err) => API_UserSettingSetPassword.Connect("1234", "1234", ok, err));
-		Store.MarkNextPurchasePaid();
 		buy();
 		tap("2_Password"); game.Session.Type("4321");
 		tap("Input/btn_ok");
@@ -88,23 +87,18 @@ public class PurchaseTests : IDisposable
 	}
 
 	[Fact]
-	public void APaidPurchaseIsReportedToTheOpenScreensAndSucceeds()
+	public void APaidRefillShowsItsResultAndClosesTheEnergyMenu()
 	{
-		birthday(17);
-		var menu = new GameObject("Menu_Observer").AddComponent<PaymentObserver>();
-		menu.transform.parent = Singleton<MenuManager>.GetInstance().transform;
+		birthday(30);
+		var user = Harness.Server.UserOf(CookieManager.GetMainToken());
+		lock (Harness.Server.Sync) { user.Action = 0; user.RecoverFrom = DateTime.Now; }
+		Singleton<MenuManager>.GetInstance().Open<Menu_RequestEnergy>(null);
+		game.Session.Wait(2);
 		Store.MarkNextPurchasePaid();
-		buy();
-		tap("Limit/btn_no");
-		Assert.Equal(Life, menu.productId);
+		tap("Btn_Buy");
 		Assert.Contains("Dialog_PurchaseResult", game.Session.Screen());
 		tap("btn_ok");
-		Assert.Equal("paid", outcome);
-	}
-
-	class PaymentObserver : MenuBase
-	{
-		public string productId;
-		public override void PaymentsSuccess(string id) { productId = id; }
+		game.Session.Wait(2);
+		Assert.DoesNotContain("Menu_RequestEnergy", game.Session.Screen());
 	}
 }

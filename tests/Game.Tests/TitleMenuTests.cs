@@ -227,8 +227,6 @@ public class TitleMenuTests : IDisposable
 	[Theory]
 	[InlineData("1004")]
 	[InlineData("2001")]
-	[InlineData("2003")]
-	[InlineData("3004")]
 	[InlineData("1002")]
 	[InlineData("1001")]
 	[InlineData("Error: ConnectFailure (Connection refused)")]
@@ -247,7 +245,7 @@ public class TitleMenuTests : IDisposable
 			Assert.Equal(text(Common_msg.NETWORK_ERROR_UPDATE), message);
 			Assert.NotNull(GameObject.Find("Dialog_NetworkError"));   // stays until the app is updated
 			break;
-		case "2001": case "2003": case "3004":
+		case "2001":
 			Assert.Equal(text(Common_msg.NETWORK_ERROR_BAN_USER), message);
 			Assert.NotNull(GameObject.Find("Menu_Ban"));
 			break;

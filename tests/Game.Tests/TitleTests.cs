@@ -58,6 +58,14 @@ public class TitleTests : IDisposable
 	}
 
 	[Fact]
+	public void StartTracksTheLaunchAndANewAccountRegistersForPushes()
+	{
+		firstLaunch();
+		lock (Harness.Server.Sync) Assert.Contains(Harness.Server.Log, l => l.StartsWith("launchapp") && l.EndsWith("uuid=" + Native.GetTrackingUUID()));
+		Assert.Equal("push-" + Native.GetUniqueDeviceId(), Harness.Server.UserOf(CookieManager.GetMainToken()).DeviceToken);
+	}
+
+	[Fact]
 	public void ReturningLaunchLogsInWithTheSavedCookie()
 	{
 		firstLaunch();

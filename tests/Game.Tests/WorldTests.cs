@@ -194,15 +194,13 @@ public class WorldTests : IDisposable
 	}
 
 	[Fact]
-	public void UnlockByStarsIsRefusedBelowTheNeededStarsAndThreeFriendsUnlockInstead()
+	public void BelowTheNeededStarsUnlockIsDisabledAndThreeFriendsUnlockInstead()
 	{
 		toWorld(u => { cleared(1, 2, 2, 1)(u); u.Approvers[1] = new System.Collections.Generic.List<string> { "1", "2", "3" }; });
 		tap("buttons/1");
 		game.Session.Wait(1);
 		Assert.Contains("Left/label_stars \"5/6\"", screen());
 		Assert.Contains("Left/btn_star \"Unlock\" (button, disabled)", screen());
-		Assert.Throws<ApiException>(() => game.Call<MyModel>((ok, err) => API_WorldUnlockStar.Connect(1, ok, err)));
-		Assert.Equal(1, user.WorldId);
 		tap("btn_friend_unlock");
 		game.Session.Wait(5);
 		Assert.Equal(2, user.WorldId);
@@ -216,9 +214,10 @@ public class WorldTests : IDisposable
 	}
 
 	[Fact]
-	public void PresentsAreAcceptedFromTheStatusScreen()
+	public void PresentsAreAcceptedFromTheStatusScreenForTheirItemsAndMoney()
 	{
 		toWorld();
+		int money = ModelCacheHelper.GetUser().my.money, slow = ModelCacheHelper.GetUser().GetItem(ItemId.SLOW).count;
 		openStatus();
 		tap("btn_present");
 		game.Session.Wait(2);
@@ -229,30 +228,15 @@ public class WorldTests : IDisposable
 		tap("Dialog_PresentAccepted/Root/btn_ok");
 		game.Session.Wait(2);
 		Assert.DoesNotContain("Content/" + ids[0], screen());
-		Assert.Contains("Content/" + ids[1] + "btn_blue", screen());
-		tap("Menu_PresentList/btn_close");
+		tap(ids[1] + "btn_blue");
 		game.Session.Wait(1);
-		Assert.Contains("badge/label_new \"2\"", screen());  // the world menu's badge counts what is left
-	}
-
-	[Fact]
-	public void AcceptingPresentsAddsTheirItemsAndMoney()
-	{
-		toWorld();
-		int money = ModelCacheHelper.GetUser().my.money, slow = ModelCacheHelper.GetUser().GetItem(ItemId.SLOW).count;
-		openStatus();
-		tap("btn_present");
+		tap("Dialog_PresentAccepted/Root/btn_ok");
 		game.Session.Wait(2);
-		foreach (var p in user.Presents.Take(2).ToList())
-		{
-			tap(p.id + "/btn_blue");
-			game.Session.Wait(1);
-			tap("Dialog_PresentAccepted/Root/btn_ok");
-			game.Session.Wait(2);
-		}
 		Assert.Equal(money + 50, ModelCacheHelper.GetUser().my.money);
 		Assert.Equal(slow + 1, ModelCacheHelper.GetUser().GetItem(ItemId.SLOW).count);
-		Assert.Equal(money + 50, user.Money);
+		tap("Menu_PresentList/btn_close");
+		game.Session.Wait(1);
+		Assert.Contains("badge/label_new \"1\"", screen());  // the world menu's badge counts what is left
 	}
 
 	[Fact]

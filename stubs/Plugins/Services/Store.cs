@@ -23,8 +23,8 @@ public static class Store
 		onResult(paid);
 	}
 
-	public static void MarkNextPurchasePaid()
+	public static void MarkNextPurchasePaid(bool paid = true)
 	{
-		sPayNext = true;
+		sPayNext = paid;
 	}
 }
