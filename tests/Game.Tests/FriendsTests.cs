@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -133,19 +134,23 @@ public class FriendsTests : IDisposable
 	}
 
 	[Fact]
-	public void WithNoFacebookAccountOnTheDeviceConnectingFails()
+	public void WithNoFacebookAccountOnTheDeviceConnectingOnTheMapFailsOnceAndTheMapGoesOn()
 	{
 		var root = JObject.Parse(File.ReadAllText(DeviceSettings.FilePath));
 		root["facebook"]["me"].Parent.Remove();
 		File.WriteAllText(DeviceSettings.FilePath, root.ToString());
 		DeviceSettings.Reload();
 		firstLaunch();
-		bool failed = false;
-		FacebookConnectHelper.ConnectFacebook(null, () => failed = true);
-		game.Session.Wait(2);
+		game.Session.Tap("Btn_Start");
+		game.Session.Wait(3);
+		game.Session.Tap("Btn_Request");
+		game.Session.Tap("Btn_Invite");
+		string log = logged(() => { game.Session.Tap("Dialog_FacebookStart/Root/btn_ok"); game.Session.Wait(2); });
+		Assert.Single(Regex.Matches(log, "Facebook login failed"));
 		Assert.Contains("Connection Failed", screen());
 		game.Session.Tap("Dialog_FacebookResult/Root/btn_ok");
-		Assert.True(failed);
+		Assert.DoesNotContain("Dialog_Facebook", screen());
+		Assert.Contains("World_Menu/Btn_Request \"Energy\" (button)", screen());
 		Assert.False(API_UserConnectFacebook.IsConnected);
 	}
 
@@ -215,9 +220,7 @@ public class FriendsTests : IDisposable
 
 	List<FacebookAppRequestData> appRequests()
 	{
-		List<FacebookAppRequestData> list = null;
-		Singleton<FacebookService>.GetInstance().GetAppRequests((l, result) => list = l);
-		return list;
+		return game.Call<List<FacebookAppRequestData>>((ok, err) => Singleton<FacebookService>.GetInstance().GetAppRequests((l, result) => ok(l)));
 	}
 
 	[Fact]

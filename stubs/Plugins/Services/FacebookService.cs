@@ -1,9 +1,11 @@
 // Stand-in for the Facebook sign-in service (Facebook SDK): the account, its friends and the app requests
 // sent to it come from DeviceSettings "facebook": { "me": {...}, "friends": [{..., "installed": true}],
 // "appRequests": [{ "request_id", "sender_uid", "message", "data" }] } (a "data" object is sent as the
-// friend's game would send it: AES-encrypted JSON). Requests and wall posts the game sends are logged.
+// friend's game would send it: AES-encrypted JSON); the ones the game deletes stay deleted in PlayerPrefs.
+// Requests and wall posts the game sends are logged. As the SDK does, each call answers on a later frame.
 // With no "me" in the settings every call fails, so the error paths run.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -12,8 +14,7 @@ using UnityEngine;
 public class FacebookService : Singleton<FacebookService>
 {
 	const string LOGGED_IN_KEY = "FacebookLoggedIn";
-
-	List<string> mDeletedRequests = new List<string>();
+	const string DELETED_REQUESTS_KEY = "FacebookDeletedRequests";
 
 	static JToken settings(string key)
 	{
@@ -29,6 +30,23 @@ public class FacebookService : Singleton<FacebookService>
 
 	static readonly FacebookOperationResult OK = new FacebookOperationResult { Success = true };
 
+	// SDK と同じく、答えは次のフレームで返す
+	void later<T>(Action<T> callback, T result)
+	{
+		StartCoroutine(nextFrame(() => callback(result)));
+	}
+
+	void later<T1, T2>(Action<T1, T2> callback, T1 result1, T2 result2)
+	{
+		StartCoroutine(nextFrame(() => callback(result1, result2)));
+	}
+
+	IEnumerator nextFrame(Action answer)
+	{
+		yield return null;
+		answer();
+	}
+
 	bool loggedIn
 	{
 		get { return settings("me") != null && PlayerPrefs.GetInt(LOGGED_IN_KEY, 0) == 1; }
@@ -40,11 +58,11 @@ public class FacebookService : Singleton<FacebookService>
 		var me = settings("me");
 		if (me == null)
 		{
-			callback(null, fail("no Facebook account on this device"));
+			later(callback, null, fail("no Facebook account on this device"));
 			return;
 		}
 		PlayerPrefs.SetInt(LOGGED_IN_KEY, 1);
-		callback(me.ToObject<FacebookUserData>(), OK);
+		later(callback, me.ToObject<FacebookUserData>(), OK);
 	}
 
 	/// <summary>
@@ -54,44 +72,44 @@ public class FacebookService : Singleton<FacebookService>
 	{
 		if (!loggedIn)
 		{
-			callback(null, fail("not logged in"));
+			later(callback, null, fail("not logged in"));
 			return;
 		}
 		var friends = (settings("friends") ?? new JArray())
 			.Where(f => (bool?)f["installed"] == installed)
 			.Select(f => f.ToObject<FacebookUserData>());
-		callback(friends.Skip(offset).Take(limit).ToList(), OK);
+		later(callback, friends.Skip(offset).Take(limit).ToList(), OK);
 	}
 
 	public void GetAppRequests(Action<List<FacebookAppRequestData>, FacebookOperationResult> callback)
 	{
 		if (!loggedIn)
 		{
-			callback(null, fail("not logged in"));
+			later(callback, null, fail("not logged in"));
 			return;
 		}
 		var requests = (settings("appRequests") ?? new JArray())
-			.Where(r => !mDeletedRequests.Contains((string)r["request_id"]))
+			.Where(r => !PlayerPrefs.GetString(DELETED_REQUESTS_KEY).Split(',').Contains((string)r["request_id"]))
 			.Select(r => new FacebookAppRequestData {
 				request_id = (string)r["request_id"],
 				sender_uid = (long)r["sender_uid"],
 				message = (string)r["message"],
 				data = r["data"] is JObject ? AES.EncryptSharedKey(r["data"].ToString(Newtonsoft.Json.Formatting.None)) : (string)r["data"],
 			});
-		callback(requests.ToList(), OK);
+		later(callback, requests.ToList(), OK);
 	}
 
 	public void DeleteAppRequest(string requestId, Action<bool> callback)
 	{
-		mDeletedRequests.Add(requestId);
+		PlayerPrefs.SetString(DELETED_REQUESTS_KEY, PlayerPrefs.GetString(DELETED_REQUESTS_KEY) + "," + requestId);
 		Debug.Log("[Facebook] app request deleted: " + requestId);
-		callback(loggedIn);
+		later(callback, loggedIn);
 	}
 
 	public void PostAppRequest(string[] uids, string title, string message, string data, Action<bool> callback)
 	{
 		Debug.Log("[Facebook] app request to " + string.Join(",", uids) + ": " + title + " / " + message);
-		callback(loggedIn);
+		later(callback, loggedIn);
 	}
 
 	// 投稿ダイアログで本人が投稿するか決める
@@ -99,7 +117,7 @@ public class FacebookService : Singleton<FacebookService>
 	{
 		if (!loggedIn)
 		{
-			callback(false);
+			later(callback, false);
 			return;
 		}
 		Host.Ask("Post to your Facebook wall: \"" + description + "\" (yes/no)", answer =>
