@@ -130,8 +130,11 @@ public class MissionTutorialTests : IDisposable
 	public void ANewPlayerWalksTheTutorialFromTheMapThroughItsStagesAndTheTitleToTheItemComic()
 	{
 		TutorialSaveData.InitTutorialStep();
-		toWorld();   // the world map takes a new player into the Tutorial scene
-		game.Session.Wait(2);
+		newUser();
+		tap("Btn_Start");
+		tap("1");   // the world map takes no input before it takes a new player into the Tutorial scene
+		Assert.DoesNotContain("Menu_StageInfo", screen());
+		game.Session.Wait(3);
 		Assert.Contains("Comic_Opening/NextButton", screen());
 		for (int i = 0; i < 4; i++) tap("NextButton");
 		game.Session.Wait(2);
@@ -142,14 +145,23 @@ public class MissionTutorialTests : IDisposable
 		Assert.Contains("Target:2/CrystalRed \"open\"", screen());
 		tap("Target:2");
 		game.Session.Wait(2);
+		Assert.Contains("Menu_StageInfo/TitleBar/TitleBar(Clone)/label \"Stage 2\"", screen());
+		tap("btn_start");
+		game.Session.Wait(2);
 		Assert.Contains("\"Dummy Stage02\"", screen());
 		tap("TutorialDummyGame");
 		game.Session.Wait(3);
-		tap("btn_ok");   // the present of stage 2: a suit
+		Assert.Contains("Dialog_GetSuits/Root/label_name \"H-Ray Suit\"", screen());   // the present of stage 2
+		tap("btn_ok");
 		game.Session.Wait(3);
 		Assert.Contains("Target:3/CrystalRed \"open\"", screen());
 		tap("Target:3");
 		game.Session.Wait(2);
+		tap("nextSuits");   // the arrow: shown once, the suit stays
+		Assert.DoesNotContain("nextSuits \">\" (button)", screen());
+		tap("btn_start");
+		game.Session.Wait(2);
+		Assert.Contains("\"Dummy Stage03\"", screen());
 		tap("TutorialDummyGame");
 		game.Session.Wait(4);
 		Assert.Equal(Tutorial.TutorialStep.OnTitle, TutorialSaveData.TutorialData);
@@ -161,6 +173,22 @@ public class MissionTutorialTests : IDisposable
 		game.Session.Type("close");   // the news page shown to a returning player
 		game.Session.Wait(3);
 		Assert.Equal(Tutorial.TutorialStep.ItemDispComic, TutorialSaveData.TutorialData);
+		Assert.Contains("Comic_ItemTutorial/NextButton", screen());
+	}
+
+	[Fact]
+	public void AQuitDuringTheItemComicShowsItAgainOnTheNextLaunchUpToTheEnd()
+	{
+		TutorialSaveData.InitTutorialStep();
+		TutorialSaveData.TutorialSave(Tutorial.TutorialStep.OnTitle);   // the tutorial stages walked
+		toWorld();
+		Assert.Contains("Comic_ItemTutorial/NextButton", screen());
+		game.Restart();
+		tap("Btn");
+		game.Session.Wait(2);
+		tap("Btn_Start");
+		game.Session.Type("close");   // the news page shown to a returning player
+		game.Session.Wait(3);
 		for (int i = 0; i < 3; i++) tap("Comic_ItemTutorial/NextButton");
 		Assert.Equal(Tutorial.TutorialStep.TutorialEnd, TutorialSaveData.TutorialData);
 		Assert.DoesNotContain("Comic_", screen());

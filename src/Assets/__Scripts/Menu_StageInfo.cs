@@ -146,6 +146,11 @@ public class Menu_StageInfo : MenuBase, UI_SuitsSelect.IIconProvider
 
 	public override void OnButtonPressed(EX2D_Button iButton)
 	{
+		if (TutorialSaveData.TutorialData < Tutorial.TutorialStep.OnTitle)
+		{
+			PushTutorialButton(iButton);
+			return;
+		}
 		if (mSuitsSelect.OnButtonPressed(iButton))
 		{
 			SetStartButton();

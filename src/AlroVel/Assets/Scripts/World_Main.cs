@@ -323,7 +323,7 @@ public class TutorialWorld_Main : EX2D_GUIController
 
     void GetPresentsAnimationEnd()
     {
-		Singleton<DialogManager>.Instance.Open<Dialog_GetSuits> (new EquipmentModel { id = 2 }, Init);
+		Singleton<DialogManager>.Instance.Open<Dialog_GetSuits> (ModelCacheHelper.GetUser().equipments.Find(e => e.id == 2), Init);
     }
 		
 	public override void OnButtonPressed(EX2D_Button iButton)
@@ -344,7 +344,8 @@ public class TutorialWorld_Main : EX2D_GUIController
             Singleton<gameSoundBase>.GetInstance().PlaySE(gameSoundBase.seID.BTN_START, 9999, false);
 			if (num == stageData.nextStage + 1)
 			{
-				Singleton<CommonFade>.Instance.FadeIn(FadeOut, 0f);
+				var menu = Singleton<MenuManager>.Instance.Open<Menu_StageInfo>(num, null) as Menu_StageInfo;
+				menu.GetComponent<Tutorial_StageInfo>().SetStageInfo(menu, num);
 			}
 		}
     }

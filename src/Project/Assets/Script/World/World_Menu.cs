@@ -274,9 +274,19 @@ public class World_Menu : EX2D_GUIController
 		
 		if(TutorialSaveData.TutorialData < Tutorial.TutorialStep.OnTitle)
 		{
-			yield return new WaitForSeconds(2f);	// マップのフェードアウトが終わってから
+			float timer = 0f;
+			while(timer < 2f)	// マップのフェードアウトが終わってから（その間マップもメニューも触らせない）
+			{
+				GUIManager.GetInstance().ControllerEnabled = false;
+				yield return null;
+				timer += Time.deltaTime;
+			}
 			Singleton<CommonFade>.Instance.FadeIn(Singleton<TutorialManager>.Instance.ReturnTutorialWorld, 0f);
 			yield break;
+		}
+		if(TutorialSaveData.TutorialData == Tutorial.TutorialStep.ItemDispComic)
+		{
+			Singleton<TutorialManager>.Instance.CheckTutorialStep();
 		}
 		if(TutorialSaveData.TutorialData == Tutorial.TutorialStep.OnTitle)
 		{
