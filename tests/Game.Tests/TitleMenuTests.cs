@@ -110,6 +110,14 @@ public class TitleMenuTests : IDisposable
 	}
 
 	[Fact]
+	public void CancelOnThePurchaseLockLeavesOptionsUsable()
+	{
+		newUser();
+		run("tap Btn_Option", "wait 1", "tap Toggle_Safety", "tap InputAlert(Clone)/Root/btn_close", "wait 1", "tap Toggle_SE");
+		Assert.False(SaveData.SystemSaveData.SEEnabled);
+	}
+
+	[Fact]
 	public void AnAccountMadeInOptionsLogsInOnANewInstallAndChangesItsPassword()
 	{
 		newUser();

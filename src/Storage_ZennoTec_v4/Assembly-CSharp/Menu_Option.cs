@@ -159,6 +159,7 @@ public class Menu_Option : MenuBase
 						}
 						ControllerEnabled = true;
 					});
+					ControllerEnabled = true;
 					break;
 				}
 				API_UserSettingMy.Connect(delegate(UserSettingModel result)
@@ -178,6 +179,7 @@ public class Menu_Option : MenuBase
 						}
 						ControllerEnabled = true;
 					});
+					ControllerEnabled = true;
 				}, Dialog_NetworkError.CreateErrorHandler(delegate
 				{
 					ControllerEnabled = true;

@@ -508,7 +508,7 @@ public class AdvanceRegist : EX2D_GUIController
 						Option.alert =Alert.Show(Singleton<LocalizedTextManager>.GetInstance()[Message.Common_msg.ADVANCED_PASSWORD_CHANGE_SUCCESS], false);
 					},
 					error=>{
-						Option.alert =Alert.Show(Singleton<LocalizedTextManager>.GetInstance()[Message.Common_msg.ADVANCED_PASSWORD_CHANGE_TITLE], false);
+						Option.alert =Alert.Show(Singleton<LocalizedTextManager>.GetInstance()[Message.Common_msg.ADVANCED_PASSWORD_CHANGE_FAILED], false);
 					}
 				);
 				CloseAnimation();
