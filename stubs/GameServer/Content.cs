@@ -58,6 +58,10 @@ namespace GameServer
 			new Suit { id = 4, type = 3, value = 5000, effect = 2, cost = 40, name = "Block Shot Suit", desc = "Shoots through a block." },
 			new Suit { id = 5, type = 8, value = 3, effect = 1, cost = 50, name = "Flash Suit", desc = "Flashes the room." },
 			new Suit { id = 6, type = 9, value = 1111, effect = 10, cost = 60, name = "Trace Suit", desc = "Traces the laser." },
+			new Suit { id = 7, type = 2, value = 3000, cost = 20, name = "Lasting Shot Suit", desc = "Keeps firing the laser." },
+			new Suit { id = 8, type = 4, value = 5000, cost = 20, name = "Blast Shot Suit", desc = "Shoots a blast through the blocks." },
+			new Suit { id = 9, type = 5, cost = 30, name = "Beat Ray Suit", desc = "Fires the laser to the beat." },
+			new Suit { id = 10, type = 12, cost = 30, name = "Cross Blade Suit", desc = "Throws a blade through the blocks." },
 		};
 
 		public static readonly int[] ItemIds = { 1, 2, 3, 4, 5, 101, 102, 1001, 1002, 1003, 1004, 1005 };
@@ -88,6 +92,13 @@ namespace GameServer
 				new Reward { clearCount = 1, rewardType = GEM, rewardCount = 10, rewardName = "Gems" },
 				new Reward { clearCount = 2, rewardType = ITEM, rewardId = 1, rewardCount = 2, rewardName = "Slow Bomb" },
 				new Reward { clearCount = 3, rewardType = SUITS, rewardId = 6, rewardCount = 1, rewardName = "Trace Suit" } } },
+			new EventMission { id = 2, name = "Suit Parade", limitType = TIME, limitValue = 90000, days = 7,
+				thumbnail = "http://i.gameapp.example/img/event/2.png", rewards = new[] {
+				new Reward { clearCount = 0, rewardType = GEM, rewardCount = 10, rewardName = "Gems" },
+				new Reward { clearCount = 1, rewardType = SUITS, rewardId = 7, rewardCount = 1, rewardName = "Lasting Shot Suit" },
+				new Reward { clearCount = 2, rewardType = SUITS, rewardId = 8, rewardCount = 1, rewardName = "Blast Shot Suit" },
+				new Reward { clearCount = 3, rewardType = SUITS, rewardId = 9, rewardCount = 1, rewardName = "Beat Ray Suit" },
+				new Reward { clearCount = 4, rewardType = SUITS, rewardId = 10, rewardCount = 1, rewardName = "Cross Blade Suit" } } },
 		};
 
 		// PresentModel.PRESENT_TYPE.TYPE_ITEM_SET: set id -> (item id, count)

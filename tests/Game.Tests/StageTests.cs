@@ -25,7 +25,8 @@ public class StageTests : IDisposable
 	void play(int stageId, int suitId = 1)
 	{
 		game.Call<UserModel>((ok, err) => API_UserCreate.Connect(null, ok, err));
-		lock (Harness.Server.Sync) { user.StageId = 9; user.WorldId = 3; }
+		lock (Harness.Server.Sync) { user.StageId = 9; user.WorldId = 3; if (!user.Suits.Contains(suitId)) user.Suits.Add(suitId); }
+		game.Call<UserModel>((ok, err) => API_UserRefresh.Connect(ok, err));
 		stage = game.Call<StageModel>((ok, err) => API_StageInfo.Connect(stageId, ok, err));
 		var suit = ModelCacheHelper.GetUser().equipments.First(e => e.id == suitId);
 		game.Call<StagePlayModel>((ok, err) => API_StagePlay.Connect(stageId, suit.id, r => {
@@ -188,6 +189,57 @@ public class StageTests : IDisposable
 		Assert.True(block("Target").activeSelf);   // still recharging
 		game.Session.Wait(6);
 		game.Session.Tap("SkillButton");
+		Assert.False(block("Target").activeSelf);
+	}
+
+	// a blue block in the shot line in front of the target
+	GameObject blockTheLine()
+	{
+		var blue = block("Blue1");
+		blue.transform.position = new Vector3(-100, 0, blue.transform.position.z);
+		return blue;
+	}
+
+	// the Lasting Shot (7) and Beat Ray (9) suits fire again and again: the laser reaches the target once the line is clear
+	[Theory]
+	[InlineData(7)]
+	[InlineData(9)]
+	public void TheLastingShotAndBeatRaySuitsKeepFiringTheLaser(int suitId)
+	{
+		play(1, suitId);
+		var blue = blockTheLine();
+		Assert.True(game.Session.Tap("SkillButton"));
+		Assert.True(block("Target").activeSelf);
+		blue.SetActive(false);
+		game.Session.Wait(0.5f);
+		Assert.False(block("Target").activeSelf);
+		Assert.Equal(0, gameBase.getShotCountNowRoom());
+	}
+
+	[Fact]
+	public void TheBlastShotSuitsSkillBreaksTheBlocksInItsWay()
+	{
+		play(1, 8);
+		var blue = blockTheLine();
+		Assert.True(game.Session.Tap("SkillButton"));
+		Assert.False(blue);
+		shoot();
+		Assert.False(block("Target").activeSelf);
+	}
+
+	[Fact]
+	public void AMovingBlockStopsTheLaserOnlyWhileItCrossesTheShotLine()
+	{
+		play(2);
+		shoot();
+		game.Session.Wait(3);   // room 2: a red block (MoveBlock) and a blue one cross the shot line in step
+		var red = block("RedMove").transform;
+		for (int i = 0; i < 150 && Math.Abs(red.position.y) > 1; i++) Host.Step();
+		shoot();
+		Assert.True(block("Target").activeSelf);
+		Assert.True(red.gameObject.activeSelf);
+		for (int i = 0; i < 150 && red.position.y > -150; i++) Host.Step();
+		shoot();
 		Assert.False(block("Target").activeSelf);
 	}
 
