@@ -14,6 +14,10 @@ public static class PurchaseHelper
 			if (onError != null) onError(message);
 		};
 
+		// アカウントが替わっていることがあるので、生年月日と安全パスワードは毎回サーバーに問い合わせる
+		Singleton<ModelCacheManager>.GetInstance().Remove("UserAgeMy");
+		Singleton<ModelCacheManager>.GetInstance().Remove("UserSetting");
+
 		// 生年月日が未登録なら入力してもらう
 		Singleton<ConnectingAnimation>.Instance.StartAnimation();
 		API_UserAgeMy.Connect((UserAgeMyModel result) =>
@@ -71,6 +75,7 @@ public static class PurchaseHelper
 	{
 		Store.Purchase(productId, (bool paid) =>
 		{
+			API_LogWrite.WritePurchaseLog(paid ? ACTIVITY_TYPE.ITEM_BUY_COMPLETE : ACTIVITY_TYPE.ITEM_BUY_CANCELED, productId);
 			if (!paid)
 			{
 				cancel();

@@ -102,7 +102,6 @@ namespace GameServer
 		public static World WorldOf(int id) { return Worlds.FirstOrDefault(w => w.id == id); }
 		public static Stage StageOf(int id) { return Stages.FirstOrDefault(s => s.id == id); }
 		public static Suit SuitOf(int id) { return Suits.FirstOrDefault(s => s.id == id); }
-		public static Product ProductOf(int id) { return Products.FirstOrDefault(p => p.id == id); }
 		public static Product ProductOf(string productId) { return Products.FirstOrDefault(p => p.productId == productId); }
 	}
 }

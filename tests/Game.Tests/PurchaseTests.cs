@@ -1,5 +1,6 @@
 // Purchases: PurchaseHelper's birthday, limit and safety steps, then the store (which answers unpaid).
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -49,6 +50,42 @@ public class PurchaseTests : IDisposable
 		tap("Input/btn_ok");
 		Assert.Equal("cancelled", outcome);
 		Assert.Equal(energy, Harness.Server.UserOf(CookieManager.GetMainToken()).Action);
+	}
+
+	[Fact]
+	public void AfterLoggingIntoAnotherAccountFromOptionsItsPurchaseLockIsAsked()
+	{
+		// account Y: a birthday, a purchase lock and this device's Facebook account (one of this test's own: the server keeps accounts)
+		birthday(30);
+		game.Call<EmptyModel>((ok, err) => API_UserSettingSetPassword.Connect("1234", "1234", ok, err));
+		GameServer.User y = Harness.Server.UserOf(CookieManager.GetMainToken());
+		y.FacebookAccount = (400000 + y.Id).ToString();
+		string file = Path.Combine(game.DataDir, "device-y.json");
+		File.WriteAllText(file, "{\"facebook\": {\"me\": {\"uid\": " + y.FacebookAccount + ", \"name\": \"Y\"}}}");
+		Environment.SetEnvironmentVariable("DEVICE_SETTINGS", file);
+		DeviceSettings.Reload();
+		// the device's own account opens Options (its settings are asked), then logs in with Facebook into Y
+		game.Call<UserModel>((ok, err) => API_UserCreate.Connect(null, ok, err));
+		tap("Btn"); game.Session.Wait(2);
+		tap("Btn_Option");
+		tap("Toggle_Facebook");
+		Assert.Same(y, Harness.Server.UserOf(CookieManager.GetMainToken()));
+		buy();
+		Assert.Contains("Dialog_AuthSafety", game.Session.Screen());
+	}
+
+	[Fact]
+	public void EachStoreAnswerIsLoggedOnTheServerWithTheProduct()
+	{
+		birthday(30);
+		Store.MarkNextPurchasePaid();
+		buy();
+		tap("btn_ok");   // the purchase result
+		buy();
+		Assert.Equal("cancelled", outcome);
+		var log = Harness.Server.UserOf(CookieManager.GetMainToken()).Log;
+		Assert.Contains("log type=" + (int)ACTIVITY_TYPE.ITEM_BUY_COMPLETE + " param=0 count=0 detail=" + Life, log);
+		Assert.Contains("log type=" + (int)ACTIVITY_TYPE.ITEM_BUY_CANCELED + " param=0 count=0 detail=" + Life, log);
 	}
 
 	[Theory]
