@@ -16,7 +16,7 @@ namespace GameServer
 	// Field names as EquipmentModel.
 	public class Suit { public int id, type, value, effect, cost; public string name, desc; }
 
-	public class Product { public int id, price, itemId, count; public string productId; }
+	public class Product { public int id, itemId; public string productId; }
 
 	// Field names as RewardModel.
 	public class Reward { public int clearCount, rewardType, rewardId, rewardCount; public string rewardName; }
@@ -66,16 +66,16 @@ namespace GameServer
 
 		public static readonly int[] ItemIds = { 1, 2, 3, 4, 5, 101, 102, 1001, 1002, 1003, 1004, 1005 };
 
-		// ids = PaymentId; count = items given by an item product; price in yen (the store shows its own).
+		// ids = PaymentId; itemId = the item an item product sells (the store shows its own prices).
 		public static readonly Product[] Products = {
-			P(1, "life", 100), P(2, "unlock", 100), P(3, "time", 100), P(4, "bullet", 100),
-			P(5, "slow", 100, 1, 3), P(6, "laser", 100, 2, 3), P(7, "yellow", 100, 3, 3), P(8, "red", 100, 4, 3), P(9, "green", 100, 5, 3),
-			P(10, "yellow_p", 300, 3, 10), P(11, "red_p", 300, 4, 10), P(12, "green_p", 300, 5, 10),
+			P(1, "life"), P(2, "unlock"), P(3, "time"), P(4, "bullet"),
+			P(5, "slow", 1), P(6, "laser", 2), P(7, "yellow", 3), P(8, "red", 4), P(9, "green", 5),
+			P(10, "yellow_p", 3), P(11, "red_p", 4), P(12, "green_p", 5),
 		};
 
-		static Product P(int id, string name, int price, int itemId = 0, int count = 0)
+		static Product P(int id, string name, int itemId = 0)
 		{
-			return new Product { id = id, productId = "jp.brarovik.zennotec." + name, price = price, itemId = itemId, count = count };
+			return new Product { id = id, productId = "jp.brarovik.zennotec." + name, itemId = itemId };
 		}
 
 		public static readonly Mission[] Missions = {

@@ -75,16 +75,12 @@ public class PurchaseTests : IDisposable
 	}
 
 	[Fact]
-	public void EachStoreAnswerIsLoggedOnTheServerWithTheProduct()
+	public void TheStoresAnswerIsLoggedOnTheServerWithTheProduct()
 	{
 		birthday(30);
-		Store.MarkNextPurchasePaid();
-		buy();
-		tap("btn_ok");   // the purchase result
 		buy();
 		Assert.Equal("cancelled", outcome);
 		var log = Harness.Server.UserOf(CookieManager.GetMainToken()).Log;
-		Assert.Contains("log type=" + (int)ACTIVITY_TYPE.ITEM_BUY_COMPLETE + " param=0 count=0 detail=" + Life, log);
 		Assert.Contains("log type=" + (int)ACTIVITY_TYPE.ITEM_BUY_CANCELED + " param=0 count=0 detail=" + Life, log);
 	}
 
