@@ -88,8 +88,9 @@ public class FacebookService : Singleton<FacebookService>
 			later(callback, null, fail("not logged in"));
 			return;
 		}
+		string[] deleted = PlayerPrefs.GetString(DELETED_REQUESTS_KEY).Split(',');
 		var requests = (settings("appRequests") ?? new JArray())
-			.Where(r => !PlayerPrefs.GetString(DELETED_REQUESTS_KEY).Split(',').Contains((string)r["request_id"]))
+			.Where(r => !deleted.Contains((string)r["request_id"]))
 			.Select(r => new FacebookAppRequestData {
 				request_id = (string)r["request_id"],
 				sender_uid = (long)r["sender_uid"],
