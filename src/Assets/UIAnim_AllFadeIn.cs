@@ -151,7 +151,7 @@ public class UIAnim_AllFadeIn : UIAnim
             yield return null;
         }
 
-        if (nextStartTimer < 0.0f) {
+        if (nextStartTimer <= 0.0f) {
             NextAnim();
 
             if( m_AnimEndMenuEnable) {

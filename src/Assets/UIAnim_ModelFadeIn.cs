@@ -11,6 +11,7 @@ public class UIAnim_ModelFadeIn : MonoBehaviour {
         }
 
         var color = mat.GetColor(colorMaterialVarName);
+        color.a = 0.0f;
         mat.SetColor(colorMaterialVarName, color);
         mat = null;
     }
@@ -33,7 +34,7 @@ public class UIAnim_ModelFadeIn : MonoBehaviour {
 
         while (nowC.a < 0.9f)
         {
-            nowC += (endC - startC) * 4f;
+            nowC += (endC - startC) * 4f * Time.deltaTime;
             mat.SetColor( colorMaterialVarName, nowC );
 
             yield return null;

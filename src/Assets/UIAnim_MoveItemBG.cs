@@ -15,7 +15,7 @@ public class UIAnim_MoveItemBG : UIAnim {
         float speed = 4;
 
         float deltaHeight = (maxHeight - border.height) * speed;
-        float deltaWidth = (maxWidth - border.height) * speed;
+        float deltaWidth = (maxWidth - border.width) * speed;
 
         while(border.height < maxHeight ) {
             border.height += deltaHeight * Time.deltaTime;

@@ -46,7 +46,7 @@ public class UISwipeClose : MonoBehaviour {
 
                 goalPos.x = goalInitPos.x + (mousePos - initPos).x / 2;
                 goalPos.y = goalInitPos.y + (mousePos - initPos).y / 2;
-            } else if(Input.GetTouch(0).phase == TouchPhase.Canceled) {
+            } else if(Input.GetTouch(0).phase == TouchPhase.Canceled || Input.GetTouch(0).phase == TouchPhase.Ended) {
                 ParamInit();
             }
         }

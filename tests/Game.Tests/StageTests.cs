@@ -299,4 +299,15 @@ public class StageTests : IDisposable
 		game.Session.Wait(1);
 		Assert.False(gameBase.getItemSlot((int)WeaponType.YELLOW_BREAK));   // slots last one room
 	}
+
+	[Fact]
+	public void ABreakerSlotAnimatesItsEffect()
+	{
+		play(1);
+		gameBase.setItemSlot((int)WeaponType.YELLOW_BREAK, true);
+		var effect = GameObject.Find("YellowBreak").GetComponent<exSprite>();
+		Assert.Equal(80f, effect.width);
+		game.Session.Wait(0.2f);
+		Assert.Equal(96f, effect.width);
+	}
 }

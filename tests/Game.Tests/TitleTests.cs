@@ -98,4 +98,15 @@ public class TitleTests : IDisposable
 		game.Session.Back();
 		Assert.Single(Host.Prompts);
 	}
+
+	[Fact]
+	public void AFadeOutAskedAsAFadeInEndsFollowsItAfterItsWait()
+	{
+		var fade = Singleton<CommonFade>.Instance;
+		fade.FadeIn(() => fade.FadeOut(null, 2f), 1f);
+		game.Session.Wait(2);
+		Assert.Contains("ConnectingAnimation", screen());
+		game.Session.Wait(2);
+		Assert.DoesNotContain("ConnectingAnimation", screen());
+	}
 }

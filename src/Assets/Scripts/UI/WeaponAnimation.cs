@@ -25,6 +25,9 @@ public class WeaponAnimation : MonoBehaviour {
 
 	public void Play(int _motion_id) {
 		ChangeSpriteMotion(_motion_id);
+
+		StopCoroutine("AnimationLoop");
+		StartCoroutine("AnimationLoop");
 	}
 
 	private void setSprite() {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public class EX2D_AnimateColor : MonoBehaviour
+public class EX2D_AnimateAlphaScaling : MonoBehaviour
 {
     public float scaling_x_max = 0f;
     public float scaling_y_max = 0f;
@@ -85,7 +85,7 @@ public class EX2D_AnimateColor : MonoBehaviour
     }
     void Update()
     {
-        if (m_sprite.enabled == false)
+        if (m_sprite == null || m_sprite.enabled == false)
         {
             return;
         }

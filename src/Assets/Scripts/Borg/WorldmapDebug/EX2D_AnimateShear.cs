@@ -23,7 +23,7 @@ public class EX2D_AnimateShear : MonoBehaviour
     }
     void Update()
     {
-        if (m_sprite.enabled == false)
+        if (m_sprite == null || m_sprite.enabled == false)
         {
             return;
         }

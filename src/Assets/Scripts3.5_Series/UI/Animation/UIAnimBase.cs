@@ -82,7 +82,8 @@ public class UIAnimBase : MonoBehaviour
 	public void StartAnimation()
 	{
 		foreach(var anim in nextAnim)
-			anim.StartAnimation();
+			if(anim != null)
+				anim.StartAnimation();
 	}
 
 	// グリッド背景のスタート

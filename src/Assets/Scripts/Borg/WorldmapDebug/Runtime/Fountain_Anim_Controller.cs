@@ -20,6 +20,7 @@ public class Fountain_Anim_Controller : MonoBehaviour
         if(animListL.Count == 0)
         {
             Destroy(this);
+            return;
         }
 
         timer += Time.deltaTime;

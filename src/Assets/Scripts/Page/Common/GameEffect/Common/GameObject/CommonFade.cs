@@ -49,7 +49,7 @@ public class CommonFade : Singleton<CommonFade>
 
 		if(onCompleteAction != null)
 		{
-			onCompletePrevAction = onComplete;
+			onCompletePrevAction = () => FadeOut(onComplete, onConnectingAnimTime);
 			return ;
 		}
 		
@@ -107,7 +107,7 @@ public class CommonFade : Singleton<CommonFade>
 
 		if(onCompletePrevAction != null)
 		{
-			FadeOut(onCompletePrevAction);
+			onCompletePrevAction();
 		}
 	}
 	

@@ -37,6 +37,7 @@ public class ConnectingAnimation : Singleton<ConnectingAnimation>
 
 	IEnumerator FadeIn()
 	{
+		Color startColor = sprite.color;
 		Color nowColor = sprite.color;
 
 		Color textColor = textMesh.color;
@@ -48,7 +49,7 @@ public class ConnectingAnimation : Singleton<ConnectingAnimation>
 
 		while(nowColor.a < 1)
 		{
-			nowColor += ((Color.white - nowColor) * 4) * Time.deltaTime;
+			nowColor += ((Color.white - startColor) * 4) * Time.deltaTime;
 			sprite.color = nowColor;
 			
 			textColor += ((endColor - textFirst) * 4) * Time.deltaTime;
