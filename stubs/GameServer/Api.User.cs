@@ -45,7 +45,7 @@ namespace GameServer
 				User u = r.Me;
 				if (u.Mail == null) throw new ApiError(14012, "not registered");
 				u.SecretQuestion = Question(r["secretQuestionType"]);
-				u.SecretAnswer = Answer(r["secretQuestionAnswer"] != "" ? r["secretQuestionAnswer"] : r["seqretQuestionAnswer"]);
+				u.SecretAnswer = Answer(r["secretQuestionAnswer"]);
 				return Empty;
 			};
 			routes["/register/create-google-account"] = r => {

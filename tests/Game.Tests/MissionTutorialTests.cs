@@ -89,6 +89,18 @@ public class MissionTutorialTests : IDisposable
 		Assert.Equal(6, UI_SuitsSelect.LastEquipment);
 	}
 
+	[Fact]
+	public void AnEventMissionClearDeletesTheEventShotLogAndKeepsTheMissionOne()
+	{
+		newUser();
+		game.Call<EventMissionPlayModel>((ok, err) => API_EventMissionPlay.Connect(1, 1, ok, err));
+		API_MissionPlay.SaveShotCount(new[] { 0, 1 });
+		API_EventMissionPlay.SaveShotCount(new[] { 0, 2 });
+		game.Call<EventMissionClearModel>((ok, err) => API_EventMissionClear.Connect(1, new[] { 2 }, ok, err));
+		Assert.Equal("", API_EventMissionPlay.GetShotCount());
+		Assert.Equal("1", API_MissionPlay.GetShotCount());
+	}
+
 	MissionModelWrapper eventMission(int clears)
 	{
 		lock (Harness.Server.Sync) user.EventClears[1] = clears;

@@ -217,6 +217,33 @@ public class StageTests : IDisposable
 	}
 
 	[Fact]
+	public void TheBlockShotSuitsGhostsBobWithoutJitter()
+	{
+		play(1, 4);
+		Assert.True(game.Session.Tap("SkillButton"));
+		var ghosts = SkillController.GetInstance().getSkillControllerObj().GetComponentsInChildren<Skill_BlockAction>();
+		Assert.Equal(2, ghosts.Length);
+		var ys = new float[4][];
+		for (int i = 0; i < 4; i++) { Host.Step(); ys[i] = ghosts.Select(g => g.transform.position.y).ToArray(); }
+		for (int i = 2; i < 4; i++)
+			for (int g = 0; g < 2; g++)
+				Assert.InRange(ys[i][g] - 2 * ys[i - 1][g] + ys[i - 2][g], -3.01f, 3.01f);   // the bob turns by 3 a frame
+	}
+
+	[Fact]
+	public void TheVRaySuitsBeatsGoOnAfterOneFellWhileTheBlocksStood()
+	{
+		play(1, 3);
+		block("Target").SetActive(false);   // the room stays
+		SkillController.GetInstance().SkillAction();   // the skill button
+		gameBase.setIsBlockMove(false);   // stopped for the first beat, as by a slow bomb
+		game.Session.Wait(0.7f);
+		gameBase.setIsBlockMove(true);
+		game.Session.Wait(0.8f);
+		Assert.Equal(3, SkillController.GetInstance().getSkillBackObj().GetComponentsInChildren<HitEffect>().Count(e => e.name.StartsWith("SkillThunder")));
+	}
+
+	[Fact]
 	public void TheBlastShotSuitsSkillBreaksTheBlocksInItsWay()
 	{
 		play(1, 8);
@@ -241,6 +268,21 @@ public class StageTests : IDisposable
 		for (int i = 0; i < 150 && red.position.y > -150; i++) Host.Step();
 		shoot();
 		Assert.False(block("Target").activeSelf);
+	}
+
+	[Fact]
+	public void AClockwiseBlockTurnsItsLimitedArc()
+	{
+		play(1);
+		var turner = (GameObject)UnityEngine.Object.Instantiate(block("Blue1"));
+		turner.transform.parent = block("Blue1").transform.parent;
+		var action = turner.GetComponent<BlockAction>();
+		action.MOVE_STATE_LIMIT = 1;
+		action.set_move_point_x = new[] { 0f, 0f };
+		action.set_move_point_y = new[] { 160f, 160f };
+		action.IsRoling = true; action.IsRolingLeft = false; action.angle = 90; action.LimitAngle = 90;
+		game.Session.Wait(2);
+		Assert.InRange(action.angle, -7f, 0f);
 	}
 
 	[Fact]

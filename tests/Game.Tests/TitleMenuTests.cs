@@ -139,6 +139,16 @@ public class TitleMenuTests : IDisposable
 	}
 
 	[Fact]
+	public void ARegisteredAccountChangesItsSecretQuestionAndAnswer()
+	{
+		newUser();
+		game.Call<EmptyModel>((ok, err) => API_RegisterCreateZennotecAccount.Connect("t6@example.com", "secret1", "secret1", SECRET_QUESTION_TYPE.MOTHER, "Ann", ok, err));
+		game.Call<EmptyModel>((ok, err) => API_RegisterChangeSecretQuestion.Connect(SECRET_QUESTION_TYPE.CLOSE_FRIEND, "Bob", ok, err));
+		Assert.Equal(1, serverUser().SecretQuestion);
+		Assert.Equal("Bob", serverUser().SecretAnswer);
+	}
+
+	[Fact]
 	public void AGoogleAccountLinkedInOptionsLogsInOnNewInstallsByAccountAndByPassword()
 	{
 		lock (Harness.Server.Sync) Harness.Server.Users.RemoveAll(u => u.Google == "player@gmail.com");

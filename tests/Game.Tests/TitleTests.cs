@@ -41,6 +41,17 @@ public class TitleTests : IDisposable
 	}
 
 	[Fact]
+	public void MusicStoppedWhilePausedStartsAgainWhenAskedFor()
+	{
+		var sound = Singleton<gameSoundBase>.GetInstance();
+		sound.PauseBGM(true);
+		sound.StopBGM();
+		sound.PlayBGM(gameSoundBase.bgmID.TITLE);
+		Host.Step();   // the stopped one is gone
+		Assert.True(GameObject.Find("BGM" + (int)gameSoundBase.bgmID.TITLE).audio.isPlaying);
+	}
+
+	[Fact]
 	public void FirstLaunchCreatesTheAccountOnlyOnceTheTermsAreAgreed()
 	{
 		int users = Harness.Server.Users.Count;

@@ -28,6 +28,8 @@ public class API_EventMissionClear : APIRequestBase<EventMissionClearModel>
 		if (string.IsNullOrEmpty(mToken))
 		{
 			Debug.LogError("EventMissionPlayToken is Empty.");
+			invokeError("EventMissionPlayToken is Empty.");
+			Destroy(gameObject);
 			return;
 		}
 
@@ -82,6 +84,6 @@ public class API_EventMissionClear : APIRequestBase<EventMissionClearModel>
 		manager.Reset(result.my.action, result.my.maxAction, result.my.restRefreshTime, result.my.refreshInterval);
 		
 		StagePlayToken.DeleteToken();
-		API_MissionPlay.DeleteShotCount();
+		API_EventMissionPlay.DeleteShotCount();
 	}
 }

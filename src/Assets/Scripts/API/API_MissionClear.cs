@@ -27,6 +27,8 @@ public class API_MissionClear : APIRequestBase<MissionClearModel>
 		if (string.IsNullOrEmpty(mToken))
 		{
 			Debug.LogError("MissionPlayToken is Empty.");
+			invokeError("MissionPlayToken is Empty.");
+			Destroy(gameObject);
 			return;
 		}
 

@@ -415,7 +415,7 @@ public class BlockAction : MonoBehaviour {
 					}else{
 						angle -=180*move_speed * Time.deltaTime;
 						if(LimitAngle>0){
-							if(angle<=(default_angle+LimitAngle)){
+							if(angle<=(default_angle-LimitAngle)){
 								IsRoling = false;
 							}
 						}else{

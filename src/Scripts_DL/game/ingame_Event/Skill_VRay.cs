@@ -195,18 +195,22 @@ public class Skill_VRay : MonoBehaviour
     {
         if (Singleton<GameBase>.GetInstance().UIBaseObj.GetComponent<GameUIController>().getLeastTimeBasic() <= 0f)
         {
+            IsVRayShot = false;
             return;
         }
         if (Singleton<GameBase>.GetInstance().getIsInGameStop())
         {
+            IsVRayShot = false;
             return;
         }
         if (Singleton<GameBase>.GetInstance().getIsGamePause())
         {
+            IsVRayShot = false;
             return;
         }
         if (!Singleton<GameBase>.GetInstance().getIsBlockMove())
         {
+            IsVRayShot = false;
             return;
         }
 

@@ -265,7 +265,7 @@ public class gameSoundBase : Singleton<gameSoundBase>
     /****************************************************************************************************/
     public void StopBGM()
     {
-        if (!!bgmObj && bgmObj.audio.isPlaying)
+        if (!!bgmObj)
         {
             bgmObj.audio.Stop();
             IsBgmPlaying = false;

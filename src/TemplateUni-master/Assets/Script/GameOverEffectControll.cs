@@ -107,6 +107,7 @@ public class GameOverEffectControll : MonoBehaviour
 	private IEnumerator FI(bool _is_end = false)
 	{
 		bool IsFI = true;
+		BLAST_POS_Y_OFFSET = 0f;
 
 		if (_is_end)
 		{

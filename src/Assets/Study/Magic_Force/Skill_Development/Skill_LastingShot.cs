@@ -269,7 +269,7 @@ public class Skill_LastingShot : MonoBehaviour {
 		for(int i = 0 ; i < LaserViewCount ; i++){
 			LaserShotInstantiate(i);
 			if(i > 0){
-				if(LaserViewIsRefrection[i - 1]){
+				if(LaserViewIsRefrection[i]){
 					RefrectEffectInstantiate(i);
 				}else{
 					HitEffectInstantiate_2(i);

@@ -50,6 +50,7 @@ public class HTTPRequest
 			{
 				error = www.error;
 				if (string.IsNullOrEmpty(error)) break;
+				if (i < tryCount) www.Dispose();
 			}
 		}
 

@@ -24,6 +24,6 @@ public class API_RegisterChangeSecretQuestion : APIRequestBase<EmptyModel>
 
 	protected override Hashtable getPostParams()
 	{
-		return HTTP.MakePostParams("secretQuestionType", this.mSecretQuestionType, "seqretQuestionAnswer", this.mSecretQuestionAnswer);
+		return HTTP.MakePostParams("secretQuestionType", this.mSecretQuestionType, "secretQuestionAnswer", this.mSecretQuestionAnswer);
 	}
 }

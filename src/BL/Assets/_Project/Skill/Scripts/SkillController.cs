@@ -383,6 +383,7 @@ public class SkillController : Singleton <SkillController>
 
     private void skillCancel(){
         StopCoroutine("SkillMotion");
+        MotionWait = 0;
         if (blackBoardObj != null)
             Destroy(blackBoardObj.gameObject);
         Destroy(SkillOnObj.gameObject); 
@@ -681,7 +682,7 @@ public class SkillController : Singleton <SkillController>
     {
         if (skillParam > 0)
         {
-            skillWaitLimit = (int)skillParam / 1000;
+            skillWaitLimit = (int)skillParam / 1000.0f;
         }
     }
     #endregion

@@ -51,8 +51,8 @@ public class Skill_BlockAction : MonoBehaviour {
 
     public void AddFuwaFuwa(float _FY)
     {
-        FuwaVal = _FY;
-        if( FuwaVal < 0)
+        FuwaVal = Mathf.Abs(_FY);
+        if( _FY < 0)
             IsFuwaDown = true;
         else
             IsFuwaDown = false;
