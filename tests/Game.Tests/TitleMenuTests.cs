@@ -207,6 +207,15 @@ public class TitleMenuTests : IDisposable
 	}
 
 	[Fact]
+	public void AMailWithCapitalsIsRegistered()
+	{
+		newUser();
+		registerMail("Bob.Smith@Example.com", "secret1");
+		run("tap btn_zennotec_regist_comit", "wait 1");
+		Assert.Equal("Bob.Smith@Example.com", serverUser().Mail);
+	}
+
+	[Fact]
 	public void TheSafetyPasswordNeedsFourCharactersTwice()
 	{
 		newUser();

@@ -66,6 +66,18 @@ public class TitleTests : IDisposable
 	}
 
 	[Fact]
+	public void WithoutTheLocalesLogoTheHelicopterWaitsForTheTitleAndThenRises()
+	{
+		UnityEngine.Object.Destroy(Singleton<TitleEnvironment>.Instance.gameObject);
+		var env = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Title/TitleEnvironment"))).GetComponent<TitleEnvironment>();
+		env.prefabtitleLogoEnglish = null;
+		game.Session.Wait(1);
+		Assert.False(env.transform.Find("Helicopter(Clone)").gameObject.activeSelf);
+		firstLaunch();
+		Assert.True(env.transform.Find("Heli/Helicopter(Clone)").gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void ReturningLaunchLogsInWithTheSavedCookie()
 	{
 		firstLaunch();

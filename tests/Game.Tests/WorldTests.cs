@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -85,6 +86,18 @@ public class WorldTests : IDisposable
 		float x = front.localPosition.x;
 		game.Session.Swipe("DragArea", -300, 0);
 		Assert.True(front.localPosition.x < x - 100);
+	}
+
+	[Fact]
+	public void WithNoPinchComponentTheMapIsStillHeldInItsRange()
+	{
+		toWorld();
+		var controller = GameObject.Find("Map").GetComponent<World_MapController>();
+		typeof(World_MapController).GetField("m_MapScale", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(controller, null);   // left unassigned
+		var front = GameObject.Find("MapFront").transform;
+		float x = front.localPosition.x;
+		game.Session.Swipe("DragArea", 600, 0);
+		Assert.True(front.localPosition.x < x + 100);   // held at the edge of its range
 	}
 
 	[Fact]
@@ -253,6 +266,25 @@ public class WorldTests : IDisposable
 		Assert.Contains("Dialog_StatusShop/Root/item_name \"Slow Bomb\"", screen());
 		tap("btn_Purchase");
 		Assert.Contains("Dialog_AuthAge", screen());
+	}
+
+	[Fact]
+	public void AFailedRefreshAfterAPaidItemEndsTheConnectingAnimation()
+	{
+		toWorld();
+		game.Call<EmptyModel>((ok, err) => API_UserAgeUpdateBirthday.Connect(1990, 1, ok, err));
+		openStatus();
+		tap("btn_item(slow)");
+		game.Session.Wait(1);
+		Store.MarkNextPurchasePaid();
+		tap("btn_Purchase");
+		game.Session.Wait(1);
+		Harness.Server.Stop();
+		try { tap("Dialog_PurchaseResult/Root/btn_ok"); game.Session.Wait(2); }
+		finally { Harness.Server.Start(Harness.Port); }
+		tap("Dialog_NetworkError/Root/btn_ok");
+		game.Session.Wait(2);
+		Assert.True(Singleton<ConnectingAnimation>.Instance.GetComponent<exSprite>().color.a < 0.01f);
 	}
 
 	[Fact]

@@ -15,7 +15,7 @@ public class Dialog_Kamcord : DialogBase
 		string locale = Native.GetSystemLocale();
 		if(locale.Contains("zh_CN")
 		|| locale.Contains("zh_TW")
-		|| locale.Contains("zh_HG"))
+		|| locale.Contains("zh_HK"))
 		{
 			// 中国
 			this.labelTxt.gameObject.GetComponent<TextMesh>().characterSize = 9f;

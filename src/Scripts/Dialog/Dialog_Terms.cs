@@ -54,7 +54,7 @@ public class Dialog_Terms : DialogBase
 		nowC.a = 0.0f;
 		refCheckBoxAddtive.color = nowC;
 
-		Color deltaC = new Color(nowC.r, nowC.b, nowC.g, maxAlpha) - nowC * 4.0f;
+		Color deltaC = (new Color(nowC.r, nowC.b, nowC.g, maxAlpha) - nowC) * 4.0f;
 
 		while( !ControllerEnabled )
 		{
@@ -158,6 +158,13 @@ public class Dialog_Terms : DialogBase
 			{
 				refCheckBoxAddtive.color = new Color(1.0f, 1.0f, 1.0f, 0);
 			}
+			onClose = delegate
+			{
+				if (mOnClose != null)
+				{
+					mOnClose(false, false);
+				}
+			};
 			CloseAnimation(gameSoundBase.seID.CANCEL);
         }
 		else if ( iButton.name == "btn_account_login" )

@@ -308,9 +308,7 @@ public class Menu_Option : MenuBase
 				case 2:
 					break;
 				}
-			}, delegate
-			{
-			});
+			}, Dialog_NetworkError.CreateErrorHandler());
 			break;
 		}
 	}

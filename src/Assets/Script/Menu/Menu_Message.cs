@@ -52,17 +52,20 @@ public class Menu_Message : MenuBase
 				var jsonData = request.data;
 				if (string.IsNullOrEmpty(jsonData)) {
 					Debug.LogError("empty message");
+					mRequests.Remove(request.request_id);
 					continue;
 				}
 				jsonData = AES.DecryptSharedKey(request.data);
 				data = new JSONInStream (jsonData);
 				if (!data.Has("type")) {
 					Debug.LogError("unknown message type");
+					mRequests.Remove(request.request_id);
 					continue;
 				}
 				data.Content("type", out type);
 			} catch (Exception ex) {
 				Debug.LogError(ex.Message);
+				mRequests.Remove(request.request_id);
 				continue;
 			}
 

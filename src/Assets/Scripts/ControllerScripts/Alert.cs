@@ -89,6 +89,10 @@ public class Alert : EX2D_GUIController
 	protected virtual void CloseAnimation()
 	{
 		ControllerEnabled = false;
+		if( m_AnimationRootObj == null ) {
+			Close();
+			return;
+		}
 		iTween.MoveTo	(m_AnimationRootObj
 		                 ,iTween.Hash(  "x",-800
 		                              ,"islocal"			,true

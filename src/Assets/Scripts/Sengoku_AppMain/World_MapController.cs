@@ -147,11 +147,11 @@ public class World_MapController : MonoBehaviour
 	
 	void Update()
 	{
-		if( !m_MapTranslate.IsUpdated )
+		if( m_MapTranslate != null && !m_MapTranslate.IsUpdated )
 		{
 			m_MapTranslate.Update();
 		}
-		if( !m_MapScale.IsUpdated )
+		if( m_MapScale != null && !m_MapScale.IsUpdated )
 		{
 			m_MapScale.Update();
 		}

@@ -100,6 +100,7 @@ public class Menu_MissionClear : MenuBase {
 		
 		if (prizeCount < 1) {
 				m_labelGetReward.text = string.Empty;
+				return;
 			} else {
 				prizeFormat = string.Format (prizeFormat, prizeCount);
 			}

@@ -271,6 +271,11 @@ public class UI_SuitsSelect : MonoBehaviour
 	
 	private void updateSuits(int index)
 	{
+		if (index < 0 || index >= this.mSuitsList.Length)
+		{
+			return;
+		}
+		
 		this.m_LabelSuitsName.text = this.mSuitsList[index].name;
 		this.m_LabelSuitsDescription.text = this.mSuitsList[index].desc;
 				m_MoneyGage.ChangeGage(mSuitsList[index].cost);

@@ -101,8 +101,10 @@ public class TitleEnvironment : Singleton<TitleEnvironment>
 		// 各プレハブを生成する
 		byte step = 0;
 		foreach(GameObject pre in prefab) {
-			if(pre == null)
+			if(pre == null) {
+				step++;
 				continue;
+			}
 
 			// 生成したオブジェクトを取得する
 			GameObject work = Instantiate(pre) as GameObject;
@@ -188,7 +190,8 @@ public class TitleEnvironment : Singleton<TitleEnvironment>
 		yield return null;
 
 		// タイトルを外に出す
-		spawnObj[(prefabType)prefabType.Logo].SetActive(false);
+		if(spawnObj.ContainsKey(prefabType.Logo))
+			spawnObj[(prefabType)prefabType.Logo].SetActive(false);
 
 		// スティックマンをタイトル中心へ
 		Animation anim = spawnObj[(prefabType)prefabType.Charcter].GetComponent<Animation>();

@@ -208,12 +208,17 @@ public class World_Menu : EX2D_GUIController
 	
 	void onGetAppRequests(List<FacebookAppRequestData> requests)
 	{
-		if(requests.Count > 0)
+		if(requests.Count + m_StatusPresentsNum > 0)
 		{
 			m_StatusRequestsNum = requests.Count;
 			m_StatusNewIcon.transform.parent.gameObject.SetActive(true);
 			int num = Mathf.Min(99,m_StatusRequestsNum+m_StatusPresentsNum);
 			m_StatusNewIcon.text = num.ToString("0") + (m_StatusRequestsNum+m_StatusPresentsNum > 99 ? "+" : string.Empty);
+		}
+		else
+		{
+			m_StatusRequestsNum = 0;
+			m_StatusNewIcon.transform.parent.gameObject.SetActive(false);
 		}
 		mRequests = requests;
 	}
@@ -235,12 +240,17 @@ public class World_Menu : EX2D_GUIController
 	
 	void onGetPresents(List<PresentModel> presents)
 	{
-		if (presents.Count > 0)
+		if (presents.Count + m_StatusRequestsNum > 0)
 		{
 			m_StatusPresentsNum = presents.Count;
 			m_StatusNewIcon.transform.parent.gameObject.SetActive(true);
 			int num = Mathf.Min(99,m_StatusRequestsNum+m_StatusPresentsNum);
 			m_StatusNewIcon.text = num.ToString("0") + (m_StatusRequestsNum+m_StatusPresentsNum > 99 ? "+" : string.Empty);
+		}
+		else
+		{
+			m_StatusPresentsNum = 0;
+			m_StatusNewIcon.transform.parent.gameObject.SetActive(false);
 		}
 		mPresents = presents;
 	}

@@ -447,7 +447,7 @@ public class Menu_Status : MenuBase
 				this.ControllerEnabled = true;
 				Singleton<ConnectingAnimation>.Instance.EndAnimation();
 			},
-			Dialog_NetworkError.CreateErrorHandler(null),
+			Dialog_NetworkError.CreateErrorHandler(Singleton<ConnectingAnimation>.Instance.EndAnimation),
 			null
 			);
 	}
@@ -600,7 +600,7 @@ public class Menu_Status : MenuBase
 		while( NowC.a > 0.1f )
 		{
 			yield return null;
-			NowC += (EndC - StartC) * 6.0f;
+			NowC += (EndC - StartC) * 6.0f * Time.deltaTime;
 
 			foreach( Material Mat in materials )
 			{

@@ -220,8 +220,8 @@ public class Cell_Mission : MonoBehaviour {
 			m_SpriteBGTimeBarLine.color = new Color( 0.39215687f, 0.0f, 0.0f, 1.0f );
 			m_SpriteBGTimeBarLine.Commit();
 			
+			checkTimeFlag = true;
 		}
-		checkTimeFlag = true;
 	}
 
 	/// <summary>
