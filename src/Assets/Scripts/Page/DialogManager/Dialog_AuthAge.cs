@@ -119,12 +119,6 @@ public class Dialog_AuthAge : DialogBase
 			case State.AUTH:	// 生年月日の入力フォームOPEN → (dialog close)
 				CloseAnimation();
 				return;
-			case State.BIRTH:	// 生年月日の入力フォーム → 前の画面へ
-				m_UIAuth.gameObject.SetActive(true);
-				m_UIBirth.gameObject.SetActive(false);
-				mState = State.AUTH;
-				ControllerEnabled = true;
-				return;
 			}
 		}
 
