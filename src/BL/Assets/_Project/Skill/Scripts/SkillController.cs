@@ -236,8 +236,9 @@ public class SkillController : Singleton <SkillController>
 
 		while (IsLoop) {
 			if ( Singleton<GameBase>.GetInstance().getIsSkillBreak() == true  || Singleton<GameBase>.GetInstance().getIsGameOver() == true ) {
+				if( SkillCancel == false )
+					SkillClearCancel();
 				SkillCancel = true;
-				SkillClearCancel();
 			} else if( SkillCancel == true ){
 				if(Singleton<GameBase>.GetInstance().getIsBlockMove() == true )
 					SkillCancel = false;
