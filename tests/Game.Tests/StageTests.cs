@@ -192,6 +192,20 @@ public class StageTests : IDisposable
 		Assert.False(block("Target").activeSelf);
 	}
 
+	// on a shot stage the skill recharges over three shots
+	[Fact]
+	public void AShotStagesSkillRechargesAfterThreeShots()
+	{
+		play(2, 2);
+		var blue = blockTheLine();
+		Assert.True(game.Session.Tap("SkillButton"));
+		game.Session.Wait(5);
+		for (int i = 0; i < 3; i++) { shoot(); game.Session.Wait(1); }
+		blue.SetActive(false);
+		game.Session.Tap("SkillButton");
+		Assert.False(block("Target").activeSelf);
+	}
+
 	// a blue block in the shot line in front of the target
 	GameObject blockTheLine()
 	{

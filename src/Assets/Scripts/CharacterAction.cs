@@ -243,6 +243,7 @@ public class CharacterAction : Singleton<CharacterAction> {
 				GameBase.GetInstance().setIsMenuItem(false);
 				
 				GameBase.GetInstance().AddShotCount ();
+				if ( GameBase.GetInstance().getLimitType() == 2 ) SkillController.GetInstance().skillWaitRecoverBullet();
 				
 				base.StartCoroutine("LaserShotWait");
 				

@@ -439,6 +439,7 @@ public class SkillController : Singleton <SkillController>
 
     public void skillWaitRecoverBullet()
     {
+        if( skillWaitBullet <= 0 ) return;
         skillWaitBullet--;
         if( skillWaitBullet <= 0 ){
             skillWaitBullet = 0;
