@@ -14,7 +14,15 @@ public static class SaveData
 		public static bool BGEnabled
 		{
 			get { return load(bgEnabledKeyName, true); }
-			set { save(bgEnabledKeyName, value); }
+			set
+			{
+				save(bgEnabledKeyName, value);
+				// 切り替えをいま鳴っている BGM に反映する
+				var sound = Singleton<gameSoundBase>.GetInstance();
+				if (sound == null) return;
+				if (value) sound.PlayBGM(sound.LastBGM);
+				else sound.StopBGM();
+			}
 		}
 
 		public static bool SEEnabled

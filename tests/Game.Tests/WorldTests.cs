@@ -137,6 +137,10 @@ public class WorldTests : IDisposable
 		tap("Btn_SE");
 		Assert.Equal(!bgm, SaveData.SystemSaveData.BGEnabled);
 		Assert.Equal(!se, SaveData.SystemSaveData.SEEnabled);
+		var music = GameObject.Find("BGM" + Singleton<gameSoundBase>.GetInstance().getNowBGMID()).audio;
+		Assert.Equal(!bgm, music.isPlaying);   // the toggle reaches the music at once
+		tap("Btn_BGM");
+		Assert.Equal(bgm, GameObject.Find("BGM" + Singleton<gameSoundBase>.GetInstance().getNowBGMID()).audio.isPlaying);
 		tap("Btn_Achievement");
 		Assert.True(Singleton<GooglePlusService>.GetInstance().IsSignedIn());
 		tap("Btn_Help");
