@@ -11,7 +11,6 @@ public class UIAnim_ModelFadeIn : MonoBehaviour {
         }
 
         var color = mat.GetColor(colorMaterialVarName);
-        color.a = 0.0f;
         mat.SetColor(colorMaterialVarName, color);
         mat = null;
     }
