@@ -5,7 +5,6 @@ using UnityEngine;
 
 // A namespace from another assembly is visible only through a type in it, hence the marker classes.
 namespace ex2D { static class Namespace { } }
-namespace exSpriteSerialize { static class Namespace { } }
 
 public class exPlane : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Linq;
-using exSpriteSerialize;
 
 public class Menu_MissionInfo : MenuBase,UI_SuitsSelect.IIconProvider {
 	private class OpenArgs {

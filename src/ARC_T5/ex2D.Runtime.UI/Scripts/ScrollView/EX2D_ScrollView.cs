@@ -1,5 +1,4 @@
 using UnityEngine;
-using ExSystem;
 
 public enum
 EX2D_ScrollView_Direction

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ExSystem;
 
 /**
  * ボタンに対して設定できる以下のイベントの処理を定義
