@@ -416,44 +416,44 @@ public class CharacterAction : Singleton<CharacterAction> {
 
 			IsWeaponClash[shot_counter] = false;
 
-			if ( hit_block_type[shot_counter] == 0 ) {
+			if ( hit_block_type[shot_counter] == (int)GameBase.BlockType.NORMAL_TARGET_BLUE ) {
 
 				LaserViewAdd();
 
-			} else if ( hit_block_type[shot_counter] == 99 ) {
+			} else if ( hit_block_type[shot_counter] == (int)GameBase.BlockType.SPECIAL_TARGET_PURPLE ) {
 
 				if ( GameBase.GetInstance().getShotCountNowRoom() <= 1 ) {
 					IsOneShot = true;
 				}
 				LaserViewAdd();
 
-			} else if ( hit_block_type[shot_counter] == 1 ) {
+			} else if ( hit_block_type[shot_counter] == (int)GameBase.BlockType.NORMAL_TARGET_YELLOW ) {
 
 				_raycast_result = ItemBlockBreak(3);
 
-			} else if ( hit_block_type[shot_counter] == 2 ) {
+			} else if ( hit_block_type[shot_counter] == (int)GameBase.BlockType.NORMAL_TARGET_RED ) {
 
 				_raycast_result = ItemBlockBreak(4);
 
-			} else if ( hit_block_type[shot_counter] == 3 ) {
+			} else if ( hit_block_type[shot_counter] == (int)GameBase.BlockType.NORMAL_TARGET_GREEN ) {
 
 				_raycast_result = ItemBlockBreak(5);
 
-			} else if ( hit_block_type[shot_counter] == 9998 ) {
+			} else if ( hit_block_type[shot_counter] == (int)GameBase.BlockType.ITEM_WITHTARGET ) {
 
 				LaserViewAdd();
 
-			} else if (hit_block_type[shot_counter] == 9999) {
+			} else if (hit_block_type[shot_counter] == (int)GameBase.BlockType.ITEM_NONE) {
 
 				LaserViewAdd();
 
-			} else if (hit_block_type [shot_counter] == 10000) {
+			} else if (hit_block_type [shot_counter] == (int)GameBase.BlockType.OBSTACLE_NOCOLID) {
 
 			} else if (hit_block_type [shot_counter] == 20000) {
 
 				_raycast_result = EffectBlockBreak();
 
-			} else if ( hit_block_type[shot_counter] > 1000 &&  hit_block_type[shot_counter] < 1009 ) {
+			} else if ( hit_block_type[shot_counter] > (int)GameBase.BlockType.FLOAT_TARGET &&  hit_block_type[shot_counter] < 1009 ) {
 
 				if ( RefrectionCount < 9 ) {
 					
@@ -854,9 +854,9 @@ public class CharacterAction : Singleton<CharacterAction> {
 			}
 
 
-			if ( hit_block_type[LaserViewHitShotCount[i]] != 9999 &&
-			     hit_block_type[LaserViewHitShotCount[i]] != 9998 &&
-			     hit_block_type[LaserViewHitShotCount[i]] == 99 ) {
+			if ( hit_block_type[LaserViewHitShotCount[i]] != (int)GameBase.BlockType.ITEM_NONE &&
+			     hit_block_type[LaserViewHitShotCount[i]] != (int)GameBase.BlockType.ITEM_WITHTARGET &&
+			     hit_block_type[LaserViewHitShotCount[i]] == (int)GameBase.BlockType.SPECIAL_TARGET_PURPLE ) {
 				//最後のブロックを壊した時のエフェクト
 
 				if ( GameBase.GetInstance().getNowRoom() == GameBase.GetInstance().getRoomLimit() ) {
