@@ -243,7 +243,7 @@ public class CharacterAction : Singleton<CharacterAction> {
 				GameBase.GetInstance().setIsMenuItem(false);
 				
 				GameBase.GetInstance().AddShotCount ();
-				if ( GameBase.GetInstance().getLimitType() == 2 ) SkillController.GetInstance().skillWaitRecoverBullet();
+				if ( GameBase.GetInstance().getLimitType() == (int)StageModel.LimitType.SHOT ) SkillController.GetInstance().skillWaitRecoverBullet();
 				
 				base.StartCoroutine("LaserShotWait");
 				
@@ -294,7 +294,7 @@ public class CharacterAction : Singleton<CharacterAction> {
 
 			Play_Idle();
 			
-			if (GameBase.GetInstance().getLimitType() == 2) {
+			if (GameBase.GetInstance().getLimitType() == (int)StageModel.LimitType.SHOT) {
 				
 				if (GameBase.GetInstance().getBulletCount() <= 0) {
 					
@@ -429,15 +429,15 @@ public class CharacterAction : Singleton<CharacterAction> {
 
 			} else if ( hit_block_type[shot_counter] == (int)GameBase.BlockType.NORMAL_TARGET_YELLOW ) {
 
-				_raycast_result = ItemBlockBreak(3);
+				_raycast_result = ItemBlockBreak((int)WeaponType.YELLOW_BREAK);
 
 			} else if ( hit_block_type[shot_counter] == (int)GameBase.BlockType.NORMAL_TARGET_RED ) {
 
-				_raycast_result = ItemBlockBreak(4);
+				_raycast_result = ItemBlockBreak((int)WeaponType.RED_BREAK);
 
 			} else if ( hit_block_type[shot_counter] == (int)GameBase.BlockType.NORMAL_TARGET_GREEN ) {
 
-				_raycast_result = ItemBlockBreak(5);
+				_raycast_result = ItemBlockBreak((int)WeaponType.GREEN_BREAK);
 
 			} else if ( hit_block_type[shot_counter] == (int)GameBase.BlockType.ITEM_WITHTARGET ) {
 
@@ -863,9 +863,9 @@ public class CharacterAction : Singleton<CharacterAction> {
 					IsAllRoomClear = true;
 				}
 
-				if ( GameBase.GetInstance().getItemSlot(2) == true ) {
+				if ( GameBase.GetInstance().getItemSlot((int)WeaponType.HINT_LASER) == true ) {
 					HintLaserController.GetInstance().HintLaserStop();
-					GameBase.GetInstance().setItemSlot(2, false);
+					GameBase.GetInstance().setItemSlot((int)WeaponType.HINT_LASER, false);
 				}
 
 				if ( IsWeaponBlockClash ) {
@@ -918,7 +918,7 @@ public class CharacterAction : Singleton<CharacterAction> {
 		
 		if ( _is_end == false ) {
 
-			if ( GameBase.GetInstance().getLimitType() == 2 ) {
+			if ( GameBase.GetInstance().getLimitType() == (int)StageModel.LimitType.SHOT ) {
 
 				if ( isHray == false ) {
 				
@@ -1181,11 +1181,11 @@ public class CharacterAction : Singleton<CharacterAction> {
 	/// </summary>
 	public void WeaponEnable(int _slot_id, bool _IsEnable) {
 
-		if(_slot_id == 3) {
+		if(_slot_id == (int)WeaponType.YELLOW_BREAK) {
 			Human.GetComponent<CharacterAnimationBase>().setYellowBreak(_IsEnable);
-		}else if(_slot_id == 4) {
+		}else if(_slot_id == (int)WeaponType.RED_BREAK) {
 			Human.GetComponent<CharacterAnimationBase>().setRedBreak(_IsEnable);
-		}else if(_slot_id == 5) {
+		}else if(_slot_id == (int)WeaponType.GREEN_BREAK) {
 			Human.GetComponent<CharacterAnimationBase>().setGreenBreak(_IsEnable);
 		}else{
 
