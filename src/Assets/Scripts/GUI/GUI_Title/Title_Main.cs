@@ -239,7 +239,7 @@ public class Title_Main : EX2D_GUIController
                 //		オプションボタン
                 API_UserSettingMy.Connect(result =>
                 {
-                    API_RegisterMy.Connect(obj =>
+                    API_RegisterMy.Connect(register =>
                     {
                         var sub = (Menu_Option)Singleton<MenuManager>.GetInstance().Open<Menu_Option>(() =>
                         {
@@ -249,15 +249,15 @@ public class Title_Main : EX2D_GUIController
                         sub.ButtonStopperOff.gameObject.SetActive(result.IsStopperOn() == false);
                         sub.ButtonSafety.gameObject.SetActive(result.isPasswordSet);              
                         sub.ButtonSafetyOff.gameObject.SetActive(result.isPasswordSet == false); 
-                        switch (obj.type)
+                        switch (register.type)
                         {
                             //sns
-                            case 2:
+                            case (int)REGISTER_TYPE.FACEBOOK:
                                 sub.Line3.SetActive(false);
                                 break;
                             //登録済み
-                            case 3:
-                            case 4:
+                            case (int)REGISTER_TYPE.ZENNOTEC:
+                            case (int)REGISTER_TYPE.GOOGLE:
                                 sub.Regist.text = Singleton<LocalizedTextManager>.GetInstance()[Message.Common_msg.ADVANCED_REGISTERED];
                                 break;
                             default:
