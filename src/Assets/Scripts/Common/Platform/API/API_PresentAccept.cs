@@ -7,13 +7,13 @@ public class API_PresentAccept : APIRequestBase<PresentAcceptModel>
 
 	public static API_PresentAccept Connect(int presentId, System.Action<PresentAcceptModel> onCompleted, System.Action<string> onError, System.Action<float> onProgressChanged = null)
 	{
-		API_PresentAccept api_present_snapshot = new GameObject("API_PresentAccept").AddComponent<API_PresentAccept>();
-		api_present_snapshot.mPresentId = presentId;
-		api_present_snapshot.mOnCompleted += api_present_snapshot.connectCallback;
-		api_present_snapshot.mOnCompleted += onCompleted;
-		api_present_snapshot.mOnProgressChanged += onProgressChanged;
-		api_present_snapshot.mOnError += onError;
-		return api_present_snapshot;
+		API_PresentAccept api_present_accept = new GameObject("API_PresentAccept").AddComponent<API_PresentAccept>();
+		api_present_accept.mPresentId = presentId;
+		api_present_accept.mOnCompleted += api_present_accept.connectCallback;
+		api_present_accept.mOnCompleted += onCompleted;
+		api_present_accept.mOnProgressChanged += onProgressChanged;
+		api_present_accept.mOnError += onError;
+		return api_present_accept;
 	}
 
 	protected override string getAPI()
