@@ -32,17 +32,17 @@ public class API_RegisterCreateGoogleAccount : APIRequestBase<EmptyModel>
 
 	void connectCallback(EmptyModel result)
 	{
-		RegisterModel tmp_model;
+		RegisterModel model;
 		if (Singleton<ModelCacheManager>.GetInstance().Exists<RegisterModel>(CACHE_KEY))
 		{
-			tmp_model = Singleton<ModelCacheManager>.GetInstance().Get<RegisterModel>(CACHE_KEY);
+			model = Singleton<ModelCacheManager>.GetInstance().Get<RegisterModel>(CACHE_KEY);
 		}
 		else
 		{
-			tmp_model = new RegisterModel();
+			model = new RegisterModel();
 		}
-		tmp_model.type = (int)REGISTER_TYPE.GOOGLE;
-		tmp_model.account = mAccount;
-		Singleton<ModelCacheManager>.GetInstance().Set(CACHE_KEY, tmp_model);
+		model.type = (int)REGISTER_TYPE.GOOGLE;
+		model.account = mAccount;
+		Singleton<ModelCacheManager>.GetInstance().Set(CACHE_KEY, model);
 	}
 }

@@ -39,18 +39,18 @@ public class API_RegisterCreateZennotecAccount : APIRequestBase<EmptyModel>
 
 	void connectCallback(EmptyModel result)
 	{
-		RegisterModel tmp_model;
+		RegisterModel model;
 		if(Singleton<ModelCacheManager>.GetInstance().Exists<RegisterModel>(CACHE_KEY))
 		{
-			tmp_model = Singleton<ModelCacheManager>.GetInstance().Get<RegisterModel>(CACHE_KEY);
+			model = Singleton<ModelCacheManager>.GetInstance().Get<RegisterModel>(CACHE_KEY);
 		}
 		else
 		{
-			tmp_model = new RegisterModel();
+			model = new RegisterModel();
 		}
-		tmp_model.type = (int)REGISTER_TYPE.ZENNOTEC;
-		tmp_model.account = mEmail;
-		tmp_model.isSetPassword = true;
-		Singleton<ModelCacheManager>.GetInstance().Set(CACHE_KEY, tmp_model);
+		model.type = (int)REGISTER_TYPE.ZENNOTEC;
+		model.account = mEmail;
+		model.isSetPassword = true;
+		Singleton<ModelCacheManager>.GetInstance().Set(CACHE_KEY, model);
 	}
 }
