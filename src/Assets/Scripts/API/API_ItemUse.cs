@@ -28,7 +28,7 @@ public class API_ItemUse : APIRequestBase<ItemListModel>
 	{
 		int stage = 0;
 		int room = 0;
-		if ((UnityEngine.Object) Singleton<GameBase>.GetInstance() != null)
+		if (Singleton<GameBase>.GetInstance() != null)
 		{
 			stage = Singleton<GameBase>.GetInstance().getNowStage();
 			room = Singleton<GameBase>.GetInstance().getNowRoom();
