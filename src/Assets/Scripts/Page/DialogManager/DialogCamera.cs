@@ -7,7 +7,7 @@ public class DialogCamera : MonoBehaviour
 		Destroy(this);
 	}
 
-	public static bool SetIOSDeviceTypeiPad()
+	public static bool IsIOSDeviceTypeiPad()
 	{
 		var deviceType = TitleEnvironment.IOS_DEVICE_TYPE.iPadRetina;
 		int width = Screen.width;
@@ -39,7 +39,7 @@ public class DialogCamera : MonoBehaviour
 		return deviceType == TitleEnvironment.IOS_DEVICE_TYPE.iPad || deviceType == TitleEnvironment.IOS_DEVICE_TYPE.iPadRetina;
 	}
 
-	public static bool SetIOSDeviceTypeiPadandiPhone4()
+	public static bool IsIOSDeviceTypeiPadandiPhone4()
 	{
 		var deviceType = TitleEnvironment.IOS_DEVICE_TYPE.iPadRetina;
 		int width = Screen.width;
