@@ -391,7 +391,7 @@ public class BlockAction : MonoBehaviour {
 	
 		private void RolingMove(){
 			if(IsRoling && !IsRolingWait){
-				rad = 0.017453292f * angle;
+				rad = Mathf.Deg2Rad * angle;
 				xr = rx_size*getParentScaleX()* Mathf.Cos(rad);
 				yr = ry_size*getParentScaleY()* Mathf.Sin(rad);
 				if(IsRolingLeft){
