@@ -296,16 +296,16 @@ public class BlockAction : MonoBehaviour {
 	}
 	int checkIsTraceColor(){
 		int rtn = 0;
-		if(SkillController.GetInstance().getIsBlockBreakerParam()[2] && gameObject.GetComponent<BlockInfo>().getBlockType()==(int)GameBase.BlockType.NORMAL_TARGET_YELLOW){
+		if(SkillController.GetInstance().getIsBlockBreakerParam()[(int)SkillController.BreakerParam.BREAKER_YELLOW] && gameObject.GetComponent<BlockInfo>().getBlockType()==(int)GameBase.BlockType.NORMAL_TARGET_YELLOW){
 			rtn+=1;
 		}
-		if(SkillController.GetInstance().getIsBlockBreakerParam()[3] && gameObject.GetComponent<BlockInfo>().getBlockType()==(int)GameBase.BlockType.NORMAL_TARGET_RED){
+		if(SkillController.GetInstance().getIsBlockBreakerParam()[(int)SkillController.BreakerParam.BREAKER_RED] && gameObject.GetComponent<BlockInfo>().getBlockType()==(int)GameBase.BlockType.NORMAL_TARGET_RED){
 			rtn+=1;
 		}
-		if(SkillController.GetInstance().getIsBlockBreakerParam()[4] && gameObject.GetComponent<BlockInfo>().getBlockType()==(int)GameBase.BlockType.NORMAL_TARGET_GREEN){
+		if(SkillController.GetInstance().getIsBlockBreakerParam()[(int)SkillController.BreakerParam.BREAKER_GREEN] && gameObject.GetComponent<BlockInfo>().getBlockType()==(int)GameBase.BlockType.NORMAL_TARGET_GREEN){
 			rtn+=1;
 		}
-		if(SkillController.GetInstance().getIsBlockBreakerParam()[1] && gameObject.GetComponent<BlockInfo>().getBlockType()==(int)GameBase.BlockType.NORMAL_TARGET_BLUE){
+		if(SkillController.GetInstance().getIsBlockBreakerParam()[(int)SkillController.BreakerParam.BREAKER_BLUE] && gameObject.GetComponent<BlockInfo>().getBlockType()==(int)GameBase.BlockType.NORMAL_TARGET_BLUE){
 			rtn+=1;
 		}
 		return rtn;

@@ -26,25 +26,25 @@ public class BlockActionSelecter : MonoBehaviour {
 			BlockShotInit_BlastType();
 		}else if(_skillType == SkillController.SkillType.CROSS_BRADE) {
 			BlockShotInit_CrossBrade();
-		}else if (_effectParam == 1) {
+		}else if (_effectParam == (int)SkillController.BLOCKSHOT_EFTYPE.ALIEN) {
 			BlockShotInit_Alien();
-		}else if (_effectParam == 2) {
+		}else if (_effectParam == (int)SkillController.BLOCKSHOT_EFTYPE.GHOST) {
 			BlockShotInit_Ghost();
-		}else if (_effectParam == 3) {
+		}else if (_effectParam == (int)SkillController.BLOCKSHOT_EFTYPE.FIRE) {
 			BlockShotInit_Fire();
-		}else if (_effectParam == 4) {
+		}else if (_effectParam == (int)SkillController.BLOCKSHOT_EFTYPE.MUSCLE) {
 			BlockShotInit_Muscle();
-		}else if (_effectParam == 5) {
+		}else if (_effectParam == (int)SkillController.BLOCKSHOT_EFTYPE.SOCCER) {
 			BlockShotInit_Soccer();
-		}else if (_effectParam == 6) {
+		}else if (_effectParam == (int)SkillController.BLOCKSHOT_EFTYPE.ICE) {
 			BlockShotInit_Ice();
-		}else if (_effectParam == 7) {
+		}else if (_effectParam == (int)SkillController.BLOCKSHOT_EFTYPE.WIND) {
 			BlockShotInit_Wind();
-		}else if (_effectParam == 8) {
+		}else if (_effectParam == (int)SkillController.BLOCKSHOT_EFTYPE.FISH) {
 			BlockShotInit_Fish();
-		}else if (_effectParam == 9) {
+		}else if (_effectParam == (int)SkillController.BLOCKSHOT_EFTYPE.BEE) {
 			BlockShotInit_Bee();
-		}else if (_effectParam == 10) {
+		}else if (_effectParam == (int)SkillController.BLOCKSHOT_EFTYPE.HOMERUN) {
 			BlockShotInit_Homerun();
 		}
 	}

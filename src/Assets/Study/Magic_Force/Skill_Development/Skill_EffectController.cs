@@ -109,9 +109,9 @@ public class Skill_EffectController : MonoBehaviour {
 
 
 		if(_type == SkillController.SkillType.TRACE){
-			if(_param == 10){	_instance.GetComponent<exSprite> ().color = new Color(0.75f,0.75f,0.1f , 0.2f );	}
-			else if(_param == 20){	_instance.GetComponent<exSprite> ().color = new Color(0.5f,0.1f,0.1f , 0.2f );	}
-			else if(_param == 30){	_instance.GetComponent<exSprite> ().color = new Color(0.1f,0.5f,0.3f , 0.2f );	}
+			if(_param == (int)SkillController.TRACEACTION_EFTYPE.YELLOW){	_instance.GetComponent<exSprite> ().color = new Color(0.75f,0.75f,0.1f , 0.2f );	}
+			else if(_param == (int)SkillController.TRACEACTION_EFTYPE.RED){	_instance.GetComponent<exSprite> ().color = new Color(0.5f,0.1f,0.1f , 0.2f );	}
+			else if(_param == (int)SkillController.TRACEACTION_EFTYPE.GREEN){	_instance.GetComponent<exSprite> ().color = new Color(0.1f,0.5f,0.3f , 0.2f );	}
 			else{}
 			_instance.GetComponent<exSprite> ().Commit ();
 		}else{
@@ -125,11 +125,11 @@ public class Skill_EffectController : MonoBehaviour {
 		int _param = _skillClass.getEffectParam ();
 		SkillController.SkillType _type = _skillClass.getSkillID ();
 		string str = "SkillTraceBlock_Y";
-		if(_param == 10){
+		if(_param == (int)SkillController.TRACEACTION_EFTYPE.YELLOW){
 			str = "SkillTraceBlock_Y";
-		}else if(_param == 20){
+		}else if(_param == (int)SkillController.TRACEACTION_EFTYPE.RED){
 			str = "SkillTraceBlock_R";
-		}else if(_param == 30){
+		}else if(_param == (int)SkillController.TRACEACTION_EFTYPE.GREEN){
 			str = "SkillTraceBlock_G";
 		}else{}
 		Singleton<GameBase>.GetInstance ().GameBase_Instantiate ("Prefabs/Game/Skill/" + str , transform.gameObject.transform ,_t.position.x ,_t.position.y ,transform.gameObject.transform.position.z - 400 , 1 ,1 ,1, "");
