@@ -10,9 +10,9 @@ public class Toggle_SpriteBGM : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		var bgmOn = bgm ? SaveData.SystemSaveData.BGEnabled : SaveData.SystemSaveData.SEEnabled;
+		var isOn = bgm ? SaveData.SystemSaveData.BGEnabled : SaveData.SystemSaveData.SEEnabled;
 
-		spriteOn.enabled  = bgmOn;
+		spriteOn.enabled  = isOn;
 		spriteOff.enabled = !spriteOn.enabled;
 	}
 
@@ -32,8 +32,8 @@ public class Toggle_SpriteBGM : MonoBehaviour
 			SaveData.SystemSaveData.SEEnabled = !SaveData.SystemSaveData.SEEnabled;
 		}
 
-		var bgmOn = bgm ? SaveData.SystemSaveData.BGEnabled : SaveData.SystemSaveData.SEEnabled;
-		spriteOn.enabled  = bgmOn;
+		var isOn = bgm ? SaveData.SystemSaveData.BGEnabled : SaveData.SystemSaveData.SEEnabled;
+		spriteOn.enabled  = isOn;
 		spriteOff.enabled = !spriteOn.enabled;
 	}
 }
