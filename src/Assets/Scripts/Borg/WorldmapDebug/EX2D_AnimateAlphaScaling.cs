@@ -50,15 +50,15 @@ public class EX2D_AnimateAlphaScaling : MonoBehaviour
     private exSprite m_sprite;
     void Start()
     {
-        exSprite m_exSprite = gameObject.GetComponent<exSprite>();
-        if (m_exSprite == null)
+        exSprite sprite = gameObject.GetComponent<exSprite>();
+        if (sprite == null)
         {
             Destroy(this);
             return;
         }
         else
         {
-            m_sprite = m_exSprite;
+            m_sprite = sprite;
 
 
             scale_x = m_sprite.scale.x;

@@ -10,15 +10,15 @@ public class EX2D_AnimateShear : MonoBehaviour
 
     void Start()
     {
-        exSprite m_exSprite = gameObject.GetComponent<exSprite>();
-        if(m_exSprite == null)
+        exSprite sprite = gameObject.GetComponent<exSprite>();
+        if(sprite == null)
         {
             Destroy(this);
             return;
         }
         else
         {
-            m_sprite = m_exSprite;
+            m_sprite = sprite;
         }
     }
     void Update()
