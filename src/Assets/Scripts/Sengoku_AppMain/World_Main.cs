@@ -194,7 +194,7 @@ public class World_Main : EX2D_GUIController
 				{
 					SuitsTextureLoader.LoadIcon(suitsID,
 					                            timeOut,
-					                            (Texture2D Texture2D) =>
+					                            (Texture2D icon) =>
 					                            {
 								PlayFirstTimeFirstStage(stageModel, atlas);
 							},
