@@ -64,21 +64,21 @@ public class Skill_EffectController : MonoBehaviour {
 		}else if(_type == SkillController.SkillType.BLAST_SHOT){
 			SkillEffectInit(_humanPos.x + 32 , _humanPos.y + 96);
 		}else if(_type == SkillController.SkillType.BLOCK_SHOT){
-			if(_param == 0){//クリスタル
-			}else if(_param == 1){//クリスタル
-			}else if(_param == 2){
+			if(_param == (int)SkillController.BLOCKSHOT_EFTYPE.DEFAULT){//クリスタル
+			}else if(_param == (int)SkillController.BLOCKSHOT_EFTYPE.ALIEN){//クリスタル
+			}else if(_param == (int)SkillController.BLOCKSHOT_EFTYPE.GHOST){
 				SoccerEffectInit(_humanPos.x + 32 , _humanPos.y + 96);//ボール
-			}else if(_param == 3){
+			}else if(_param == (int)SkillController.BLOCKSHOT_EFTYPE.FIRE){
 				FireEffectInit(_humanPos.x -16 , _humanPos.y + 16);
-			}else if(_param == 4){//クリスタル
-			}else if(_param == 5){
+			}else if(_param == (int)SkillController.BLOCKSHOT_EFTYPE.MUSCLE){//クリスタル
+			}else if(_param == (int)SkillController.BLOCKSHOT_EFTYPE.SOCCER){
 				SoccerEffectInit(_humanPos.x - 16 , _humanPos.y + 16);//ボール
-			}else if(_param == 6){//クリスタル
-			}else if(_param == 7){
+			}else if(_param == (int)SkillController.BLOCKSHOT_EFTYPE.ICE){//クリスタル
+			}else if(_param == (int)SkillController.BLOCKSHOT_EFTYPE.WIND){
 				WindEffectInit(_humanPos.x - 16 , _humanPos.y + 16);
-			}else if(_param == 8){//未実装
-			}else if(_param == 9){//クリスタル
-			}else if(_param == 10){
+			}else if(_param == (int)SkillController.BLOCKSHOT_EFTYPE.FISH){//未実装
+			}else if(_param == (int)SkillController.BLOCKSHOT_EFTYPE.BEE){//クリスタル
+			}else if(_param == (int)SkillController.BLOCKSHOT_EFTYPE.HOMERUN){
 				SoccerEffectInit(_humanPos.x + 32 , _humanPos.y + 96);//ボール
 			}else{
 				SkillEffectInit(_humanPos.x + 32 , _humanPos.y + 96);
