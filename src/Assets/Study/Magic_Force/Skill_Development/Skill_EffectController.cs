@@ -64,21 +64,21 @@ public class Skill_EffectController : MonoBehaviour {
 		}else if(_type == SkillController.SkillType.BLAST_SHOT){
 			SkillEffectInit(_humanPos.x + 32 , _humanPos.y + 96);
 		}else if(_type == SkillController.SkillType.BLOCK_SHOT){
-			if(_param == 0){//クリスタル
-			}else if(_param == 1){//クリスタル
-			}else if(_param == 2){
+			if(_param == (int)SkillController.BLOCKSHOT_EFTYPE.DEFAULT){//クリスタル
+			}else if(_param == (int)SkillController.BLOCKSHOT_EFTYPE.ALIEN){//クリスタル
+			}else if(_param == (int)SkillController.BLOCKSHOT_EFTYPE.GHOST){
 				SoccerEffectInit(_humanPos.x + 32 , _humanPos.y + 96);//ボール
-			}else if(_param == 3){
+			}else if(_param == (int)SkillController.BLOCKSHOT_EFTYPE.FIRE){
 				FireEffectInit(_humanPos.x -16 , _humanPos.y + 16);
-			}else if(_param == 4){//クリスタル
-			}else if(_param == 5){
+			}else if(_param == (int)SkillController.BLOCKSHOT_EFTYPE.MUSCLE){//クリスタル
+			}else if(_param == (int)SkillController.BLOCKSHOT_EFTYPE.SOCCER){
 				SoccerEffectInit(_humanPos.x - 16 , _humanPos.y + 16);//ボール
-			}else if(_param == 6){//クリスタル
-			}else if(_param == 7){
+			}else if(_param == (int)SkillController.BLOCKSHOT_EFTYPE.ICE){//クリスタル
+			}else if(_param == (int)SkillController.BLOCKSHOT_EFTYPE.WIND){
 				WindEffectInit(_humanPos.x - 16 , _humanPos.y + 16);
-			}else if(_param == 8){//未実装
-			}else if(_param == 9){//クリスタル
-			}else if(_param == 10){
+			}else if(_param == (int)SkillController.BLOCKSHOT_EFTYPE.FISH){//未実装
+			}else if(_param == (int)SkillController.BLOCKSHOT_EFTYPE.BEE){//クリスタル
+			}else if(_param == (int)SkillController.BLOCKSHOT_EFTYPE.HOMERUN){
 				SoccerEffectInit(_humanPos.x + 32 , _humanPos.y + 96);//ボール
 			}else{
 				SkillEffectInit(_humanPos.x + 32 , _humanPos.y + 96);
@@ -109,9 +109,9 @@ public class Skill_EffectController : MonoBehaviour {
 
 
 		if(_type == SkillController.SkillType.TRACE){
-			if(_param == 10){	_instance.GetComponent<exSprite> ().color = new Color(0.75f,0.75f,0.1f , 0.2f );	}
-			else if(_param == 20){	_instance.GetComponent<exSprite> ().color = new Color(0.5f,0.1f,0.1f , 0.2f );	}
-			else if(_param == 30){	_instance.GetComponent<exSprite> ().color = new Color(0.1f,0.5f,0.3f , 0.2f );	}
+			if(_param == (int)SkillController.TRACEACTION_EFTYPE.YELLOW){	_instance.GetComponent<exSprite> ().color = new Color(0.75f,0.75f,0.1f , 0.2f );	}
+			else if(_param == (int)SkillController.TRACEACTION_EFTYPE.RED){	_instance.GetComponent<exSprite> ().color = new Color(0.5f,0.1f,0.1f , 0.2f );	}
+			else if(_param == (int)SkillController.TRACEACTION_EFTYPE.GREEN){	_instance.GetComponent<exSprite> ().color = new Color(0.1f,0.5f,0.3f , 0.2f );	}
 			else{}
 			_instance.GetComponent<exSprite> ().Commit ();
 		}else{
@@ -125,11 +125,11 @@ public class Skill_EffectController : MonoBehaviour {
 		int _param = _skillClass.getEffectParam ();
 		SkillController.SkillType _type = _skillClass.getSkillID ();
 		string str = "SkillTraceBlock_Y";
-		if(_param == 10){
+		if(_param == (int)SkillController.TRACEACTION_EFTYPE.YELLOW){
 			str = "SkillTraceBlock_Y";
-		}else if(_param == 20){
+		}else if(_param == (int)SkillController.TRACEACTION_EFTYPE.RED){
 			str = "SkillTraceBlock_R";
-		}else if(_param == 30){
+		}else if(_param == (int)SkillController.TRACEACTION_EFTYPE.GREEN){
 			str = "SkillTraceBlock_G";
 		}else{}
 		Singleton<GameBase>.GetInstance ().GameBase_Instantiate ("Prefabs/Game/Skill/" + str , transform.gameObject.transform ,_t.position.x ,_t.position.y ,transform.gameObject.transform.position.z - 400 , 1 ,1 ,1, "");
