@@ -417,11 +417,11 @@ public class Menu_Result : MenuBase
 
 	private static string timeString(float timeSec)
 	{
-		int num = Mathf.FloorToInt(timeSec);
-		int num2 = num / 60;
-		int num3 = num % 60;
-		int num4 = Mathf.FloorToInt((timeSec - (float)num) * 100f);
-		return $"{num2:D2}:{num3:D2}:{num4:D2}";
+		int totalSeconds = Mathf.FloorToInt(timeSec);
+		int minutes = totalSeconds / 60;
+		int seconds = totalSeconds % 60;
+		int hundredths = Mathf.FloorToInt((timeSec - totalSeconds) * 100f);
+		return $"{minutes:D2}:{seconds:D2}:{hundredths:D2}";
 	}
 
 	private IEnumerator SetStarCount()
