@@ -40,10 +40,9 @@ public class Menu_Result : MenuBase
 			{
 				return;
 			}
-			int num = haveMoney;
 			int money = user.my.money;
 			CreateCurrentMoney(haveMoney);
-			CreateAddMoney(money - num);
+			CreateAddMoney(money - haveMoney);
 			CreateTotalMoney(money);
 			StartAnimation();
 		}
@@ -66,14 +65,14 @@ public class Menu_Result : MenuBase
 		private void CreateMoneyObject(Transform parent, int money)
 		{
 			int length = money.ToString().Length;
-			int num = money;
+			int rest = money;
 			for (int i = 0; i < length; i++)
 			{
-				exSprite ex = CreateGameObject(parent, (float)i);
-				int num2 = num % 10;
-				num /= 10;
-				ex.SetSprite(ex.atlas, ex.atlas.GetIndexByName(string.Format(textString, num2)));
-				ex.Commit();
+				exSprite digitSprite = CreateGameObject(parent, i);
+				int digit = rest % 10;
+				rest /= 10;
+				digitSprite.SetSprite(digitSprite.atlas, digitSprite.atlas.GetIndexByName(string.Format(textString, digit)));
+				digitSprite.Commit();
 			}
 		}
 
