@@ -177,26 +177,26 @@ public class Menu_Result : MenuBase
 		{
 			m_ButtonNext.gameObject.SetActive(false);
 		}
-		bool flag = mScore > mStageInfo.score;
-		m_UINewRecord.gameObject.SetActive(flag);
-		if (flag)
+		bool newRecord = mScore > mStageInfo.score;
+		m_UINewRecord.gameObject.SetActive(newRecord);
+		if (newRecord)
 		{
 			foreach (EX2D_Label labelScore in m_BestScoreLabels)
 			{
 				labelScore.enabled = false;
 			}
 		}
-		string @string = "BEST SCORE: ";
-		int num = Mathf.Max(mScore, mStageInfo.score);
+		string bestScoreLabel = "BEST SCORE: ";
+		int bestScore = Mathf.Max(mScore, mStageInfo.score);
 		switch ((StageModel.LimitType)mStageInfo.limitType)
 		{
 		case StageModel.LimitType.TIME:
 			m_LabelScore.text = TimeFormat.ToString(mScore);
-			m_LabelBestScore.text = @string + TimeFormat.ToString(num);
+			m_LabelBestScore.text = bestScoreLabel + TimeFormat.ToString(bestScore);
 			break;
 		case StageModel.LimitType.SHOT:
 			m_LabelScore.text = mScore.ToString();
-			m_LabelBestScore.text = @string + num.ToString();
+			m_LabelBestScore.text = bestScoreLabel + bestScore.ToString();
 			break;
 		}
 		StartCoroutine(SetStarCount());
@@ -280,8 +280,8 @@ public class Menu_Result : MenuBase
 
 	private void PushedNextButton(EX2D_Button iButton)
 	{
-		int num = mStageInfo.id + 1;
-		Action action = fadeToWorldDelegate(num, mNewEquipment);
+		int nextStageId = mStageInfo.id + 1;
+		Action backToWorld = fadeToWorldDelegate(nextStageId, mNewEquipment);
 		Singleton<gameSoundBase>.Instance.PlaySE(gameSoundBase.seID.BTN_START);
 		if (mNewEquipment != null)
 		{
@@ -301,7 +301,7 @@ public class Menu_Result : MenuBase
 		}
 		else
 		{
-			OpenStageInfo(action, num);
+			OpenStageInfo(backToWorld, nextStageId);
 		}
 	}
 
