@@ -211,7 +211,7 @@ public class Menu_Result : MenuBase
 		ControllerEnabled = false;
 		GetComponentInChildren<UIAnimBase>().enabled = true;
 		m_Money.SetMoney(mHaveMoney);
-		UnityEngine.Object.Destroy(m_KamcordButton);
+		Destroy(m_KamcordButton);
 		Vector3 localPosition = m_Jewels.transform.localPosition;
 		localPosition.y = 90f;
 		m_Jewels.transform.localPosition = localPosition;
@@ -426,14 +426,12 @@ public class Menu_Result : MenuBase
 	private IEnumerator SetStarCount()
 	{
 		ControllerEnabled = false;
-		GameObject[] uIStars = m_UIStars;
-		foreach (GameObject tmpStar in uIStars)
+		foreach (GameObject tmpStar in m_UIStars)
 		{
 			tmpStar.SetActive(false);
 		}
 		float timer = 0f;
-		int i;
-		for (i = 0; i < mStar; i++)
+		for (int i = 0; i < mStar; i++)
 		{
 			while (timer < 0.25f)
 			{
@@ -441,9 +439,9 @@ public class Menu_Result : MenuBase
 				timer += Time.deltaTime;
 			}
 			timer = 0f;
-			GameObject tmpGO = UnityEngine.Object.Instantiate(m_PrefabStarEffect) as GameObject;
-			tmpGO.transform.parent = m_UIStars[i].transform.parent;
-			tmpGO.transform.localPosition = m_UIStars[i].transform.localPosition;
+			GameObject starEffect = Instantiate(m_PrefabStarEffect) as GameObject;
+			starEffect.transform.parent = m_UIStars[i].transform.parent;
+			starEffect.transform.localPosition = m_UIStars[i].transform.localPosition;
 			Singleton<gameSoundBase>.Instance.PlaySE(gameSoundBase.seID.VALUESTAR);
 		}
 		ControllerEnabled = true;
