@@ -74,28 +74,28 @@ public class Menu_StageInfo : MenuBase, UI_SuitsSelect.IIconProvider
 			Singleton<ConnectingAnimation>.Instance.EndAnimation();
 		}));
 		ControllerEnabled = false;
-		mSuitsSelect = base.gameObject.GetComponent<UI_SuitsSelect>();
+		mSuitsSelect = gameObject.GetComponent<UI_SuitsSelect>();
 		mSuitsSelect.Init(this, ModelCacheHelper.GetUser().equipments.ToArray());
 		SetStartButton();
 	}
 
 	private void setClearCondition(int limitType, int limitValue)
 	{
-		StageModel.LimitType limitType2 = (StageModel.LimitType)limitType;
-		m_LabelClearCondition.text = string.Format(limitType2.GetConditionalFormat(), limitType2.GetActualLimitValue(limitValue));
+		StageModel.LimitType type = (StageModel.LimitType)limitType;
+		m_LabelClearCondition.text = string.Format(type.GetConditionalFormat(), type.GetActualLimitValue(limitValue));
 		m_SpriteClearCondition.enabled = true;
 		exAtlas atlas = m_SpriteClearCondition.atlas;
-		m_SpriteClearCondition.SetSprite(atlas, atlas.GetIndexByName(limitType2.GetConditionalSprite()));
+		m_SpriteClearCondition.SetSprite(atlas, atlas.GetIndexByName(type.GetConditionalSprite()));
 		m_SpriteClearCondition.Commit();
 	}
 
 	private void setBestScore(int limitType, int scoreValue)
 	{
 		string text = "BEST SCORE: " + ((StageModel.LimitType)limitType).GetScoreString(scoreValue);
-		EX2D_Label[] componentsInChildren = m_LabelBestScore.gameObject.GetComponentsInChildren<EX2D_Label>();
-		foreach (EX2D_Label eX2D_Label in componentsInChildren)
+		EX2D_Label[] labels = m_LabelBestScore.gameObject.GetComponentsInChildren<EX2D_Label>();
+		foreach (EX2D_Label label in labels)
 		{
-			eX2D_Label.text = text;
+			label.text = text;
 		}
 	}
 
