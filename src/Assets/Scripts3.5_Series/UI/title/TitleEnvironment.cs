@@ -117,8 +117,8 @@ public class TitleEnvironment : Singleton<TitleEnvironment>
 		}
 
 		// タイトルは押してから出る
-		spawnObj[(prefabType)prefabType.Helicopter].SetActive(false);
-		spawnObj[(prefabType)prefabType.Effect].SetActive(false);
+		spawnObj[prefabType.Helicopter].SetActive(false);
+		spawnObj[prefabType.Effect].SetActive(false);
 	}
 
 	public GameObject GetLogoPrefab()
@@ -191,10 +191,10 @@ public class TitleEnvironment : Singleton<TitleEnvironment>
 
 		// タイトルを外に出す
 		if(spawnObj.ContainsKey(prefabType.Logo))
-			spawnObj[(prefabType)prefabType.Logo].SetActive(false);
+			spawnObj[prefabType.Logo].SetActive(false);
 
 		// スティックマンをタイトル中心へ
-		Animation anim = spawnObj[(prefabType)prefabType.Charcter].GetComponent<Animation>();
+		Animation anim = spawnObj[prefabType.Charcter].GetComponent<Animation>();
 		anim.Stop(stcikManIdle);
 		anim.Play(stickManTurn);
 
@@ -208,21 +208,21 @@ public class TitleEnvironment : Singleton<TitleEnvironment>
 		parentHeli.transform.localScale = Vector3.one;
 		parentHeli.transform.localPosition = Vector3.zero;
 
-		spawnObj[(prefabType)prefabType.Helicopter].transform.parent = parentHeli.transform;
+		spawnObj[prefabType.Helicopter].transform.parent = parentHeli.transform;
 
 		// ヘリのSE
 		Singleton<gameSoundBase>.GetInstance().PlaySE(gameSoundBase.seID.HERI,9999);
 
 		// ヘリコプターを上げる
-		spawnObj[(prefabType)prefabType.Helicopter].SetActive(true);
+		spawnObj[prefabType.Helicopter].SetActive(true);
 
-		Animation heliAnim = spawnObj[(prefabType)prefabType.Helicopter].GetComponent<Animation>();
+		Animation heliAnim = spawnObj[prefabType.Helicopter].GetComponent<Animation>();
 		heliAnim.Play("up");
 
 		StartCoroutine(HelicopterAnimEndTimer("up"));
 
 		// エフェクト
-		spawnObj[(prefabType)prefabType.Effect].SetActive(true);
+		spawnObj[prefabType.Effect].SetActive(true);
 	}
 	
 	// タイトルロゴなどをタッチ
@@ -231,7 +231,7 @@ public class TitleEnvironment : Singleton<TitleEnvironment>
 		onCompleteAnim = onCompleteAction;
 
 		// ダイブアニメーション
-		Animation anim = spawnObj[(prefabType)prefabType.Charcter].GetComponent<Animation>();
+		Animation anim = spawnObj[prefabType.Charcter].GetComponent<Animation>();
 		anim.Stop(stickManTurnIdle);
 		anim.Play(stickManDive);
 		StartCoroutine(StickManAnimEndTimer(stickManDive));
@@ -243,7 +243,7 @@ public class TitleEnvironment : Singleton<TitleEnvironment>
 	 */
 	private IEnumerator StickManAnimEndTimer(string animName)
 	{
-		Animation anim = spawnObj[(prefabType)prefabType.Charcter].GetComponent<Animation>();
+		Animation anim = spawnObj[prefabType.Charcter].GetComponent<Animation>();
 
 		// アニメが終わるまで待機
 		while(anim.IsPlaying(animName))
@@ -257,7 +257,7 @@ public class TitleEnvironment : Singleton<TitleEnvironment>
 
 	private void OnCompleteStickManAnim(string animName)
 	{
-		Animation anim = spawnObj[(prefabType)prefabType.Charcter].GetComponent<Animation>();
+		Animation anim = spawnObj[prefabType.Charcter].GetComponent<Animation>();
 
 		if(animName.Contains(stickManTurn)) {
 			anim.Stop(stickManTurn);
@@ -285,7 +285,7 @@ public class TitleEnvironment : Singleton<TitleEnvironment>
 
 	private IEnumerator HelicopterAnimEndTimer(string animName)
 	{
-		Animation anim = spawnObj[(prefabType)prefabType.Helicopter].GetComponent<Animation>();
+		Animation anim = spawnObj[prefabType.Helicopter].GetComponent<Animation>();
 		
 		// アニメが終わるまで待機
 		while(anim.IsPlaying(animName))
@@ -299,7 +299,7 @@ public class TitleEnvironment : Singleton<TitleEnvironment>
 	
 	private void OnCompleteHelicopterAnim(string animName)
 	{
-		Animation anim = spawnObj[(prefabType)prefabType.Helicopter].GetComponent<Animation>();
+		Animation anim = spawnObj[prefabType.Helicopter].GetComponent<Animation>();
 		
 
 		// ヘリコプターを上げてから、だんだん左右にうごかす。ずっと上に行って画面から出ないようにアニメする
