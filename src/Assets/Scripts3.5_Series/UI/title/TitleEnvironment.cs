@@ -151,9 +151,9 @@ public class TitleEnvironment : Singleton<TitleEnvironment>
 		prefabTitleLogoZh = null;
 		parentHeli = null;
 
-		foreach (GameObject renderer in spawnObj.Values)
+		foreach (GameObject spawned in spawnObj.Values)
 		{
-			var mrs = renderer.GetComponentsInChildren<MeshRenderer>();
+			var mrs = spawned.GetComponentsInChildren<MeshRenderer>();
 			foreach (MeshRenderer mr in mrs)
 			{
 				mr.material.mainTexture = null;
