@@ -117,52 +117,52 @@ public class GameUIManager : EX2D_GUIController {
 			break;
 
 		case "wtes_SBButton":	//スローボンバーボタン
-			if( Singleton<GameBase>.GetInstance().getItemSlot( 1 ) == true ) {
+			if( Singleton<GameBase>.GetInstance().getItemSlot( (int)WeaponType.SLOW_BOMB ) == true ) {
 				Singleton<GameBase>.GetInstance().setSlowWait( 0f ) ;
-				Singleton<GameBase>.GetInstance().setItemSlot( 1, false ) ;
+				Singleton<GameBase>.GetInstance().setItemSlot( (int)WeaponType.SLOW_BOMB, false ) ;
 			}
 			else {
 				Singleton<GameBase>.GetInstance().setSlowWait( 0.05f ) ;
-				Singleton<GameBase>.GetInstance().setItemSlot( 1, true ) ;
+				Singleton<GameBase>.GetInstance().setItemSlot( (int)WeaponType.SLOW_BOMB, true ) ;
 			}
 			break;
 
 		case "wtes_HLButton":	//ヒントレーザーボタン
-			if( Singleton<GameBase>.GetInstance().getItemSlot( 2 ) == true ) {
+			if( Singleton<GameBase>.GetInstance().getItemSlot( (int)WeaponType.HINT_LASER ) == true ) {
 				Singleton<HintLaserController>.GetInstance().HintLaserStop() ;
-				Singleton<GameBase>.GetInstance().setItemSlot( 2, false ) ;
+				Singleton<GameBase>.GetInstance().setItemSlot( (int)WeaponType.HINT_LASER, false ) ;
 			}
 			else {
 				Singleton<HintLaserController>.GetInstance().HintLaserShot() ;
-				Singleton<GameBase>.GetInstance().setItemSlot( 2, true ) ;
+				Singleton<GameBase>.GetInstance().setItemSlot( (int)WeaponType.HINT_LASER, true ) ;
 			}
 			break;
 
 		case "wtes_YButton":	//余力ボーナスボタン
-			if( Singleton<GameBase>.GetInstance().getItemSlot( 3 ) == true ) {
-				Singleton<GameBase>.GetInstance().setItemSlot( 3, false ) ;
+			if( Singleton<GameBase>.GetInstance().getItemSlot( (int)WeaponType.YELLOW_BREAK ) == true ) {
+				Singleton<GameBase>.GetInstance().setItemSlot( (int)WeaponType.YELLOW_BREAK, false ) ;
 			}
 			else {
-				Singleton<GameBase>.GetInstance().setItemSlot( 3, true ) ;
+				Singleton<GameBase>.GetInstance().setItemSlot( (int)WeaponType.YELLOW_BREAK, true ) ;
 			}
 			break;
 
 		case "wtes_RButton":	//復活ボタン
-			if( Singleton<GameBase>.GetInstance().getItemSlot( 4 ) == true ) {
-				Singleton<GameBase>.GetInstance().setItemSlot( 4, false ) ;
+			if( Singleton<GameBase>.GetInstance().getItemSlot( (int)WeaponType.RED_BREAK ) == true ) {
+				Singleton<GameBase>.GetInstance().setItemSlot( (int)WeaponType.RED_BREAK, false ) ;
 			}
 			else {
-				Singleton<GameBase>.GetInstance().setItemSlot( 4, true ) ;
+				Singleton<GameBase>.GetInstance().setItemSlot( (int)WeaponType.RED_BREAK, true ) ;
 			}
 			break;
 
 
 		case "wtes_GButton":	//武器強化ボタン
-			if( Singleton<GameBase>.GetInstance().getItemSlot( 5 ) == true ) {
-				Singleton<GameBase>.GetInstance().setItemSlot( 5, false ) ;
+			if( Singleton<GameBase>.GetInstance().getItemSlot( (int)WeaponType.GREEN_BREAK ) == true ) {
+				Singleton<GameBase>.GetInstance().setItemSlot( (int)WeaponType.GREEN_BREAK, false ) ;
 			}
 			else {
-				Singleton<GameBase>.GetInstance().setItemSlot( 5, true ) ;
+				Singleton<GameBase>.GetInstance().setItemSlot( (int)WeaponType.GREEN_BREAK, true ) ;
 			}
 			break;
 
