@@ -10,7 +10,7 @@ public class OneShotChange : MonoBehaviour {
 	void Start () {
 
 		//制限タイプが２
-		if( Singleton<GameBase>.GetInstance().getLimitType() == 2 ) {
+		if( Singleton<GameBase>.GetInstance().getLimitType() == (int)StageModel.LimitType.SHOT ) {
 			exsp.SetSprite( exsp.atlas, exsp.atlas.GetIndexByName( "game_1shotplus" ), false ) ;
 		}
 		//それ以外

@@ -200,7 +200,7 @@ public class Menu_Result : MenuBase
 			break;
 		}
 		StartCoroutine(SetStarCount());
-		string indexName = ((mStageInfo.limitType != 1) ? "gameUI_icon_shot" : "gameUI_icon_time");
+		string indexName = ((mStageInfo.limitType != (int)StageModel.LimitType.TIME) ? "gameUI_icon_shot" : "gameUI_icon_time");
 		m_StageTypeIcon.SetSprite(m_StageTypeIcon.atlas, m_StageTypeIcon.atlas.GetIndexByName(indexName));
 		m_StageTypeIcon.Commit();
 		if (API_UserConnectFacebook.IsConnected)
