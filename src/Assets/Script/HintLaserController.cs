@@ -216,29 +216,29 @@ public class HintLaserController : Singleton<HintLaserController> {
 
 
 
-			if( hit_block_type[ shot_counter ] == 0 ||
-			    hit_block_type[ shot_counter ] == 99 ) {
+			if( hit_block_type[ shot_counter ] == (int)GameBase.BlockType.NORMAL_TARGET_BLUE ||
+			    hit_block_type[ shot_counter ] == (int)GameBase.BlockType.SPECIAL_TARGET_PURPLE ) {
 				//レーザービュー保存にパラメータを保存する
 				LaserViewAdd();
 			}
-			else if( hit_block_type[ shot_counter ] >= 1 &&
-			         hit_block_type[ shot_counter ] <= 3 ) {
+			else if( hit_block_type[ shot_counter ] >= (int)GameBase.BlockType.NORMAL_TARGET_YELLOW &&
+			         hit_block_type[ shot_counter ] <= (int)GameBase.BlockType.NORMAL_TARGET_GREEN ) {
 
 				//レーザービュー保存にパラメータを保存する
 				LaserViewAdd();
 			}
-			else if( hit_block_type[ shot_counter ] == 9998 ) {
+			else if( hit_block_type[ shot_counter ] == (int)GameBase.BlockType.ITEM_WITHTARGET ) {
 
 				//レーザービュー保存にパラメータを保存する
 				LaserViewAdd();
 			}
-			else if( hit_block_type[ shot_counter ] == 9999 ) {
+			else if( hit_block_type[ shot_counter ] == (int)GameBase.BlockType.ITEM_NONE ) {
 
 				//レーザービュー保存にパラメータを保存する
 				LaserViewAdd();
 			}
 			//跳ね返りブロック
-			else if( hit_block_type[ shot_counter ] > 1000 &&
+			else if( hit_block_type[ shot_counter ] > (int)GameBase.BlockType.FLOAT_TARGET &&
 			         hit_block_type[ shot_counter ] < 1009 ) {
 
 				//ヒント時の跳ね返りは回数を９回にする
@@ -364,9 +364,9 @@ public class HintLaserController : Singleton<HintLaserController> {
 				HitEffectInstantiate_HintHit( i ) ;
 			}
 
-			if( hit_block_type[ LaserViewHitShotCount[ i ] ] != 9999 &&
-			    hit_block_type[ LaserViewHitShotCount[i]]   != 9998){
-				if( hit_block_type[ LaserViewHitShotCount[ i ] ] == 99 ) {
+			if( hit_block_type[ LaserViewHitShotCount[ i ] ] != (int)GameBase.BlockType.ITEM_NONE &&
+			    hit_block_type[ LaserViewHitShotCount[i]]   != (int)GameBase.BlockType.ITEM_WITHTARGET){
+				if( hit_block_type[ LaserViewHitShotCount[ i ] ] == (int)GameBase.BlockType.SPECIAL_TARGET_PURPLE ) {
 					return ;
 				}
 			}
