@@ -52,14 +52,14 @@ public class MissionData : MonoBehaviour {
 		new MissionRange(	 40,	50),	// 40ー50
 
 
-		new MissionRange(	 10,	65 + 0 ),	//10ー65
-		new MissionRange(	 15,	65 + 0 ),	//15ー65
-		new MissionRange(	 20,	65 + 0 ),	//20ー65
-		new MissionRange(	 25,	65 + 0 ),	//25ー65
-		new MissionRange(	 30,	65 + 0 ),	//30ー65
-		new MissionRange(	 35,	65 + 0 ),	//35ー65
-		new MissionRange(	 40,	65 + 0 ),	//40ー65
-		new MissionRange(	 45,	65 + 0 ),	//45ー65
+		new MissionRange(	 10,	LimitStage ),	//10ー65
+		new MissionRange(	 15,	LimitStage ),	//15ー65
+		new MissionRange(	 20,	LimitStage ),	//20ー65
+		new MissionRange(	 25,	LimitStage ),	//25ー65
+		new MissionRange(	 30,	LimitStage ),	//30ー65
+		new MissionRange(	 35,	LimitStage ),	//35ー65
+		new MissionRange(	 40,	LimitStage ),	//40ー65
+		new MissionRange(	 45,	LimitStage ),	//45ー65
 	} ;
 
 
