@@ -33,7 +33,7 @@ public class UISwipeClose : MonoBehaviour {
                 sw.Start();
 
                 if(touchTimer < 0.5) {
-                    mousePos = (Vector3)Input.GetTouch(0).position;
+                    mousePos = Input.GetTouch(0).position;
                     if((mousePos - initPos).magnitude > 140f) {
                         menu.OnTouchMoved();
                     }
@@ -56,7 +56,7 @@ public class UISwipeClose : MonoBehaviour {
 
     private void ParamInit() {
         goalPos = goalInitPos;
-        initPos = (Vector3)Input.GetTouch(0).position;
+        initPos = Input.GetTouch(0).position;
         closeflag = false;
         sw.Stop();
         sw.Reset();
@@ -65,7 +65,7 @@ public class UISwipeClose : MonoBehaviour {
 
     private void TouchInit() {
         closeflag = false;
-        Ray ray = menu.GUICamera.ScreenPointToRay((Vector3)Input.GetTouch(0).position);
+        Ray ray = menu.GUICamera.ScreenPointToRay(Input.GetTouch(0).position);
         RaycastHit hit;
         if(Physics.Raycast(ray, out hit, 1000f)) {
             if(hit.collider.gameObject.name == this.gameObject.name)
