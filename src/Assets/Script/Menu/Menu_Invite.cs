@@ -178,8 +178,7 @@ public class Menu_Invite : MenuBase
 		}
 		
 		mInviteList = result.facebookAccounts.ToArray();
-		var uids = mInviteList;
-		FacebookPostRequestHelper.PostInvite(uids, onPostAppRequest);
+		FacebookPostRequestHelper.PostInvite(mInviteList, onPostAppRequest);
 	}
 
 	private void onPostAppRequest(bool completed)
