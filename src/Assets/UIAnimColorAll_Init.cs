@@ -4,7 +4,7 @@ public class UIAnimColorAll_Init : MonoBehaviour {
     void Start()
     {
         exSprite[] sprite = GetComponentsInChildren<exSprite>();
-        exSpriteBorder[] secSprite = GetComponentsInChildren<exSpriteBorder>();
+        exSpriteBorder[] border = GetComponentsInChildren<exSpriteBorder>();
         TextMesh[] mesh = GetComponentsInChildren<TextMesh>();
 
         foreach ( exSprite tmp in sprite){
@@ -12,7 +12,7 @@ public class UIAnimColorAll_Init : MonoBehaviour {
             tmp.Commit();
         }
 
-        foreach( exSpriteBorder tmp in secSprite) {
+        foreach( exSpriteBorder tmp in border) {
             tmp.color = SetAlphaZero( tmp.color );
             tmp.Commit();
         }
