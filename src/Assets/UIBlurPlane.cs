@@ -37,7 +37,7 @@ public class UIBlurPlane : Singleton<UIBlurPlane> {
         anim.Play("UI_Anim_BlurFadeIn");
     }
 
-    public void RestTexture()  {
+    public void ResetTexture()  {
 
         transform.localScale = new Vector3(1, 1, 1);
         meshrenderer.material.mainTexture = null;

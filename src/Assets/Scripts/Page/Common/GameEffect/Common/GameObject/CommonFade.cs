@@ -88,7 +88,7 @@ public class CommonFade : Singleton<CommonFade>
 			yield return 0;
 		}
 
-		Singleton<UIBlurPlane>.Instance.RestTexture();
+		Singleton<UIBlurPlane>.Instance.ResetTexture();
 
 		anim.Play(animName[(int)FadeType.Out]);
 
