@@ -131,8 +131,7 @@ public class UIStatusView : MonoBehaviour {
 	// 名前取得 & 表示
 	private void SetMyName(int id)
 	{
-		string n = API_UserConnectFacebook.IsConnected ? ModelCacheHelper.LoadFacebookMyProfile().name : "NightBird X";
-		refName.text = n; 
+		refName.text = API_UserConnectFacebook.IsConnected ? ModelCacheHelper.LoadFacebookMyProfile().name : "NightBird X";
 	}
 
 	private void SetMyPicture()
