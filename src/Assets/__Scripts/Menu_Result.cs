@@ -40,10 +40,9 @@ public class Menu_Result : MenuBase
 			{
 				return;
 			}
-			int num = haveMoney;
 			int money = user.my.money;
 			CreateCurrentMoney(haveMoney);
-			CreateAddMoney(money - num);
+			CreateAddMoney(money - haveMoney);
 			CreateTotalMoney(money);
 			StartAnimation();
 		}
@@ -66,14 +65,14 @@ public class Menu_Result : MenuBase
 		private void CreateMoneyObject(Transform parent, int money)
 		{
 			int length = money.ToString().Length;
-			int num = money;
+			int rest = money;
 			for (int i = 0; i < length; i++)
 			{
-				exSprite ex = CreateGameObject(parent, (float)i);
-				int num2 = num % 10;
-				num /= 10;
-				ex.SetSprite(ex.atlas, ex.atlas.GetIndexByName(string.Format(textString, num2)));
-				ex.Commit();
+				exSprite digitSprite = CreateGameObject(parent, i);
+				int digit = rest % 10;
+				rest /= 10;
+				digitSprite.SetSprite(digitSprite.atlas, digitSprite.atlas.GetIndexByName(string.Format(textString, digit)));
+				digitSprite.Commit();
 			}
 		}
 
@@ -178,30 +177,30 @@ public class Menu_Result : MenuBase
 		{
 			m_ButtonNext.gameObject.SetActive(false);
 		}
-		bool flag = mScore > mStageInfo.score;
-		m_UINewRecord.gameObject.SetActive(flag);
-		if (flag)
+		bool newRecord = mScore > mStageInfo.score;
+		m_UINewRecord.gameObject.SetActive(newRecord);
+		if (newRecord)
 		{
 			foreach (EX2D_Label labelScore in m_BestScoreLabels)
 			{
 				labelScore.enabled = false;
 			}
 		}
-		string @string = "BEST SCORE: ";
-		int num = Mathf.Max(mScore, mStageInfo.score);
+		string bestScoreLabel = "BEST SCORE: ";
+		int bestScore = Mathf.Max(mScore, mStageInfo.score);
 		switch ((StageModel.LimitType)mStageInfo.limitType)
 		{
 		case StageModel.LimitType.TIME:
 			m_LabelScore.text = TimeFormat.ToString(mScore);
-			m_LabelBestScore.text = @string + TimeFormat.ToString(num);
+			m_LabelBestScore.text = bestScoreLabel + TimeFormat.ToString(bestScore);
 			break;
 		case StageModel.LimitType.SHOT:
 			m_LabelScore.text = mScore.ToString();
-			m_LabelBestScore.text = @string + num.ToString();
+			m_LabelBestScore.text = bestScoreLabel + bestScore.ToString();
 			break;
 		}
 		StartCoroutine(SetStarCount());
-		string indexName = ((mStageInfo.limitType != 1) ? "gameUI_icon_shot" : "gameUI_icon_time");
+		string indexName = ((mStageInfo.limitType != (int)StageModel.LimitType.TIME) ? "gameUI_icon_shot" : "gameUI_icon_time");
 		m_StageTypeIcon.SetSprite(m_StageTypeIcon.atlas, m_StageTypeIcon.atlas.GetIndexByName(indexName));
 		m_StageTypeIcon.Commit();
 		if (API_UserConnectFacebook.IsConnected)
@@ -212,7 +211,7 @@ public class Menu_Result : MenuBase
 		ControllerEnabled = false;
 		GetComponentInChildren<UIAnimBase>().enabled = true;
 		m_Money.SetMoney(mHaveMoney);
-		UnityEngine.Object.Destroy(m_KamcordButton);
+		Destroy(m_KamcordButton);
 		Vector3 localPosition = m_Jewels.transform.localPosition;
 		localPosition.y = 90f;
 		m_Jewels.transform.localPosition = localPosition;
@@ -281,8 +280,8 @@ public class Menu_Result : MenuBase
 
 	private void PushedNextButton(EX2D_Button iButton)
 	{
-		int num = mStageInfo.id + 1;
-		Action action = fadeToWorldDelegate(num, mNewEquipment);
+		int nextStageId = mStageInfo.id + 1;
+		Action backToWorld = fadeToWorldDelegate(nextStageId, mNewEquipment);
 		Singleton<gameSoundBase>.Instance.PlaySE(gameSoundBase.seID.BTN_START);
 		if (mNewEquipment != null)
 		{
@@ -302,7 +301,7 @@ public class Menu_Result : MenuBase
 		}
 		else
 		{
-			OpenStageInfo(action, num);
+			OpenStageInfo(backToWorld, nextStageId);
 		}
 	}
 
@@ -417,24 +416,22 @@ public class Menu_Result : MenuBase
 
 	private static string timeString(float timeSec)
 	{
-		int num = Mathf.FloorToInt(timeSec);
-		int num2 = num / 60;
-		int num3 = num % 60;
-		int num4 = Mathf.FloorToInt((timeSec - (float)num) * 100f);
-		return $"{num2:D2}:{num3:D2}:{num4:D2}";
+		int totalSeconds = Mathf.FloorToInt(timeSec);
+		int minutes = totalSeconds / 60;
+		int seconds = totalSeconds % 60;
+		int hundredths = Mathf.FloorToInt((timeSec - totalSeconds) * 100f);
+		return $"{minutes:D2}:{seconds:D2}:{hundredths:D2}";
 	}
 
 	private IEnumerator SetStarCount()
 	{
 		ControllerEnabled = false;
-		GameObject[] uIStars = m_UIStars;
-		foreach (GameObject tmpStar in uIStars)
+		foreach (GameObject tmpStar in m_UIStars)
 		{
 			tmpStar.SetActive(false);
 		}
 		float timer = 0f;
-		int i;
-		for (i = 0; i < mStar; i++)
+		for (int i = 0; i < mStar; i++)
 		{
 			while (timer < 0.25f)
 			{
@@ -442,9 +439,9 @@ public class Menu_Result : MenuBase
 				timer += Time.deltaTime;
 			}
 			timer = 0f;
-			GameObject tmpGO = UnityEngine.Object.Instantiate(m_PrefabStarEffect) as GameObject;
-			tmpGO.transform.parent = m_UIStars[i].transform.parent;
-			tmpGO.transform.localPosition = m_UIStars[i].transform.localPosition;
+			GameObject starEffect = Instantiate(m_PrefabStarEffect) as GameObject;
+			starEffect.transform.parent = m_UIStars[i].transform.parent;
+			starEffect.transform.localPosition = m_UIStars[i].transform.localPosition;
 			Singleton<gameSoundBase>.Instance.PlaySE(gameSoundBase.seID.VALUESTAR);
 		}
 		ControllerEnabled = true;
