@@ -103,16 +103,16 @@ public class MoveBlock : MonoBehaviour {
 
 	private int checkIsTraceColor(){
 		int esc_count = 0;
-		if(SkillController.GetInstance().getIsBlockBreakerParam()[2] && (gameObject.GetComponent<BlockInfo>().getBlockType() == 1)){
+		if(SkillController.GetInstance().getIsBlockBreakerParam()[2] && (gameObject.GetComponent<BlockInfo>().getBlockType() == (int)GameBase.BlockType.NORMAL_TARGET_YELLOW)){
 			esc_count+=1;
 		}
-		if(SkillController.GetInstance().getIsBlockBreakerParam()[3] && (gameObject.GetComponent<BlockInfo>().getBlockType() == 2)){
+		if(SkillController.GetInstance().getIsBlockBreakerParam()[3] && (gameObject.GetComponent<BlockInfo>().getBlockType() == (int)GameBase.BlockType.NORMAL_TARGET_RED)){
 			esc_count+=1;
 		}
-		if(SkillController.GetInstance().getIsBlockBreakerParam()[4] && (gameObject.GetComponent<BlockInfo>().getBlockType() == 3)){
+		if(SkillController.GetInstance().getIsBlockBreakerParam()[4] && (gameObject.GetComponent<BlockInfo>().getBlockType() == (int)GameBase.BlockType.NORMAL_TARGET_GREEN)){
 			esc_count+=1;
 		}
-		if(SkillController.GetInstance().getIsBlockBreakerParam()[1] && (gameObject.GetComponent<BlockInfo>().getBlockType() == 0)){
+		if(SkillController.GetInstance().getIsBlockBreakerParam()[1] && (gameObject.GetComponent<BlockInfo>().getBlockType() == (int)GameBase.BlockType.NORMAL_TARGET_BLUE)){
 			esc_count+=1;
 		}
 		return esc_count;
@@ -156,7 +156,7 @@ public class MoveBlock : MonoBehaviour {
 					}else{
 						//GameBaseゲームスタート送信用フラグの値が真ではなかった場合
 						//GameBaseゲームスタート送信用フラグの値がクラッシュフラグだった場合
-						if(GameBase.GetInstance().getIsBlockClash() && !IsClash && getBlockType() != 10000){
+						if(GameBase.GetInstance().getIsBlockClash() && !IsClash && getBlockType() != (int)GameBase.BlockType.OBSTACLE_NOCOLID){
 							//ゲーム崩壊攻撃を受けたという事にする
 							IsClash = true;
 							ClashBlock();
@@ -284,7 +284,7 @@ public class MoveBlock : MonoBehaviour {
 							ChangeAction();
 						}
 					}else{
-						if(GameBase.GetInstance().getIsBlockClash() && !IsClash && getBlockType() != 10000){
+						if(GameBase.GetInstance().getIsBlockClash() && !IsClash && getBlockType() != (int)GameBase.BlockType.OBSTACLE_NOCOLID){
 							IsClash = true;
 							ClashBlock();
 						}
