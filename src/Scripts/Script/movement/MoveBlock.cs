@@ -346,10 +346,10 @@ public class MoveBlock : MonoBehaviour {
 	private void MoveActionChange(){
 		IsXmoveComplete = false;
 		IsYmoveComplete = false;
-		float twice = 0f;
+		float distance = 0f;
 		float valX = 0f;
 
-		twice = 0f;
+		distance = 0f;
 		float valY = 0f;
 		float oldX = move_points_x[move_state];
 		float oldY = move_points_y[move_state];
@@ -363,31 +363,31 @@ public class MoveBlock : MonoBehaviour {
 		if(oldX < move_points_x[move_state]){
 			//正から正へ行く場合
 			if(oldX >= 0 && move_points_x[move_state] >= 0){
-				twice = move_points_x[move_state] - oldX;
+				distance = move_points_x[move_state] - oldX;
 			//負から負へ行く場合
 			}else if(oldX < 0 && move_points_x[move_state] < 0){
-				twice = -oldX - -move_points_x[move_state];
+				distance = -oldX - -move_points_x[move_state];
 			//負から正へ行く場合
 			}else if(oldX < 0 && move_points_x[move_state] >= 0){
-				twice =	(move_points_x[move_state] + -oldX);
+				distance =	(move_points_x[move_state] + -oldX);
 			} else {
-				twice = 0;
+				distance = 0;
 			}
-			valX = twice*move_speed;
+			valX = distance*move_speed;
 		}else if(oldX > move_points_x[move_state]){
 			//正から正へ行く場合
 			if(oldX >= 0 && move_points_x[move_state] >= 0){
-				twice = (oldX - move_points_x[move_state]);
+				distance = (oldX - move_points_x[move_state]);
 			//負から負へ行く場合
 			}else if(oldX < 0 && move_points_x[move_state] < 0){
-				twice = (-move_points_x[move_state] - -oldX);
+				distance = (-move_points_x[move_state] - -oldX);
 			//正から負へ行く場合
 			}else if(oldX >= 0 && move_points_x[move_state] < 0){
-				twice =	(-move_points_x[move_state] + oldX);
+				distance =	(-move_points_x[move_state] + oldX);
 			} else {
-				twice = 0;
+				distance = 0;
 			}
-			valX = -(twice*move_speed);
+			valX = -(distance*move_speed);
 		}else{
 
 		}
@@ -397,31 +397,31 @@ public class MoveBlock : MonoBehaviour {
 		if(oldY < move_points_y[move_state]){
 			//正から正へ行く場合
 			if(oldY >= 0 && move_points_y[move_state] >= 0){
-				twice = move_points_y[move_state] - oldY;
+				distance = move_points_y[move_state] - oldY;
 			//負から負へ行く場合
 			}else if(oldY < 0 && move_points_y[move_state] < 0){
-				twice = -oldY - -move_points_y[move_state];
+				distance = -oldY - -move_points_y[move_state];
 			//負から正へ行く場合
 			}else if(oldY < 0 && move_points_y[move_state] >= 0){
-				twice =	(move_points_y[move_state] + -oldY);
+				distance =	(move_points_y[move_state] + -oldY);
 			}else{
-				twice = 0;
+				distance = 0;
 			}
-			valY = twice*move_speed;
+			valY = distance*move_speed;
 		}else if(oldY > move_points_y[move_state]){
 			//正から正へ行く場合
 			if(oldY >= 0 && move_points_y[move_state] >= 0){
-				twice = (oldY - move_points_y[move_state]);
+				distance = (oldY - move_points_y[move_state]);
 			//負から負へ行く場合
 			}else if(oldY < 0 && move_points_y[move_state] < 0){
-				twice = (-move_points_y[move_state] - -oldY);
+				distance = (-move_points_y[move_state] - -oldY);
 			//正から負へ行く場合
 			}else if(oldY >= 0 && move_points_y[move_state] < 0){
-				twice =	(-move_points_y[move_state] + oldY);
+				distance =	(-move_points_y[move_state] + oldY);
 			} else {
-				twice = 0;
+				distance = 0;
 			}
-			valY = -(twice*move_speed);
+			valY = -(distance*move_speed);
 		}else{
 
 		}
