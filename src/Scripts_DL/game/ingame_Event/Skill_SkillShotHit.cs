@@ -38,37 +38,37 @@ public class Skill_SkillShotHit : MonoBehaviour
         // 当たったブロックの種類のチェック
         if (_obj.gameObject.GetComponent<BlockInfo>()) { hit_block_type = _obj.GetComponent<BlockInfo>().getBlockType(); }
 
-        if (hit_block_type == 0) // 普通の床
+        if (hit_block_type == (int)GameBase.BlockType.NORMAL_TARGET_BLUE) // 普通の床
         {
             BreakBlock(_obj);
             BreakAction(_obj);
         }
-        else if (hit_block_type == 99) // ゴール
+        else if (hit_block_type == (int)GameBase.BlockType.SPECIAL_TARGET_PURPLE) // ゴール
         {
         }
-        else if (hit_block_type == 1) // 箱
-        {
-            BreakBlock(_obj);
-            BreakAction(_obj);
-        }
-        else if (hit_block_type == 2) // クリスタル
+        else if (hit_block_type == (int)GameBase.BlockType.NORMAL_TARGET_YELLOW) // 箱
         {
             BreakBlock(_obj);
             BreakAction(_obj);
         }
-        else if (hit_block_type == 3) // ポータル
+        else if (hit_block_type == (int)GameBase.BlockType.NORMAL_TARGET_RED) // クリスタル
         {
             BreakBlock(_obj);
             BreakAction(_obj);
         }
-        else if (hit_block_type == 9998) // ダイヤ
+        else if (hit_block_type == (int)GameBase.BlockType.NORMAL_TARGET_GREEN) // ポータル
+        {
+            BreakBlock(_obj);
+            BreakAction(_obj);
+        }
+        else if (hit_block_type == (int)GameBase.BlockType.ITEM_WITHTARGET) // ダイヤ
         {
         }
-        else if (hit_block_type == 9999) // 棘のブロック
+        else if (hit_block_type == (int)GameBase.BlockType.ITEM_NONE) // 棘のブロック
         {
             Destroy(this.gameObject);
         }
-        else if (hit_block_type == 10000) // キャラクタ当たり判定
+        else if (hit_block_type == (int)GameBase.BlockType.OBSTACLE_NOCOLID) // キャラクタ当たり判定
         {
         }
         else if (hit_block_type > 1000 && hit_block_type < 1009) // ブロック反射

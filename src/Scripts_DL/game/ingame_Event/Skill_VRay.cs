@@ -316,35 +316,35 @@ public class Skill_VRay : MonoBehaviour
             hit_y[shot_counter] = hit.point.y;
             IsWeaponClash[shot_counter] = false;
 
-            if (hit_block_type[shot_counter] == 0) // 普通の床
+            if (hit_block_type[shot_counter] == (int)GameBase.BlockType.NORMAL_TARGET_BLUE) // 普通の床
             {
                 isRefrect = ItemBlockBreak(3);
             }
-            else if (hit_block_type[shot_counter] == 99) // ゴール
+            else if (hit_block_type[shot_counter] == (int)GameBase.BlockType.SPECIAL_TARGET_PURPLE) // ゴール
             {
                 LaserViewAdd();
             }
-            else if (hit_block_type[shot_counter] == 1) // 箱（木）
+            else if (hit_block_type[shot_counter] == (int)GameBase.BlockType.NORMAL_TARGET_YELLOW) // 箱（木）
             {
                 isRefrect = ItemBlockBreak(3);
             }
-            else if (hit_block_type[shot_counter] == 2) // 箱（金属）
+            else if (hit_block_type[shot_counter] == (int)GameBase.BlockType.NORMAL_TARGET_RED) // 箱（金属）
             {
                 isRefrect = ItemBlockBreak(4);
             }
-            else if (hit_block_type[shot_counter] == 3) // ポータル
+            else if (hit_block_type[shot_counter] == (int)GameBase.BlockType.NORMAL_TARGET_GREEN) // ポータル
             {
                 isRefrect = ItemBlockBreak(5);
             }
-            else if (hit_block_type[shot_counter] == 9998) // 宝箱
+            else if (hit_block_type[shot_counter] == (int)GameBase.BlockType.ITEM_WITHTARGET) // 宝箱
             {
                 LaserViewAdd();
             }
-            else if (hit_block_type[shot_counter] == 9999) // ゴール
+            else if (hit_block_type[shot_counter] == (int)GameBase.BlockType.ITEM_NONE) // ゴール
             {
                 LaserViewAdd();
             }
-            else if (hit_block_type[shot_counter] == 10000) // キャラクタ当たり判定
+            else if (hit_block_type[shot_counter] == (int)GameBase.BlockType.OBSTACLE_NOCOLID) // キャラクタ当たり判定
             {
             }
             else if (hit_block_type[shot_counter] == 20000) // エフェクトブロック当たり判定
@@ -559,7 +559,7 @@ public class Skill_VRay : MonoBehaviour
                 HitEffectInstantiate_1(i);
             }
             // ルーム移動
-            if (hit_block_type[LaserViewHitShotCount[i]] == 99)
+            if (hit_block_type[LaserViewHitShotCount[i]] == (int)GameBase.BlockType.SPECIAL_TARGET_PURPLE)
             {
                 if (Singleton<GameBase>.GetInstance().getNowRoom() == Singleton<GameBase>.GetInstance().getRoomLimit())
                 {
