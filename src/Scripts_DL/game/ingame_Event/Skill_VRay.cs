@@ -163,8 +163,7 @@ public class Skill_VRay : MonoBehaviour
                     }
                     else
                     {
-						float frameTime = Time.deltaTime;
-                        beat_time += frameTime;
+                        beat_time += Time.deltaTime;
                     }
                 }
                 
@@ -460,9 +459,8 @@ public class Skill_VRay : MonoBehaviour
 
     void ShotEffectInstantiate(int _viewId)
     {
-        float effectPosition_Z = effect_position_Z;
         string effectParam = "EffectShot_RefrectHit";
-        Singleton<GameBase>.GetInstance().GameBase_HitEffect("Prefabs/Game/Human/" + effectParam, this.gameObject.transform, LaserViewShot_x[_viewId], LaserViewShot_y[_viewId], effectPosition_Z, 1f, 1f, 1f, effectParam);
+        Singleton<GameBase>.GetInstance().GameBase_HitEffect("Prefabs/Game/Human/" + effectParam, this.gameObject.transform, LaserViewShot_x[_viewId], LaserViewShot_y[_viewId], effect_position_Z, 1f, 1f, 1f, effectParam);
     }
 
     // 当たった先のブロックを起点にしたヒットエフェクト
@@ -474,8 +472,7 @@ public class Skill_VRay : MonoBehaviour
     // 右足起点
     void HitEffectInstantiate_1(int _viewId)
     {
-        float effectPosition_Z = effect_position_Z;
-        Singleton<GameBase>.GetInstance().GameBase_HitEffect("Prefabs/Game/Human/" + "EffectShot_RefrectHit", this.gameObject.transform, LaserViewHit_x[_viewId], LaserViewHit_y[_viewId], effectPosition_Z, 1f, 1f, 1f, "EffectShot_Hit_01");
+        Singleton<GameBase>.GetInstance().GameBase_HitEffect("Prefabs/Game/Human/" + "EffectShot_RefrectHit", this.gameObject.transform, LaserViewHit_x[_viewId], LaserViewHit_y[_viewId], effect_position_Z, 1f, 1f, 1f, "EffectShot_Hit_01");
     }
 
     void RefrectEffectInstantiate(int _viewId)
