@@ -237,7 +237,7 @@ public class gameSoundBase : Singleton<gameSoundBase>
 
         if (!SaveData.SystemSaveData.BGEnabled) return;
 
-        if ((int)_id >= 9 && (int)_id < 1000)
+        if (_id >= gameSoundBase.bgmID.INGAME_LIMIT && _id < gameSoundBase.bgmID.TITLE)
         {
             _id = gameSoundBase.bgmID.IINGAME_LABORATORY;
         }
