@@ -82,9 +82,7 @@ public class TouchTranslate : MonoBehaviour
 		switch (mTouchStatus)
 		{
 		case TouchStatus.UP:
-			var inputting = false;
-
-			inputting = Input.touchCount == 1;
+			var inputting = Input.touchCount == 1;
 			if (inputting)
 			{
 				var pos = (Vector3)Input.GetTouch(0).position;
@@ -111,7 +109,7 @@ public class TouchTranslate : MonoBehaviour
 			break;
 
 		case TouchStatus.TOUCH:
-			var touching = false;
+			var touchEnded = false;
 			if (Input.touchCount != 1)
 			{
 				mTouchStatusNext = TouchStatus.UP;
@@ -119,9 +117,9 @@ public class TouchTranslate : MonoBehaviour
 			else
 			{
 				var touch = findTouch(Input.touches, mTrackingFinger);
-				touching = touch.phase == TouchPhase.Ended;
+				touchEnded = touch.phase == TouchPhase.Ended;
 				var pos = (Vector3)touch.position;
-				if (touching)
+				if (touchEnded)
 				{
 					Vector3 hitPoint;
 					if (mStationaryTime < 0.075f && getHitPoint(pos, m_TranslateTarget.parent, out hitPoint))
@@ -140,20 +138,19 @@ public class TouchTranslate : MonoBehaviour
 			mTouchStatusNext = TouchStatus.NONE;
 		}
 
-		Vector3 pos2;
-		TouchStatus i = mTouchStatus;
-		if (i != TouchStatus.TOUCH) {
+		Vector3 touchPos;
+		if (mTouchStatus != TouchStatus.TOUCH) {
 		} else {
-			pos2 = findTouch (Input.touches, mTrackingFinger).position;
-			if (pos2 != mLastTouchPos) {
+			touchPos = findTouch (Input.touches, mTrackingFinger).position;
+			if (touchPos != mLastTouchPos) {
 				Vector3 hitPoint;
-				if (getHitPoint (pos2, m_TranslateTarget.parent, out hitPoint)) {
+				if (getHitPoint (touchPos, m_TranslateTarget.parent, out hitPoint)) {
 					m_TranslateTarget.Translate (Vector3.Scale (hitPoint - mLastPos, m_Factor));
 					mLastPos = hitPoint;
 				}
 
 				// 移動量記録
-				mTotalDelta += (mLastTouchPos - (Vector3)pos2).magnitude;
+				mTotalDelta += (mLastTouchPos - touchPos).magnitude;
 				// 一定距離以上なら、移動中と判定
 				if (mTotalDelta > m_DragStartThreshold) {
 					mDragStarted = true;
@@ -161,7 +158,7 @@ public class TouchTranslate : MonoBehaviour
 
 				mStationaryTime = 0.0f;
 
-				mLastTouchPos = pos2;
+				mLastTouchPos = touchPos;
 			} else {
 
 				mStationaryTime += Time.deltaTime;
