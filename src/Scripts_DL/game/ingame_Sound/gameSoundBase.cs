@@ -242,17 +242,17 @@ public class gameSoundBase : Singleton<gameSoundBase>
             _id = gameSoundBase.bgmID.IINGAME_LABORATORY;
         }
 
-        int bgmID = (int)_id;
+        int bgmIDValue = (int)_id;
         
         // プレイ中なら同様のファイル名は、BGMを開始しない
-        if (nowBGMID == bgmID && IsBgmPlaying){
+        if (nowBGMID == bgmIDValue && IsBgmPlaying){
             
         }
         else {
             if (!!bgmObj) { Destroy(bgmObj); }
-            bgmObj = SoundBase_Instantiate(SOUNDBASE_DIR + "BGM/BGM" + bgmID, "BGM" + bgmID);
+            bgmObj = SoundBase_Instantiate(SOUNDBASE_DIR + "BGM/BGM" + bgmIDValue, "BGM" + bgmIDValue);
             bgmObj.audio.Play();
-            nowBGMID = bgmID;
+            nowBGMID = bgmIDValue;
         }
 
         IsBgmPlaying = true;
