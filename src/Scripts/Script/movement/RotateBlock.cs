@@ -19,7 +19,7 @@ public class RotateBlock : MonoBehaviour {
 
 	public bool IsWait;
 
-	private float sa;
+	private float stepAngle;
 
 	// Use this for initialization
 	void Start () {
@@ -53,9 +53,9 @@ public class RotateBlock : MonoBehaviour {
 		while(!IsBlockMove){
 			yield return new WaitForSeconds(GameBase.GetInstance().getSlowWait());
 			if(GameBase.GetInstance().getIsBlockMove() && IsRotation){
-				sa = SecondAngle*Time.deltaTime;
-				move_angle += sa;
-				move_wait += sa;
+				stepAngle = SecondAngle*Time.deltaTime;
+				move_angle += stepAngle;
+				move_wait += stepAngle;
 
 				//	停めたい角度まで行ったらストップ
 				if(IsWait){
@@ -72,7 +72,7 @@ public class RotateBlock : MonoBehaviour {
 						move_angle = 0;
 					}
 				}
-				gameObject.transform.RotateAround(gameObject.transform.position, gameObject.transform.forward, sa);
+				gameObject.transform.RotateAround(gameObject.transform.position, gameObject.transform.forward, stepAngle);
 			}
 		}
 	}
@@ -80,12 +80,12 @@ public class RotateBlock : MonoBehaviour {
 	private bool CheckWaitAngle(float _move_wait){
 		if(SecondAngle > 0){
 			if(_move_wait >= WaitAngle){
-				sa = (sa - (move_wait - WaitAngle));
+				stepAngle = (stepAngle - (move_wait - WaitAngle));
 				return true;
 			}
 		}else if(SecondAngle < 0){
 			if(-_move_wait >= WaitAngle){
-				sa = (sa + ((-move_wait) - WaitAngle));
+				stepAngle = (stepAngle + ((-move_wait) - WaitAngle));
 				return true;
 			}
 		}else{
