@@ -63,9 +63,9 @@ public class World_HartUI : MonoBehaviour
 
 	void setRestTime(float sec)
 	{
-		int totalMinutes = Mathf.FloorToInt(sec);
-		int minutes = totalMinutes / 60;
-		int seconds = totalMinutes % 60;
+		int totalSeconds = Mathf.FloorToInt(sec);
+		int minutes = totalSeconds / 60;
+		int seconds = totalSeconds % 60;
 
 		m_LabelTime.text = string.Format("{0:D2}:{1:D2}", minutes, seconds);
 	}
