@@ -78,7 +78,7 @@ public class StageResult_iPad : ResizeForiPad {
 	private void SetRightInfoBG( exSpriteBorder border){
 		if( border == null)		return;
 		
-		border.width = (int)600;
+		border.width = 600;
 		border.Commit();
 	}
 
