@@ -23,9 +23,9 @@ public class RewardListModel : BaseModel<RewardListModel>
     public RewardModel getReward (int clearCount)
     {
         RewardModel resultRewardModel = new RewardModel ();
-        foreach (RewardModel tmpreward in this.data) {
-            if (tmpreward.clearCount == clearCount) {
-                resultRewardModel = tmpreward;
+        foreach (RewardModel reward in this.data) {
+            if (reward.clearCount == clearCount) {
+                resultRewardModel = reward;
                 break;
             }
         }
@@ -38,16 +38,16 @@ public class RewardListModel : BaseModel<RewardListModel>
         if (this.data == null) {
             return null;
         }
-        int nextReward = clearCount + 1;
-        RewardModel tmpModel = this.data.Find (delegate (RewardModel tmp) {
-            return tmp.clearCount == nextReward;
+        int nextClearCount = clearCount + 1;
+        RewardModel nextReward = this.data.Find (delegate (RewardModel reward) {
+            return reward.clearCount == nextClearCount;
         }
 
         );
-        if (tmpModel == null && this.data != null) {
+        if (nextReward == null && this.data != null) {
             return this.getDefaultRewards ();
         }
-        return tmpModel;
+        return nextReward;
     }
 
     //次の報酬を取得する
@@ -56,15 +56,15 @@ public class RewardListModel : BaseModel<RewardListModel>
         if (this.data == null) {
             return null;
         }
-        RewardModel tmpModel = this.data.Find (delegate (RewardModel reward) {
+        RewardModel nextReward = this.data.Find (delegate (RewardModel reward) {
             return reward.clearCount > clearCount;
         }
 
         );
-        if (tmpModel == null && this.data != null) {
+        if (nextReward == null && this.data != null) {
             return this.getDefaultRewards ();
         }
-        return tmpModel;
+        return nextReward;
     }
 
     //次の報酬のクリア数を取得
@@ -73,16 +73,15 @@ public class RewardListModel : BaseModel<RewardListModel>
         if (this.data == null) {
             return -1;
         }
-        RewardModel tmpModel = null;
-        tmpModel = this.data.Find (delegate (RewardModel reward) {
+        RewardModel nextReward = this.data.Find (delegate (RewardModel reward) {
             return reward.clearCount > clearCount;
         }
 
         );
-        if (tmpModel == null) {
+        if (nextReward == null) {
             return - 1;
         }
-        return tmpModel.clearCount;
+        return nextReward.clearCount;
     }
 
     public string GetNextRewardName (int clearCount)
@@ -90,16 +89,15 @@ public class RewardListModel : BaseModel<RewardListModel>
         if (this.data == null) {
             return "None";
         }
-        RewardModel tmpModel = null;
-        tmpModel = this.data.Find (delegate (RewardModel reward) {
+        RewardModel nextReward = this.data.Find (delegate (RewardModel reward) {
             return reward.clearCount > clearCount;
         }
 
         );
-        if (tmpModel == null) {
+        if (nextReward == null) {
             return "None";
         }
-        return tmpModel.rewardName;
+        return nextReward.rewardName;
     }
 
     //次の報酬がnull以外の場合Trueを返す
@@ -108,12 +106,11 @@ public class RewardListModel : BaseModel<RewardListModel>
         if (this.data == null) {
             return false;
         }
-        RewardModel tmpModel = null;
-        tmpModel = this.data.Find (delegate (RewardModel reward) {
+        RewardModel nextReward = this.data.Find (delegate (RewardModel reward) {
             return reward.clearCount > clearCount;
         }
 
         );
-        return tmpModel != null;
+        return nextReward != null;
     }
 }
