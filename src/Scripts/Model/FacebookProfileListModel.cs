@@ -18,11 +18,11 @@ public class FacebookProfileListModel : BaseModel<FacebookProfileListModel>, IEn
 
 	IEnumerator IEnumerable.GetEnumerator()
 	{
-		return (profiles as IEnumerable).GetEnumerator();
+		return profiles.GetEnumerator();
 	}
 
 	public IEnumerator<FacebookProfileModel> GetEnumerator()
 	{
-		return (profiles as IEnumerable<FacebookProfileModel>).GetEnumerator();
+		return profiles.GetEnumerator();
 	}
 }

@@ -16,12 +16,12 @@ public class FacebookUserListModel : BaseModel<FacebookUserListModel>, IEnumerab
 
 	IEnumerator IEnumerable.GetEnumerator()
 	{
-		return (users as IEnumerable).GetEnumerator();
+		return users.GetEnumerator();
 	}
 
 	public IEnumerator<FacebookUserModel> GetEnumerator()
 	{
-		return (users as IEnumerable<FacebookUserModel>).GetEnumerator();
+		return users.GetEnumerator();
 	}
 
 	public FacebookUserModel GetFacebookUser(string facebookAccount)

@@ -14,11 +14,11 @@ public class PresentListModel : BaseModel<PresentListModel>, IEnumerable<Present
 
     IEnumerator IEnumerable.GetEnumerator ()
     {
-        return (this.presents as IEnumerable).GetEnumerator ();
+        return this.presents.GetEnumerator ();
     }
 
     public IEnumerator<PresentModel> GetEnumerator ()
     {
-        return (this.presents as IEnumerable<PresentModel>).GetEnumerator ();
+        return this.presents.GetEnumerator ();
     }
 }

@@ -14,12 +14,12 @@ public class StageRankingListModel : BaseModel<StageRankingListModel>, IEnumerab
 	
 	IEnumerator IEnumerable.GetEnumerator()
 	{
-		return (rankings as IEnumerable).GetEnumerator();
+		return rankings.GetEnumerator();
 	}
 	
 	public IEnumerator<StageRankingModel> GetEnumerator()
 	{
-		return (rankings as IEnumerable<StageRankingModel>).GetEnumerator();
+		return rankings.GetEnumerator();
 	}
 	
 	public StageRankingModel this[string facebookAccount]
