@@ -127,9 +127,9 @@ public class StageResult_iPad : ResizeForiPad {
 
 		// 手に入ったアイテムサイズの位置変更
 		if( refMoneyObject == null) return;
-		Vector3 movePos2 = refMoneyObject.transform.localPosition;
-		movePos2.x = 50.0f;
-		refMoneyObject.transform.localPosition = movePos2;
+		Vector3 moneyPos = refMoneyObject.transform.localPosition;
+		moneyPos.x = 50.0f;
+		refMoneyObject.transform.localPosition = moneyPos;
 		Vector3 newScale = refMoneyObject.transform.localScale;
 		newScale.x = newScale.y = newScale.z = 0.95f;
 		refMoneyObject.transform.localScale = newScale;
