@@ -103,16 +103,16 @@ public class MoveBlock : MonoBehaviour {
 
 	private int checkIsTraceColor(){
 		int esc_count = 0;
-		if(SkillController.GetInstance().getIsBlockBreakerParam()[2] && (gameObject.GetComponent<BlockInfo>().getBlockType() == 1)){
+		if(SkillController.GetInstance().getIsBlockBreakerParam()[2] && (gameObject.GetComponent<BlockInfo>().getBlockType() == (int)GameBase.BlockType.NORMAL_TARGET_YELLOW)){
 			esc_count+=1;
 		}
-		if(SkillController.GetInstance().getIsBlockBreakerParam()[3] && (gameObject.GetComponent<BlockInfo>().getBlockType() == 2)){
+		if(SkillController.GetInstance().getIsBlockBreakerParam()[3] && (gameObject.GetComponent<BlockInfo>().getBlockType() == (int)GameBase.BlockType.NORMAL_TARGET_RED)){
 			esc_count+=1;
 		}
-		if(SkillController.GetInstance().getIsBlockBreakerParam()[4] && (gameObject.GetComponent<BlockInfo>().getBlockType() == 3)){
+		if(SkillController.GetInstance().getIsBlockBreakerParam()[4] && (gameObject.GetComponent<BlockInfo>().getBlockType() == (int)GameBase.BlockType.NORMAL_TARGET_GREEN)){
 			esc_count+=1;
 		}
-		if(SkillController.GetInstance().getIsBlockBreakerParam()[1] && (gameObject.GetComponent<BlockInfo>().getBlockType() == 0)){
+		if(SkillController.GetInstance().getIsBlockBreakerParam()[1] && (gameObject.GetComponent<BlockInfo>().getBlockType() == (int)GameBase.BlockType.NORMAL_TARGET_BLUE)){
 			esc_count+=1;
 		}
 		return esc_count;
@@ -156,7 +156,7 @@ public class MoveBlock : MonoBehaviour {
 					}else{
 						//GameBaseゲームスタート送信用フラグの値が真ではなかった場合
 						//GameBaseゲームスタート送信用フラグの値がクラッシュフラグだった場合
-						if(GameBase.GetInstance().getIsBlockClash() && !IsClash && getBlockType() != 10000){
+						if(GameBase.GetInstance().getIsBlockClash() && !IsClash && getBlockType() != (int)GameBase.BlockType.OBSTACLE_NOCOLID){
 							//ゲーム崩壊攻撃を受けたという事にする
 							IsClash = true;
 							ClashBlock();
@@ -284,7 +284,7 @@ public class MoveBlock : MonoBehaviour {
 							ChangeAction();
 						}
 					}else{
-						if(GameBase.GetInstance().getIsBlockClash() && !IsClash && getBlockType() != 10000){
+						if(GameBase.GetInstance().getIsBlockClash() && !IsClash && getBlockType() != (int)GameBase.BlockType.OBSTACLE_NOCOLID){
 							IsClash = true;
 							ClashBlock();
 						}
@@ -346,10 +346,10 @@ public class MoveBlock : MonoBehaviour {
 	private void MoveActionChange(){
 		IsXmoveComplete = false;
 		IsYmoveComplete = false;
-		float twice = 0f;
+		float distance = 0f;
 		float valX = 0f;
 
-		twice = 0f;
+		distance = 0f;
 		float valY = 0f;
 		float oldX = move_points_x[move_state];
 		float oldY = move_points_y[move_state];
@@ -363,31 +363,31 @@ public class MoveBlock : MonoBehaviour {
 		if(oldX < move_points_x[move_state]){
 			//正から正へ行く場合
 			if(oldX >= 0 && move_points_x[move_state] >= 0){
-				twice = move_points_x[move_state] - oldX;
+				distance = move_points_x[move_state] - oldX;
 			//負から負へ行く場合
 			}else if(oldX < 0 && move_points_x[move_state] < 0){
-				twice = -oldX - -move_points_x[move_state];
+				distance = -oldX - -move_points_x[move_state];
 			//負から正へ行く場合
 			}else if(oldX < 0 && move_points_x[move_state] >= 0){
-				twice =	(move_points_x[move_state] + -oldX);
+				distance =	(move_points_x[move_state] + -oldX);
 			} else {
-				twice = 0;
+				distance = 0;
 			}
-			valX = twice*move_speed;
+			valX = distance*move_speed;
 		}else if(oldX > move_points_x[move_state]){
 			//正から正へ行く場合
 			if(oldX >= 0 && move_points_x[move_state] >= 0){
-				twice = (oldX - move_points_x[move_state]);
+				distance = (oldX - move_points_x[move_state]);
 			//負から負へ行く場合
 			}else if(oldX < 0 && move_points_x[move_state] < 0){
-				twice = (-move_points_x[move_state] - -oldX);
+				distance = (-move_points_x[move_state] - -oldX);
 			//正から負へ行く場合
 			}else if(oldX >= 0 && move_points_x[move_state] < 0){
-				twice =	(-move_points_x[move_state] + oldX);
+				distance =	(-move_points_x[move_state] + oldX);
 			} else {
-				twice = 0;
+				distance = 0;
 			}
-			valX = -(twice*move_speed);
+			valX = -(distance*move_speed);
 		}else{
 
 		}
@@ -397,31 +397,31 @@ public class MoveBlock : MonoBehaviour {
 		if(oldY < move_points_y[move_state]){
 			//正から正へ行く場合
 			if(oldY >= 0 && move_points_y[move_state] >= 0){
-				twice = move_points_y[move_state] - oldY;
+				distance = move_points_y[move_state] - oldY;
 			//負から負へ行く場合
 			}else if(oldY < 0 && move_points_y[move_state] < 0){
-				twice = -oldY - -move_points_y[move_state];
+				distance = -oldY - -move_points_y[move_state];
 			//負から正へ行く場合
 			}else if(oldY < 0 && move_points_y[move_state] >= 0){
-				twice =	(move_points_y[move_state] + -oldY);
+				distance =	(move_points_y[move_state] + -oldY);
 			}else{
-				twice = 0;
+				distance = 0;
 			}
-			valY = twice*move_speed;
+			valY = distance*move_speed;
 		}else if(oldY > move_points_y[move_state]){
 			//正から正へ行く場合
 			if(oldY >= 0 && move_points_y[move_state] >= 0){
-				twice = (oldY - move_points_y[move_state]);
+				distance = (oldY - move_points_y[move_state]);
 			//負から負へ行く場合
 			}else if(oldY < 0 && move_points_y[move_state] < 0){
-				twice = (-move_points_y[move_state] - -oldY);
+				distance = (-move_points_y[move_state] - -oldY);
 			//正から負へ行く場合
 			}else if(oldY >= 0 && move_points_y[move_state] < 0){
-				twice =	(-move_points_y[move_state] + oldY);
+				distance =	(-move_points_y[move_state] + oldY);
 			} else {
-				twice = 0;
+				distance = 0;
 			}
-			valY = -(twice*move_speed);
+			valY = -(distance*move_speed);
 		}else{
 
 		}

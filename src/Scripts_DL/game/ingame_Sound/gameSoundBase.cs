@@ -237,22 +237,22 @@ public class gameSoundBase : Singleton<gameSoundBase>
 
         if (!SaveData.SystemSaveData.BGEnabled) return;
 
-        if ((int)_id >= 9 && (int)_id < 1000)
+        if (_id >= gameSoundBase.bgmID.INGAME_LIMIT && _id < gameSoundBase.bgmID.TITLE)
         {
             _id = gameSoundBase.bgmID.IINGAME_LABORATORY;
         }
 
-        int bgmID = (int)_id;
+        int bgmIDValue = (int)_id;
         
         // プレイ中なら同様のファイル名は、BGMを開始しない
-        if (nowBGMID == bgmID && IsBgmPlaying){
+        if (nowBGMID == bgmIDValue && IsBgmPlaying){
             
         }
         else {
             if (!!bgmObj) { Destroy(bgmObj); }
-            bgmObj = SoundBase_Instantiate(SOUNDBASE_DIR + "BGM/BGM" + bgmID, "BGM" + bgmID);
+            bgmObj = SoundBase_Instantiate(SOUNDBASE_DIR + "BGM/BGM" + bgmIDValue, "BGM" + bgmIDValue);
             bgmObj.audio.Play();
-            nowBGMID = bgmID;
+            nowBGMID = bgmIDValue;
         }
 
         IsBgmPlaying = true;
