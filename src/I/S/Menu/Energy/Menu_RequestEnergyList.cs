@@ -21,7 +21,7 @@ public class Menu_RequestEnergyList : MenuBase
 		API_FriendRequiredList.Connect(delegate(FacebookRequiredListModel result)
 		{
 			mFriendsAll = (from f in ModelCacheHelper.GetFacebookFriendsProfile()
-			select (f)).ToList();
+			select f).ToList();
 			mFriendsRequired = result.requiredList;
 			GetComponentInChildren<UI_TitleBar_Instantiate>().StartAnimation();
 			createList(mFriendsAll);
@@ -30,7 +30,7 @@ public class Menu_RequestEnergyList : MenuBase
 			Close();
 		}));
 		ControllerEnabled = false;
-		if ((UnityEngine.Object)Singleton<CameraImageEffect>.Instance != (UnityEngine.Object)null)
+		if (Singleton<CameraImageEffect>.Instance != null)
 		{
 			Singleton<CameraImageEffect>.Instance.StartBlur();
 		}
@@ -39,23 +39,23 @@ public class Menu_RequestEnergyList : MenuBase
 	private void createList(IEnumerable<FacebookProfileModel> list)
 	{
 		m_ScrollView.Clear();
-		int num = 0;
+		int index = 0;
 		foreach (FacebookProfileModel user in list)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(m_CellPrefab) as GameObject;
-			gameObject.name = user.uid.ToString();
-			Cell_RequestEnergy component = gameObject.GetComponent<Cell_RequestEnergy>();
-			component.ButtonRequest.CallBackClass = this;
-			component.ButtonRequest.gameObject.tag = "ButtonRequestEnergy";
-			component.SetName(user.name);
-			component.RefreshFacebookIcon(user.uid.ToString());
-			m_ScrollView.AddItem(gameObject);
+			GameObject cellObject = Instantiate(m_CellPrefab) as GameObject;
+			cellObject.name = user.uid.ToString();
+			Cell_RequestEnergy cell = cellObject.GetComponent<Cell_RequestEnergy>();
+			cell.ButtonRequest.CallBackClass = this;
+			cell.ButtonRequest.gameObject.tag = "ButtonRequestEnergy";
+			cell.SetName(user.name);
+			cell.RefreshFacebookIcon(user.uid.ToString());
+			m_ScrollView.AddItem(cellObject);
 			if (mFriendsRequired.Find((string uid) => uid == user.uid) != null)
 			{
 				makeCellRequired(user.uid);
 			}
-			gameObject.GetComponent<UIAnim_ListSlideIn>().waitFrame = num * 2 + 5;
-			num++;
+			cellObject.GetComponent<UIAnim_ListSlideIn>().waitFrame = index * 2 + 5;
+			index++;
 		}
 		ControllerEnabled = true;
 		Singleton<ConnectingAnimation>.Instance.EndAnimation();
@@ -63,7 +63,7 @@ public class Menu_RequestEnergyList : MenuBase
 
 	public override void OnButtonPressed(EX2D_Button iButton)
 	{
-		switch (((UnityEngine.Object)iButton).name)
+		switch (iButton.name)
 		{
 		case BackKeyName:
 		case "btn_close":
@@ -75,8 +75,8 @@ public class Menu_RequestEnergyList : MenuBase
 			break;
 		case "text_search":
 		{
-			EX2D_TextField component2 = iButton.gameObject.GetComponent<EX2D_TextField>();
-			component2.Open(delegate(Keyboard.RESULT result, string text)
+			EX2D_TextField textField = iButton.gameObject.GetComponent<EX2D_TextField>();
+			textField.Open(delegate(Keyboard.RESULT result, string text)
 			{
 				if (string.IsNullOrEmpty(text))
 				{
@@ -92,13 +92,13 @@ public class Menu_RequestEnergyList : MenuBase
 		default:
 			if (iButton.gameObject.tag == "ButtonRequestEnergy")
 			{
-				Cell_RequestEnergy componentInParents = iButton.gameObject.GetComponentInParents<Cell_RequestEnergy>();
-				string arg = componentInParents.gameObject.name;
-				requestEnergy(arg);
+				Cell_RequestEnergy cell = iButton.gameObject.GetComponentInParents<Cell_RequestEnergy>();
+				string friendId = cell.gameObject.name;
+				requestEnergy(friendId);
 			}
 			else
 			{
-				Debug.Log(((UnityEngine.Object)iButton).name);
+				Debug.Log(iButton.name);
 			}
 			break;
 		}
@@ -117,7 +117,7 @@ public class Menu_RequestEnergyList : MenuBase
 		API_FriendRequire.Connect(friendId, delegate
 		{
 			makeCellRequired(friendId);
-			FacebookPostRequestHelper.PostRequestEnergy(new string[1]
+			FacebookPostRequestHelper.PostRequestEnergy(new string[]
 			{
 				friendId
 			}, delegate(bool posted)
@@ -153,10 +153,10 @@ public class Menu_RequestEnergyList : MenuBase
 
 	private void makeCellRequired(string uid)
 	{
-		GameObject gameObject = m_ScrollView.Items.FirstOrDefault((GameObject go) => ((UnityEngine.Object)go).name == uid);
-		if ((UnityEngine.Object)gameObject != (UnityEngine.Object)null)
+		GameObject cellObject = m_ScrollView.Items.FirstOrDefault((GameObject go) => go.name == uid);
+		if (cellObject != null)
 		{
-			gameObject.GetComponentInChildren<EX2D_Button>().Disable();
+			cellObject.GetComponentInChildren<EX2D_Button>().Disable();
 		}
 	}
 }

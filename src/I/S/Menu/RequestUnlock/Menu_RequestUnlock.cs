@@ -61,16 +61,16 @@ public class Menu_RequestUnlock : MenuBase
 		Debug.Log("request unlock world: " + mWorldId);
 		ControllerEnabled = false;
 		WorldListModel worldList = ModelCacheHelper.GetWorldList();
-		if ((UnityEngine.Object)Singleton<CameraImageEffect>.Instance != (UnityEngine.Object)null && mWorldId < worldList.Last.id)
+		if (Singleton<CameraImageEffect>.Instance != null && mWorldId < worldList.Last.id)
 		{
 			Singleton<CameraImageEffect>.Instance.StartBlur();
 		}
 		if (mWorldId >= worldList.Last.id)
 		{
 			Singleton<CommonFade>.Instance.FadeOut(FadeEnd);
-			base.transform.Find("Center").gameObject.SetActive(false);
-			base.transform.Find("Left").gameObject.SetActive(false);
-			base.transform.Find("Right").gameObject.SetActive(false);
+			transform.Find("Center").gameObject.SetActive(false);
+			transform.Find("Left").gameObject.SetActive(false);
+			transform.Find("Right").gameObject.SetActive(false);
 			m_BGSprite.gameObject.SetActive(false);
 			Singleton<DialogManager>.GetInstance().Open<Dialog_WaitForUpdate>(mWorldId, delegate
 			{
@@ -148,15 +148,15 @@ public class Menu_RequestUnlock : MenuBase
 	private void InitStarUI(WorldUnlockInfoModel result)
 	{
 		m_LabelStars.text = result.myStar.ToString() + "/" + result.maxStar;
-		int num = result.maxStar - result.myStar;
+		int starsNeeded = result.maxStar - result.myStar;
 		string text = Singleton<LocalizedTextManager>.GetInstance()[Message.Common_msg.WORLD_STAR_REQ];
-		text = ((num <= 1) ? text.Replace("(s)", string.Empty) : text.Replace("(s)", "s"));
-		m_LabelStarRequired.text = ((num > 0) ? string.Format(text, num) : Singleton<LocalizedTextManager>.GetInstance()[Message.Common_msg.WORLD_STAR_UNLOCK]);
+		text = ((starsNeeded <= 1) ? text.Replace("(s)", string.Empty) : text.Replace("(s)", "s"));
+		m_LabelStarRequired.text = ((starsNeeded > 0) ? string.Format(text, starsNeeded) : Singleton<LocalizedTextManager>.GetInstance()[Message.Common_msg.WORLD_STAR_UNLOCK]);
 		if (result.myStar < result.maxStar)
 		{
-			EX2D_Button[] componentsInChildren = base.gameObject.GetComponentsInChildren<EX2D_Button>();
-			EX2D_Button eX2D_Button = componentsInChildren.FirstOrDefault((EX2D_Button n) => ((UnityEngine.Object)n).name == "btn_star");
-			eX2D_Button.Disable();
+			EX2D_Button[] buttons = gameObject.GetComponentsInChildren<EX2D_Button>();
+			EX2D_Button starButton = buttons.FirstOrDefault((EX2D_Button n) => n.name == "btn_star");
+			starButton.Disable();
 		}
 	}
 
@@ -166,7 +166,7 @@ public class Menu_RequestUnlock : MenuBase
 
 	public override void OnButtonPressed(EX2D_Button iButton)
 	{
-		switch (((UnityEngine.Object)iButton).name)
+		switch (iButton.name)
 		{
 		case BackKeyName:
 		case "btn_close":
@@ -174,7 +174,7 @@ public class Menu_RequestUnlock : MenuBase
 			closeWithoutUnlock();
 			break;
 		default:
-			Debug.Log(((UnityEngine.Object)iButton).name);
+			Debug.Log(iButton.name);
 			break;
 		case "btn_buy":
 			Singleton<gameSoundBase>.Instance.PlaySE(gameSoundBase.seID.OK, 9999);

@@ -31,7 +31,7 @@ public class Menu_RequestUnlockList : MenuBase
 			worldId = worldId,
 			unlockApprover = unlockApprover
 		}, onClose);
-		if ((UnityEngine.Object)Singleton<CameraImageEffect>.Instance != (UnityEngine.Object)null)
+		if (Singleton<CameraImageEffect>.Instance != null)
 		{
 			Singleton<CameraImageEffect>.Instance.StartBlur();
 		}
@@ -44,31 +44,31 @@ public class Menu_RequestUnlockList : MenuBase
 		mWorldId = openArgs.worldId;
 		mUnlockApprover = openArgs.unlockApprover;
 		mFriendsAll = (from f in ModelCacheHelper.GetFacebookFriendsProfile()
-		select (f)).ToList();
+		select f).ToList();
 		GetComponentInChildren<UI_TitleBar_Instantiate>().StartAnimation();
 		createList(mFriendsAll);
 	}
 
-	private void createList(IEnumerable<FacebookProfileModel> result)
+	private void createList(IEnumerable<FacebookProfileModel> list)
 	{
 		m_ScrollView.Clear();
-		int num = 0;
-		foreach (FacebookProfileModel item in result)
+		int index = 0;
+		foreach (FacebookProfileModel user in list)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(m_CellPrefab) as GameObject;
-			gameObject.name = item.uid.ToString();
-			Cell_RequestEnergy component = gameObject.GetComponent<Cell_RequestEnergy>();
-			component.ButtonRequest.CallBackClass = this;
-			component.ButtonRequest.gameObject.tag = "ButtonRequestEnergy";
-			component.SetName(item.name);
-			component.RefreshFacebookIcon(item.uid.ToString());
-			m_ScrollView.AddItem(gameObject);
-			gameObject.GetComponent<UIAnim_ListSlideIn>().waitFrame = num * 2 + 10;
-			num++;
+			GameObject cellObject = Instantiate(m_CellPrefab) as GameObject;
+			cellObject.name = user.uid.ToString();
+			Cell_RequestEnergy cell = cellObject.GetComponent<Cell_RequestEnergy>();
+			cell.ButtonRequest.CallBackClass = this;
+			cell.ButtonRequest.gameObject.tag = "ButtonRequestEnergy";
+			cell.SetName(user.name);
+			cell.RefreshFacebookIcon(user.uid.ToString());
+			m_ScrollView.AddItem(cellObject);
+			cellObject.GetComponent<UIAnim_ListSlideIn>().waitFrame = index * 2 + 10;
+			index++;
 		}
-		foreach (string item2 in mUnlockApprover)
+		foreach (string approverId in mUnlockApprover)
 		{
-			makeCellRequested(item2);
+			makeCellRequested(approverId);
 		}
 		ControllerEnabled = true;
 		Singleton<ConnectingAnimation>.Instance.EndAnimation();
@@ -76,7 +76,7 @@ public class Menu_RequestUnlockList : MenuBase
 
 	public override void OnButtonPressed(EX2D_Button iButton)
 	{
-		switch (((UnityEngine.Object)iButton).name)
+		switch (iButton.name)
 		{
 		case BackKeyName:
 		case "btn_close":
@@ -88,8 +88,8 @@ public class Menu_RequestUnlockList : MenuBase
 			break;
 		case "text_search":
 		{
-			EX2D_TextField component2 = iButton.gameObject.GetComponent<EX2D_TextField>();
-			component2.Open(delegate(Keyboard.RESULT result, string text)
+			EX2D_TextField textField = iButton.gameObject.GetComponent<EX2D_TextField>();
+			textField.Open(delegate(Keyboard.RESULT result, string text)
 			{
 				if (string.IsNullOrEmpty(text))
 				{
@@ -105,13 +105,13 @@ public class Menu_RequestUnlockList : MenuBase
 		default:
 			if (iButton.gameObject.tag == "ButtonRequestEnergy")
 			{
-				Cell_RequestEnergy componentInParents = iButton.gameObject.GetComponentInParents<Cell_RequestEnergy>();
-				string arg = componentInParents.gameObject.name;
-				requestUnlock(arg);
+				Cell_RequestEnergy cell = iButton.gameObject.GetComponentInParents<Cell_RequestEnergy>();
+				string friendId = cell.gameObject.name;
+				requestUnlock(friendId);
 			}
 			else
 			{
-				Debug.Log(((UnityEngine.Object)iButton).name);
+				Debug.Log(iButton.name);
 			}
 			break;
 		}
@@ -127,7 +127,7 @@ public class Menu_RequestUnlockList : MenuBase
 	{
 		ControllerEnabled = false;
 		beginConnectingAnimation();
-		FacebookPostRequestHelper.PostRequestUnlock(new string[1]
+		FacebookPostRequestHelper.PostRequestUnlock(new string[]
 		{
 			friendId
 		}, mWorldId, delegate(bool posted)
@@ -159,10 +159,10 @@ public class Menu_RequestUnlockList : MenuBase
 
 	private void makeCellRequested(string uid)
 	{
-		GameObject gameObject = m_ScrollView.Items.FirstOrDefault((GameObject go) => ((UnityEngine.Object)go).name == uid);
-		if ((UnityEngine.Object)gameObject != (UnityEngine.Object)null)
+		GameObject cellObject = m_ScrollView.Items.FirstOrDefault((GameObject go) => go.name == uid);
+		if (cellObject != null)
 		{
-			gameObject.GetComponentInChildren<EX2D_Button>().Disable();
+			cellObject.GetComponentInChildren<EX2D_Button>().Disable();
 		}
 	}
 }
