@@ -92,8 +92,8 @@ public class TutorialWorld_Main : EX2D_GUIController
 		}
 
         int next = stageData.nextStage;
-        TutorialMapCamera tmc = this.GetComponent<TutorialMapCamera>();
-        tmc.SetStageTutorialCameraMoving(RootMovePoint(next), NextTargetUnlock);
+        TutorialMapCamera mapCamera = this.GetComponent<TutorialMapCamera>();
+        mapCamera.SetStageTutorialCameraMoving(RootMovePoint(next), NextTargetUnlock);
     }
 
     void NextTargetUnlock()
@@ -188,8 +188,8 @@ public class TutorialWorld_Main : EX2D_GUIController
 
 			go.SetLayerRecursively(Layer.Map);
 
-			var eB = go.GetComponent<EX2D_Button>();
-			eB.CallBackClass = this;
+			var button = go.GetComponent<EX2D_Button>();
+			button.CallBackClass = this;
 
 			int starCount = TutorialSaveData.LoadTutorialStageStarCount(i + 1);
 			SetTargetButtonParam(go.GetComponent<StageButton>(),i,starCount);
@@ -229,7 +229,7 @@ public class TutorialWorld_Main : EX2D_GUIController
 
 		go.SetLayerRecursively(Layer.Map);
 
-		EX2D_Button button = go.gameObject.GetComponent<EX2D_Button>();
+		EX2D_Button button = go.GetComponent<EX2D_Button>();
 		if (button != null) {
 			button.CallBackClass = this;
 		}
@@ -338,14 +338,14 @@ public class TutorialWorld_Main : EX2D_GUIController
 		{
 			//ボタンにセットした番号
 			var name = iButton.name.Replace("Target:",string.Empty);
-			int num = -1;
-			int.TryParse(name,out num);
+			int stageNumber = -1;
+			int.TryParse(name,out stageNumber);
 
             Singleton<gameSoundBase>.GetInstance().PlaySE(gameSoundBase.seID.BTN_START, 9999, false);
-			if (num == stageData.nextStage + 1)
+			if (stageNumber == stageData.nextStage + 1)
 			{
-				var menu = Singleton<MenuManager>.Instance.Open<Menu_StageInfo>(num, null) as Menu_StageInfo;
-				menu.GetComponent<Tutorial_StageInfo>().SetStageInfo(menu, num);
+				var menu = Singleton<MenuManager>.Instance.Open<Menu_StageInfo>(stageNumber, null) as Menu_StageInfo;
+				menu.GetComponent<Tutorial_StageInfo>().SetStageInfo(menu, stageNumber);
 			}
 		}
     }

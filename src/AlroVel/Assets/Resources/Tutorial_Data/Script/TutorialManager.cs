@@ -66,7 +66,7 @@ public class TutorialManager : Singleton<TutorialManager>
 	{
 		nowTutorialStep ++;
 
-		if (nowTutorialStep > 12)
+		if (nowTutorialStep > (int)Tutorial.TutorialStep.TutorialEnd)
         {
             return;
         }
@@ -79,17 +79,17 @@ public class TutorialManager : Singleton<TutorialManager>
 	public void CheckTutorialStep()
 	{
 		Debug.Log("CheckTutorialStep:" + SceneTutorial.TutorialDebugDisp(NowTutorialStepID.ToString()));
-		var adon = ExecuteTutorial().FirstOrDefault(arg =>{
+		var tutorialAction = ExecuteTutorial().FirstOrDefault(arg =>{
 			return (int)arg.key == nowTutorialStep;
 		});
 
-		if(adon == null)
+		if(tutorialAction == null)
 		{
 			Debug.LogWarning("Tutorial Action: null");
 
 			return;
 		}
-		adon.action();
+		tutorialAction.action();
 	}
 
 	class TutorialAction

@@ -10,11 +10,11 @@ public static class TutorialSaveData
 	//セーブする
 	public static bool TutorialSave(Tutorial.TutorialStep step)
 	{
-		int num = i_TutorialData;
+		int currentStepNum = i_TutorialData;
 
 		int nextStepNum = (int)step;
 		//今の状況がから、しようとするステップが以下のステップなら実行しない
-		if(num >= nextStepNum)
+		if(currentStepNum >= nextStepNum)
 		{
 			return false;
 		}
