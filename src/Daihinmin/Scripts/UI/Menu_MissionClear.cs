@@ -74,7 +74,7 @@ public class Menu_MissionClear : MenuBase {
 				itemName = LocalizedTextManager.Instance[itemId.ToNameId()];
 				break;
 			case MissionModel.RewardType.GEM:
-				(m_SpritePrize).SetSprite(m_SpritePrize.atlas, m_SpritePrize.atlas.GetIndexByName("icon_jewel_small"), false);
+				m_SpritePrize.SetSprite(m_SpritePrize.atlas, m_SpritePrize.atlas.GetIndexByName("icon_jewel_small"), false);
 				m_SpritePrize.color = new Color(1f, 1f, 1f, 1f);
 				m_SpritePrize.Commit();
 				
@@ -88,7 +88,7 @@ public class Menu_MissionClear : MenuBase {
 				
 				itemName = mMissionInfo.rewardName;
 				RequestIcon(prizeId, (Texture2D tex) => {
-					(m_TexturePrize).color = new Color(1f, 1f, 1f, 1f);
+					m_TexturePrize.color = new Color(1f, 1f, 1f, 1f);
 					m_TexturePrize.Commit();
 					
 					m_TexturePrize.renderer.material.SetTexture("_MainTex", tex);
@@ -105,7 +105,7 @@ public class Menu_MissionClear : MenuBase {
 				prizeFormat = string.Format (prizeFormat, prizeCount);
 			}
 		
-		if (prizeType == 3) {
+		if ((MissionModel.RewardType)prizeType == MissionModel.RewardType.SUITS) {
 				prizeFormat = mMissionInfo.rewardName;
 			}
 		
@@ -126,7 +126,7 @@ public class Menu_MissionClear : MenuBase {
 				GoToWorld();
 				break;
 			case "btn_mission":
-				TomMisionList();
+				GoToMissionList();
 				break;
 			default:
 				break;
@@ -145,7 +145,7 @@ public class Menu_MissionClear : MenuBase {
 		});
 		}
 		
-		private void TomMisionList() {
+		private void GoToMissionList() {
 		gameSoundBase.Instance.PlaySE (gameSoundBase.seID.BTN_OK);
 		if (EnergyManager.Instance.IsEmpty) {
 				onClose = () => {

@@ -30,7 +30,7 @@ public class Menu_MissionInfo : MenuBase,UI_SuitsSelect.IIconProvider {
 		
 		OpenArgs args = payloadObject as OpenArgs;
 		
-		mMission = (MissionModelWrapper)args.mission;
+		mMission = args.mission;
 		mOnCancel = args.onCancel;
 		
 		m_TexturePrize.enabled = false;
@@ -51,9 +51,9 @@ public class Menu_MissionInfo : MenuBase,UI_SuitsSelect.IIconProvider {
 		private void setClearCondition(int limitType, int limitValue) {
 			StageModel.LimitType type = (StageModel.LimitType) limitType;
 			
-			(m_LabelClearCondition).text = string.Format(type.GetConditionalFormat(), type.GetActualLimitValue(limitValue));
+			m_LabelClearCondition.text = string.Format(type.GetConditionalFormat(), type.GetActualLimitValue(limitValue));
 			exAtlas atlas = m_SpriteClearCondition.atlas;
-			(m_SpriteClearCondition).SetSprite(atlas, atlas.GetIndexByName( type.GetConditionalSprite()), false);
+			m_SpriteClearCondition.SetSprite(atlas, atlas.GetIndexByName( type.GetConditionalSprite()), false);
 			m_SpriteClearCondition.Commit();
 		}
 
@@ -62,12 +62,12 @@ public class Menu_MissionInfo : MenuBase,UI_SuitsSelect.IIconProvider {
 			switch((MissionModel.RewardType) prizeType) {
 				case MissionModel.RewardType.ITEM:
 					ItemId id = (ItemId)prizeId;
-					(m_SpritePrize).SetSprite(m_SpritePrize.atlas, m_SpritePrize.atlas.GetIndexByName(id.ToSpriteName()), false);
+					m_SpritePrize.SetSprite(m_SpritePrize.atlas, m_SpritePrize.atlas.GetIndexByName(id.ToSpriteName()), false);
 					m_SpritePrize.color = new Color(1f, 1f, 1f, 1f);
 					m_SpritePrize.Commit();
 					break;
 				case MissionModel.RewardType.GEM:
-					(m_SpritePrize).SetSprite(m_SpritePrize.atlas, m_SpritePrize.atlas.GetIndexByName("icon_jewel_small"), false);
+					m_SpritePrize.SetSprite(m_SpritePrize.atlas, m_SpritePrize.atlas.GetIndexByName("icon_jewel_small"), false);
 					m_SpritePrize.color = new Color(1f, 1f, 1f, 1f);
 					m_SpritePrize.Commit();
 					break;
@@ -130,8 +130,8 @@ public class Menu_MissionInfo : MenuBase,UI_SuitsSelect.IIconProvider {
 	                                             };
 	                    ControllerEnabled = false;
 	                    
-	                    foreach (Animation t in gameObject.GetComponentsInChildren<Animation>())
-	                        t.Stop();
+	                    foreach (Animation anim in gameObject.GetComponentsInChildren<Animation>())
+	                        anim.Stop();
 	                    
 	                    StartFadeOut(() => Close(false));
 	                }

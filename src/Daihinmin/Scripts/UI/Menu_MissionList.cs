@@ -22,7 +22,7 @@ public class Menu_MissionList : MenuBase {
 	public override void OnOpened() {
 		base.OnOpened();
 		
-		mScrollView = base.gameObject.GetComponentInChildren<EX2D_ScrollView_Helper>();
+		mScrollView = gameObject.GetComponentInChildren<EX2D_ScrollView_Helper>();
 		
 		ControllerEnabled = false;
 		
@@ -92,8 +92,7 @@ public class Menu_MissionList : MenuBase {
 
 				parent.transform.AddChild(go.transform);
 				if (animate) {
-					int cnt = selectNum * 3;
-					UIAnim_ListSlideIn.In(go, 900f, cnt, callAfter);
+					UIAnim_ListSlideIn.In(go, 900f, selectNum * 3, callAfter);
 				} else {
 					//!< アニメーションせず、リストの項目を表示する場合
 					if (callAfter != null) {
