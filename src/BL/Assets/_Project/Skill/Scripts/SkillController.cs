@@ -489,10 +489,10 @@ public class SkillController : Singleton <SkillController>
     {
         float ret_time = 0;
 
-        int time_tmp = (int)skillParam;
+        int waitMsec = skillParam;
 
-        if(time_tmp > 0 ){
-            ret_time = (float)time_tmp / 1000.0f;
+        if(waitMsec > 0 ){
+            ret_time = waitMsec / 1000.0f;
             Debug.Log("ret_time : " + ret_time);
         }
 
@@ -684,7 +684,7 @@ public class SkillController : Singleton <SkillController>
     {
         if (skillParam > 0)
         {
-            skillWaitLimit = (int)skillParam / 1000.0f;
+            skillWaitLimit = skillParam / 1000.0f;
         }
     }
     #endregion
@@ -781,28 +781,28 @@ public class SkillController : Singleton <SkillController>
             IsBlockBreakerParam[i] = false;
         }
 
-        int BreakParam = (int)skillParam;
+        int BreakParam = skillParam;
         
-        int[] params2 = new int[5];
+        int[] breakerDigits = new int[5];
 
-        params2[3] = BreakParam % 10;		BreakParam /= 10;
-        params2[2] = BreakParam % 10;		BreakParam /= 10;
-        params2[1] = BreakParam % 10;		BreakParam /= 10;
-        params2[0] = BreakParam % 10;		BreakParam /= 10;
+        breakerDigits[3] = BreakParam % 10;		BreakParam /= 10;
+        breakerDigits[2] = BreakParam % 10;		BreakParam /= 10;
+        breakerDigits[1] = BreakParam % 10;		BreakParam /= 10;
+        breakerDigits[0] = BreakParam % 10;		BreakParam /= 10;
         
-        if (params2[0] == 1)
+        if (breakerDigits[0] == 1)
         {
             IsBlockBreakerParam[1] = true;
         }
-        if (params2[1] == 1)
+        if (breakerDigits[1] == 1)
         {
             IsBlockBreakerParam[2] = true;
         }
-        if (params2[2] == 1)
+        if (breakerDigits[2] == 1)
         {
             IsBlockBreakerParam[3] = true;
         }
-        if (params2[3] == 1)
+        if (breakerDigits[3] == 1)
         {
             IsBlockBreakerParam[4] = true;
         }                
