@@ -427,13 +427,13 @@ public class World_MapRoot : MonoBehaviour {
 		var result = Instantiate(prefab) as GameObject;
 		result.name = uid;
 		result.SetLayerRecursively(gameObject.layer);
-		EX2D_Button btn = result.gameObject.GetComponent<EX2D_Button>();
+		EX2D_Button btn = result.GetComponent<EX2D_Button>();
 		if(btn != null) {
 			btn.CallBackClass = mParent;
 		}
 		
-		long hoge;
-		if(long.TryParse(uid, out hoge)) {
+		long facebookId;
+		if(long.TryParse(uid, out facebookId)) {
 			var pic = result.GetComponent<EX2D_FacebookPhoto>();
 			pic.Refresh(uid);
 		}
@@ -583,8 +583,8 @@ public class World_MapRoot : MonoBehaviour {
 	}
 	
 	StageButton getStageButton(int stageId) {
-		GameObject[] go = GameObject.FindGameObjectsWithTag("StagePoint");
-		GameObject stage = go.FirstOrDefault((c)=> { return c.name == stageId.ToString(); });
+		GameObject[] stagePoints = GameObject.FindGameObjectsWithTag("StagePoint");
+		GameObject stage = stagePoints.FirstOrDefault((c)=> { return c.name == stageId.ToString(); });
 		return stage != null ? stage.GetComponent<StageButton>() : null;
 	}
 	

@@ -212,8 +212,8 @@ public class World_Menu : EX2D_GUIController
 		{
 			m_StatusRequestsNum = requests.Count;
 			m_StatusNewIcon.transform.parent.gameObject.SetActive(true);
-			int num = Mathf.Min(99,m_StatusRequestsNum+m_StatusPresentsNum);
-			m_StatusNewIcon.text = num.ToString("0") + (m_StatusRequestsNum+m_StatusPresentsNum > 99 ? "+" : string.Empty);
+			int shownCount = Mathf.Min(99,m_StatusRequestsNum+m_StatusPresentsNum);
+			m_StatusNewIcon.text = shownCount.ToString("0") + (m_StatusRequestsNum+m_StatusPresentsNum > 99 ? "+" : string.Empty);
 		}
 		else
 		{
@@ -244,8 +244,8 @@ public class World_Menu : EX2D_GUIController
 		{
 			m_StatusPresentsNum = presents.Count;
 			m_StatusNewIcon.transform.parent.gameObject.SetActive(true);
-			int num = Mathf.Min(99,m_StatusRequestsNum+m_StatusPresentsNum);
-			m_StatusNewIcon.text = num.ToString("0") + (m_StatusRequestsNum+m_StatusPresentsNum > 99 ? "+" : string.Empty);
+			int shownCount = Mathf.Min(99,m_StatusRequestsNum+m_StatusPresentsNum);
+			m_StatusNewIcon.text = shownCount.ToString("0") + (m_StatusRequestsNum+m_StatusPresentsNum > 99 ? "+" : string.Empty);
 		}
 		else
 		{
