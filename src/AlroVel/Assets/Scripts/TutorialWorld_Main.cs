@@ -18,9 +18,9 @@ public class TutorialWorld_Main : EX2D_GUIController
 
 		private TutorialStageData(){}
 
-		public TutorialStageData(int num)
+		public TutorialStageData(int clearedStage)
 		{
-			clearStage = num;
+			clearStage = clearedStage;
 			nextStage = clearStage + 1;
 		}
 	}

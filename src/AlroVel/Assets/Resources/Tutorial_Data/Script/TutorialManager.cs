@@ -282,13 +282,13 @@ public class TutorialManager : Singleton<TutorialManager>
 		Singleton<SceneLoader>.Instance.CleanLoad("Tutorial");
 	}
 
-	public int GetStarNum(int num,int score)
+	public int GetStarNum(int stageIndex,int score)
 	{
-		if(starCountData[num].starThree <= score)
+		if(starCountData[stageIndex].starThree <= score)
 		{
 			return 3;
 		}
-		else if(starCountData[num].starTwo <= score)
+		else if(starCountData[stageIndex].starTwo <= score)
 		{
 			return 2;
 		}

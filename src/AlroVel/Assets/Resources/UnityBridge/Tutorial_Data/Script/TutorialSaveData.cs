@@ -29,9 +29,9 @@ public static class TutorialSaveData
 		get
 		{
 			string str = PlayerPrefs.GetString(tutorialSaveKeyName);
-			int num = -1;
-			int.TryParse(str,out num);
-			return (Tutorial.TutorialStep)num;
+			int stepNum = -1;
+			int.TryParse(str,out stepNum);
+			return (Tutorial.TutorialStep)stepNum;
 		}
 	}
 
@@ -77,10 +77,10 @@ public static class TutorialSaveData
 		string str = PlayerPrefs.GetString(key);
 
 		str = str.Replace(key,string.Empty);
-		int num = -1;
-		int.TryParse(str,out num);
+		int starCount = -1;
+		int.TryParse(str,out starCount);
 
-		return num;
+		return starCount;
 	}
 
 	//ステージ毎のスコアを保存と読み込む処理
@@ -141,10 +141,10 @@ public static class TutorialSaveData
 		string str = PlayerPrefs.GetString(tutorialMoneyKeyName);
 
 		str = str.Replace(tutorialMoneyKeyName,string.Empty);
-		int num = -1;
-		int.TryParse(str,out num);
+		int money = -1;
+		int.TryParse(str,out money);
 
-		return num;
+		return money;
 	}
 
 }
