@@ -58,7 +58,7 @@ public class TutorialMapCamera : MonoBehaviour
 		}
 
 		bool endFlag = false;
-		iTween.MoveTo(root.gameObject, iTween.Hash (
+		iTween.MoveTo(root, iTween.Hash (
 			"position", goalPos, "time", 0.5f, "isLocal", true, "easetype", iTween.EaseType.easeInOutCubic));
 
 		while(endFlag == false)
@@ -81,14 +81,14 @@ public class TutorialMapCamera : MonoBehaviour
 
 	void ScalingRoot()
 	{
-		iTween.ScaleTo(root.gameObject, iTween.Hash(
+		iTween.ScaleTo(root, iTween.Hash(
 			"x", 0.75f, "y", 0.75f, "z", 0.75f, "time", 0.25f,
 			"easetype", iTween.EaseType.easeInCubic, "oncomplete", "OnScaleComplete"
 		));
 	}
 	void ScaleInRoot()
 	{
-		iTween.ScaleTo(root.gameObject, iTween.Hash(
+		iTween.ScaleTo(root, iTween.Hash(
 			"x", 1f, "y", 1f, "z", 1f, "time", 0.5f,
 			"easetype", iTween.EaseType.linear
 		));
