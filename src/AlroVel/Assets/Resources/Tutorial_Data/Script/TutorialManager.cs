@@ -66,7 +66,7 @@ public class TutorialManager : Singleton<TutorialManager>
 	{
 		nowTutorialStep ++;
 
-		if (nowTutorialStep > 12)
+		if (nowTutorialStep > (int)Tutorial.TutorialStep.TutorialEnd)
         {
             return;
         }
@@ -79,17 +79,17 @@ public class TutorialManager : Singleton<TutorialManager>
 	public void CheckTutorialStep()
 	{
 		Debug.Log("CheckTutorialStep:" + SceneTutorial.TutorialDebugDisp(NowTutorialStepID.ToString()));
-		var adon = ExecuteTutorial().FirstOrDefault(arg =>{
+		var tutorialAction = ExecuteTutorial().FirstOrDefault(arg =>{
 			return (int)arg.key == nowTutorialStep;
 		});
 
-		if(adon == null)
+		if(tutorialAction == null)
 		{
 			Debug.LogWarning("Tutorial Action: null");
 
 			return;
 		}
-		adon.action();
+		tutorialAction.action();
 	}
 
 	class TutorialAction
@@ -282,13 +282,13 @@ public class TutorialManager : Singleton<TutorialManager>
 		Singleton<SceneLoader>.Instance.CleanLoad("Tutorial");
 	}
 
-	public int GetStarNum(int num,int score)
+	public int GetStarNum(int stageIndex,int score)
 	{
-		if(starCountData[num].starThree <= score)
+		if(starCountData[stageIndex].starThree <= score)
 		{
 			return 3;
 		}
-		else if(starCountData[num].starTwo <= score)
+		else if(starCountData[stageIndex].starTwo <= score)
 		{
 			return 2;
 		}
