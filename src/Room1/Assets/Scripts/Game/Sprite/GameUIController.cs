@@ -258,14 +258,14 @@ public class GameUIController : MonoBehaviour {
 	/// </summary>
 	/// <param name="_mode">モードの判別</param>
 	public void setRankObjPosition(int _mode){
-		if (1 == _mode) {																		//タイマーモード
+		if ((int)StageModel.LimitType.TIME == _mode) {																		//タイマーモード
 			for (int i = 0; i < 3; i++) {
 				var xpos = Singleton<GameBase>.GetInstance ().getRankPer (i + 1) * gaugeScale;
 				((exPlane)RankObj [i]).offset = new Vector2 (xpos, 0f);
 				RankObj [i].SetSprite (RankObj [i].atlas, RankObj [i].atlas.GetIndexByName ("gameUI_star_on"),false);	//初期状態必ず表示
 				RankObj [i].Commit ();
 			}
-		}else if( 2 == _mode ){																//バレットモード
+		}else if( (int)StageModel.LimitType.SHOT == _mode ){																//バレットモード
 			for (int i = 0; i < 3; i++) {
 				var xpos = Singleton<GameBase>.GetInstance ().getRankPer (i + 1) * gaugeScale;
 				((exPlane)RankObj [i]).offset = new Vector2 (xpos, 0f);
@@ -608,7 +608,7 @@ public class GameUIController : MonoBehaviour {
 		float flashcolor = 1f;
 		bool IscolorvalUp = false;
 		while( !IsFlashStop ){
-			if (Singleton<GameBase>.GetInstance ().getLimitType () == 1) {																	//タイム
+			if (Singleton<GameBase>.GetInstance ().getLimitType () == (int)StageModel.LimitType.TIME) {																	//タイム
 				if (getLeastTimeBasic () >= 0f) {																					//0秒以上
 					if (getLeastTimeBasic () <= 10f) {																				//10秒以下
 						if (!IscolorvalUp) {
@@ -751,9 +751,9 @@ public class GameUIController : MonoBehaviour {
 	public void setTypeIcon(){
 		int _type = Singleton<GameBase>.GetInstance ().getLimitType ();
 		string _icon = string.Empty;
-		if (1 == _type) {
+		if ((int)StageModel.LimitType.TIME == _type) {
 			_icon = "gameUI_icon_time";
-		} else if (2 == _type) {
+		} else if ((int)StageModel.LimitType.SHOT == _type) {
 			_icon = "gameUI_icon_shot";
 		}
 
