@@ -146,7 +146,7 @@ public class Menu_PresentList : MenuBase
 	private void removePresent(int id)
 	{
 		GameObject cell = m_ScrollView.Items.FirstOrDefault((GameObject go) => go.name == id.ToString());
-		if ((bool)cell)
+		if (cell)
 		{
 			cell.GetComponent<UIAnim_ListSlideIn>().RemoveMoving(delegate
 			{

@@ -47,7 +47,7 @@ public class Menu_RequestEnergy : MenuBase
 	{
 		base.OnClosed();
 		EnergyManager instance = Singleton<EnergyManager>.GetInstance();
-		if ((bool)instance)
+		if (instance)
 		{
 			instance.OnEnergyValueChanged -= onEnergyValueChanged;
 		}

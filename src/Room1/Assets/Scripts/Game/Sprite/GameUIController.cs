@@ -261,14 +261,14 @@ public class GameUIController : MonoBehaviour {
 		if ((int)StageModel.LimitType.TIME == _mode) {																		//タイマーモード
 			for (int i = 0; i < 3; i++) {
 				var xpos = Singleton<GameBase>.GetInstance ().getRankPer (i + 1) * gaugeScale;
-				((exPlane)RankObj [i]).offset = new Vector2 (xpos, 0f);
+				RankObj [i].offset = new Vector2 (xpos, 0f);
 				RankObj [i].SetSprite (RankObj [i].atlas, RankObj [i].atlas.GetIndexByName ("gameUI_star_on"),false);	//初期状態必ず表示
 				RankObj [i].Commit ();
 			}
 		}else if( (int)StageModel.LimitType.SHOT == _mode ){																//バレットモード
 			for (int i = 0; i < 3; i++) {
 				var xpos = Singleton<GameBase>.GetInstance ().getRankPer (i + 1) * gaugeScale;
-				((exPlane)RankObj [i]).offset = new Vector2 (xpos, 0f);
+				RankObj [i].offset = new Vector2 (xpos, 0f);
 				RankObj [i].SetSprite (RankObj [i].atlas, RankObj [i].atlas.GetIndexByName ("gameUI_star_on"),false);	//初期状態必ず表示
 				RankObj [i].Commit ();
 			}
@@ -641,13 +641,13 @@ public class GameUIController : MonoBehaviour {
 				if (b_count >= 0) {
 					if (b_count < b_redLine) {																					//6個未満
 						if (!IscolorvalUp) {
-							flashcolor -= (((float)b_redLine / 10f) - ((float)b_count / 10f))*0.5f;												//演算してフォントの色を決定
+							flashcolor -= ((b_redLine / 10f) - (b_count / 10f))*0.5f;												//演算してフォントの色を決定
 							if (flashcolor <= 0f) {
 								flashcolor = 0f;
 								IscolorvalUp = true;
 							}
 						} else {
-							flashcolor += (((float)b_redLine / 10f) - ((float)b_count / 10f))*0.5f;												//演算してフォントの色を決定
+							flashcolor += ((b_redLine / 10f) - (b_count / 10f))*0.5f;												//演算してフォントの色を決定
 							if (flashcolor >= 1f) {
 								flashcolor = 1f;
 								IscolorvalUp = false;
