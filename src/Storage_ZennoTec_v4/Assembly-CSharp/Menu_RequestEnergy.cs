@@ -208,9 +208,9 @@ public class Menu_RequestEnergy : MenuBase
 
 	private void setRestTime(float sec)
 	{
-		int num = Mathf.FloorToInt(sec);
-		int num2 = num / 60;
-		int num3 = num % 60;
-		m_LabelTime.text = string.Format("{0:D2}:{1:D2}", num2, num3);
+		int totalSeconds = Mathf.FloorToInt(sec);
+		int minutes = totalSeconds / 60;
+		int seconds = totalSeconds % 60;
+		m_LabelTime.text = string.Format("{0:D2}:{1:D2}", minutes, seconds);
 	}
 }
