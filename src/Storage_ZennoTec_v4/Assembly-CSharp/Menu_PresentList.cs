@@ -49,18 +49,16 @@ public class Menu_PresentList : MenuBase
 	private void CreateList(IEnumerable<PresentModel> presents)
 	{
 		m_ScrollView.Clear();
-		int num = 0;
+		int index = 0;
 		foreach (PresentModel present in presents)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(m_CellPrefab) as GameObject;
-			gameObject.name = present.id.ToString();
-			Cell_Present component = gameObject.GetComponent<Cell_Present>();
-			component.Setup(present);
-			EX2D_Button componentInChildren = gameObject.GetComponentInChildren<EX2D_Button>();
-			componentInChildren.CallBackClass = this;
-			gameObject.GetComponent<UIAnim_ListSlideIn>().waitFrame = num * 2 + 10;
-			m_ScrollView.AddItem(gameObject);
-			num++;
+			GameObject cell = UnityEngine.Object.Instantiate(m_CellPrefab) as GameObject;
+			cell.name = present.id.ToString();
+			cell.GetComponent<Cell_Present>().Setup(present);
+			cell.GetComponentInChildren<EX2D_Button>().CallBackClass = this;
+			cell.GetComponent<UIAnim_ListSlideIn>().waitFrame = index * 2 + 10;
+			m_ScrollView.AddItem(cell);
+			index++;
 		}
 		ControllerEnabled = true;
 		Singleton<ConnectingAnimation>.Instance.EndAnimation();
@@ -96,8 +94,8 @@ public class Menu_PresentList : MenuBase
 		{
 			Singleton<gameSoundBase>.Instance.PlaySE(gameSoundBase.seID.OK, 9999);
 			ControllerEnabled = false;
-			Cell_Present componentInParents = iButton.gameObject.GetComponentInParents<Cell_Present>();
-			acceptPresent(int.Parse(componentInParents.gameObject.name));
+			Cell_Present cell = iButton.gameObject.GetComponentInParents<Cell_Present>();
+			acceptPresent(int.Parse(cell.gameObject.name));
 			break;
 		}
 		default:
@@ -113,19 +111,19 @@ public class Menu_PresentList : MenuBase
 		Singleton<ConnectingAnimation>.Instance.StartAnimation();
 		API_PresentAccept.Connect(id, delegate(PresentAcceptModel result)
 		{
-			List<ItemModel> list = new List<ItemModel>();
+			List<ItemModel> addedItems = new List<ItemModel>();
 			int addedMoney = ModelCacheHelper.GetUser().my.money - prevMoney;
 			foreach (ItemModel resultItem in result.items)
 			{
 				int cnt = resultItem.count;
-				ItemModel itemModel = prevItems.Find((ItemModel prev) => prev.id == resultItem.id);
-				if (itemModel != null)
+				ItemModel prevItem = prevItems.Find((ItemModel prev) => prev.id == resultItem.id);
+				if (prevItem != null)
 				{
-					cnt -= itemModel.count;
+					cnt -= prevItem.count;
 				}
 				if (cnt > 0)
 				{
-					list.Add(new ItemModel
+					addedItems.Add(new ItemModel
 					{
 						id = resultItem.id,
 						count = cnt
@@ -134,7 +132,7 @@ public class Menu_PresentList : MenuBase
 			}
 			Singleton<ConnectingAnimation>.Instance.EndAnimation();
 			m_ScrollView.gameObject.SetActive(false);
-			Dialog_PresentAccepted.Open(list, addedMoney, delegate
+			Dialog_PresentAccepted.Open(addedItems, addedMoney, delegate
 			{
 				m_ScrollView.UpdateClipper();
 				m_ScrollView.gameObject.SetActive(true);
