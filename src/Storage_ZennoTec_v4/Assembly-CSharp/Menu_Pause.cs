@@ -21,8 +21,8 @@ public class Menu_Pause : MenuBase
 			if (missionInfo != null)
 			{
 				StageModel.LimitType limitType = (StageModel.LimitType)missionInfo.limitType;
-				int actualLimitValue2 = LimitTypeExtension.GetActualLimitValue(limitType, missionInfo.limitValue + boostValue);
-				return string.Format(LimitTypeExtension.GetConditionalFormat(limitType), actualLimitValue2);
+				int actualLimitValue = LimitTypeExtension.GetActualLimitValue(limitType, missionInfo.limitValue + boostValue);
+				return string.Format(LimitTypeExtension.GetConditionalFormat(limitType), actualLimitValue);
 			}
 			return string.Empty;
 		}
