@@ -48,10 +48,9 @@ public class Menu_Option : MenuBase
 
 	public override void OnOpened()
 	{
-		exSpriteBase[] componentsInChildren = GetComponentsInChildren<exSpriteBase>();
-		foreach (exSpriteBase exSpriteBase2 in componentsInChildren)
+		foreach (exSpriteBase sprite in GetComponentsInChildren<exSpriteBase>())
 		{
-			exSpriteBase2.renderCamera = GUICamera;
+			sprite.renderCamera = GUICamera;
 		}
 		ButtonSE.gameObject.SetActive(SaveData.SystemSaveData.SEEnabled);
 		ButtonSEOff.gameObject.SetActive(!SaveData.SystemSaveData.SEEnabled);
@@ -269,39 +268,39 @@ public class Menu_Option : MenuBase
 			}
 			break;
 		case "Toggle_Account":
-			API_RegisterMy.Connect(delegate(RegisterModel obj)
+			API_RegisterMy.Connect(delegate(RegisterModel result)
 			{
-				Debug.Log("Result type:" + obj.type);
-				switch (obj.type)
+				Debug.Log("Result type:" + result.type);
+				switch (result.type)
 				{
 				case 0:
 				{
-					AdvanceRegist advanceRegist2 = (AdvanceRegist)Object.Instantiate(AdvanceRegistPrefab);
-					advanceRegist2.Default = RegistPanelNames.Regist;
-					advanceRegist2.transform.parent = base.transform;
-					advanceRegist = advanceRegist2;
+					AdvanceRegist created = (AdvanceRegist)Object.Instantiate(AdvanceRegistPrefab);
+					created.Default = RegistPanelNames.Regist;
+					created.transform.parent = base.transform;
+					advanceRegist = created;
 					advanceRegist.Option = this;
 					break;
 				}
 				case 3:
 				{
-					AdvanceRegist advanceRegist3 = (AdvanceRegist)Object.Instantiate(AdvanceRegistPrefab);
-					advanceRegist3.Default = RegistPanelNames.ZennotecRegisted;
-					advanceRegist3.Step7MailAddress.text = obj.account;
-					advanceRegist3.transform.parent = base.transform;
-					advanceRegist = advanceRegist3;
+					AdvanceRegist created = (AdvanceRegist)Object.Instantiate(AdvanceRegistPrefab);
+					created.Default = RegistPanelNames.ZennotecRegisted;
+					created.Step7MailAddress.text = result.account;
+					created.transform.parent = base.transform;
+					advanceRegist = created;
 					advanceRegist.Option = this;
 					break;
 				}
 				case 4:
 				{
-					AdvanceRegist advanceRegist4 = (AdvanceRegist)Object.Instantiate(AdvanceRegistPrefab);
-					advanceRegist4.Default = RegistPanelNames.GoogleRegisted;
-					advanceRegist4.Step12MailAddress.text = obj.account;
-					advanceRegist4.btn_goto_google_set_password.SetActive(!obj.isSetPassword);
-					advanceRegist4.btn_goto_google_change_password.SetActive(obj.isSetPassword);
-					advanceRegist4.transform.parent = base.transform;
-					advanceRegist = advanceRegist4;
+					AdvanceRegist created = (AdvanceRegist)Object.Instantiate(AdvanceRegistPrefab);
+					created.Default = RegistPanelNames.GoogleRegisted;
+					created.Step12MailAddress.text = result.account;
+					created.btn_goto_google_set_password.SetActive(!result.isSetPassword);
+					created.btn_goto_google_change_password.SetActive(result.isSetPassword);
+					created.transform.parent = base.transform;
+					advanceRegist = created;
 					advanceRegist.Option = this;
 					break;
 				}
