@@ -72,7 +72,7 @@ public class UI_SuitsSelect : MonoBehaviour
 			suitsCost = cost;
 
 			ChangeHaveMoney();
-			ChnageCost();
+			ChangeCost();
 			ChangeLabel();
 		}
 
@@ -105,7 +105,7 @@ public class UI_SuitsSelect : MonoBehaviour
 			}
 		}
 
-		private void ChnageCost()
+		private void ChangeCost()
 		{
 			m_GageChangeMoney.enabled = true;
 			
