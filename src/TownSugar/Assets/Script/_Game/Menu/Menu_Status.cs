@@ -162,7 +162,7 @@ public class Menu_Status : MenuBase
 			return;
 		}
 
-		int Nsays = 0;
+		int ItemCount = 0;
 
 		GameObject ItemObjectOrg = new GameObject("Item");
 		ItemObjectOrg.transform.parent = this.transform;
@@ -188,14 +188,14 @@ public class Menu_Status : MenuBase
 			ItemObject.GetComponentInChildren<UIStatusItemButton>().Model = ProductModel;
 			ItemObject.GetComponentInChildren<EX2D_Button>().CallBackClass = this;
 
-			ItemObject.transform.Rotate(Vector3.forward,(20.0f-(10.0f*Nsays)));
+			ItemObject.transform.Rotate(Vector3.forward,(20.0f-(10.0f*ItemCount)));
 
 			GameObject GoButton = ItemObject.GetComponentInChildren<EX2D_Button>().gameObject;
 			GoButton.transform.SetLocalX(286.0f);
 
 			GoButton.name = "btn_item(" + ProductModel.productId.Replace("jp.brarovik.zennotec.", string.Empty) + ")";
 
-			Nsays++;
+			ItemCount++;
 		}
 
 		ItemObjectOrg.transform.localScale = new Vector3(ChangeScale,ChangeScale,1.0f);
