@@ -244,10 +244,10 @@ public class Cell_Mission : MonoBehaviour {
 		nextCount = nextCount < 0 ? clearCount : nextCount;
 		m_FirstAnim.SetNextRewardCount( nextCount - clearCount );
 
-		RewardModel testModel = mission.rewards.getNextTargetReward( clearCount );
+		RewardModel nextTargetReward = mission.rewards.getNextTargetReward( clearCount );
 		string itemName = mission.rewards.GetNextRewardName( clearCount );
-		MissionModel.RewardType type = (MissionModel.RewardType)testModel.rewardType;
-		int count = testModel.rewardCount;
+		MissionModel.RewardType type = (MissionModel.RewardType)nextTargetReward.rewardType;
+		int count = nextTargetReward.rewardCount;
 		m_FirstAnim.SetPresentName( itemName, type, count );
 	}
 
