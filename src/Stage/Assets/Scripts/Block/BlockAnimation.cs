@@ -41,7 +41,7 @@ public class BlockAnimation : MonoBehaviour {
 		}
 	}
 	private void ChangeSpriteMotion(int _motion_id)	{sp_id		= 0;	motion_id	= _motion_id;}
-	private void ChangeSpriteID(){	int _tmp = getSpriteNameLength();	sp_id++;	if(sp_id >= _tmp){		if(!getIsRoopAnimation()){sp_id = _tmp -1;}else{sp_id = 0;}}}
+	private void ChangeSpriteID(){	int _length = getSpriteNameLength();	sp_id++;	if(sp_id >= _length){		if(!getIsRoopAnimation()){sp_id = _length -1;}else{sp_id = 0;}}}
 	
 	//getter
 	public Vector2 getSpriteCustomSize(int _id){	return SpriteCustomSize[_id];	}
