@@ -14,13 +14,12 @@ public class AES
 	//å¯å·åï¼BASE64åãããã¡ã
 	private static string EncryptInner( string baseString, string keyHash )
 	{
-		string Encrypt = baseString;
 		RijndaelManaged aes = new RijndaelManaged();
 		aes.Padding = PaddingMode.Zeros;
 		aes.Mode = CipherMode.CBC;
 		aes.KeySize = 256;
 		aes.BlockSize = 256;
-		byte[] src,encrypted;
+		byte[] encrypted,plainBytes;
 		byte[] key = new byte[0];
 		byte[] iv = new byte[0];
 		key = Encoding.UTF8.GetBytes( keyHash );
@@ -31,17 +30,16 @@ public class AES
 		MemoryStream ms = new MemoryStream();
 		CryptoStream cs = new CryptoStream(ms, encryptor, CryptoStreamMode.Write);
 		
-		encrypted = Encoding.UTF8.GetBytes(Encrypt);
-		cs.Write(encrypted, 0, encrypted.Length);
+		plainBytes = Encoding.UTF8.GetBytes(baseString);
+		cs.Write(plainBytes, 0, plainBytes.Length);
 		cs.FlushFinalBlock();
-		src = ms.ToArray();
-		return Convert.ToBase64String(src);
+		encrypted = ms.ToArray();
+		return Convert.ToBase64String(encrypted);
 	}
 	
 	//åå·åï¼BASE64åãããã¡ã
 	private static string DecryptInner( string baseString, string keyHash, bool withGzDecompress = false )
 	{
-		string Encrypt = baseString;
 		RijndaelManaged aes = new RijndaelManaged();
 		aes.Padding = PaddingMode.Zeros;
 		aes.Mode = CipherMode.CBC;
@@ -54,8 +52,8 @@ public class AES
 		
 		ICryptoTransform decryptor = aes.CreateDecryptor(key, iv);
 		
-		byte[] fromEncrypt = new byte[Convert.FromBase64String(Encrypt).Length];
-		byte[] src = Convert.FromBase64String(Encrypt);
+		byte[] fromEncrypt = new byte[Convert.FromBase64String(baseString).Length];
+		byte[] src = Convert.FromBase64String(baseString);
 
 		MemoryStream msDecrypt = new MemoryStream(src);
 		CryptoStream csDecrypt = new CryptoStream(msDecrypt, decryptor, CryptoStreamMode.Read);
@@ -100,7 +98,6 @@ public class AES
 	//GZãã³ãã¬ãã·ã§ã³
 	public static byte[] GzDecompress( byte[] gzEncrypted )
 	{
-		byte[] decrypted = Ionic.Zlib.ZlibStream.UncompressBuffer( gzEncrypted );
-		return decrypted;
+		return Ionic.Zlib.ZlibStream.UncompressBuffer( gzEncrypted );
 	}
 }
