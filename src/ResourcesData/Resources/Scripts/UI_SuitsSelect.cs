@@ -438,9 +438,9 @@ public class UI_SuitsSelect : MonoBehaviour
 		}
 		
 		Color color = light ? Color.white : Color.gray * 0.5f;
-		Transform transform = this.mIcons[index];
+		Transform icon = this.mIcons[index];
 		
-		var sprites = transform.gameObject.GetComponentsInChildren<exSprite>();
+		var sprites = icon.gameObject.GetComponentsInChildren<exSprite>();
 		foreach (var sprite in sprites)
 		{
 			color.a = sprite.color.a;
@@ -448,7 +448,7 @@ public class UI_SuitsSelect : MonoBehaviour
 			sprite.Commit();
 		}
 		
-		var borders = transform.gameObject.GetComponentsInChildren<exSpriteBorder>();
+		var borders = icon.gameObject.GetComponentsInChildren<exSpriteBorder>();
 		foreach (var border in borders)
 		{
 			color.a = border.color.a;
