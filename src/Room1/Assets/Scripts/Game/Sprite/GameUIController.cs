@@ -827,17 +827,17 @@ public class GameUIController : MonoBehaviour {
 	/// </summary>
 	/// <param name="number">Message.Common_msgでキャストしてください</param>
 	public void DispTutorialClearMessage( int number ){
-		GameObject obj;
+		GameObject tutorialClear;
 		if( 0 > number ){
 			return;
 		}
 		
-		obj = Instantiate( prefabTutorialClear ) as GameObject;
+		tutorialClear = Instantiate( prefabTutorialClear ) as GameObject;
 		//上の座標だけは位置を修正できるように
-		obj.transform.parent = transform;
-		obj.transform.localPosition = prefabTutorialClear.transform.localPosition;
-		obj.GetComponent<Tutorial_Clear>().tutorialMessage = (Message.Common_msg)number;
-		StartCoroutine(StartTutorialMessage(obj.GetComponent<UIAnim_AllFadeIn>()));
+		tutorialClear.transform.parent = transform;
+		tutorialClear.transform.localPosition = prefabTutorialClear.transform.localPosition;
+		tutorialClear.GetComponent<Tutorial_Clear>().tutorialMessage = (Message.Common_msg)number;
+		StartCoroutine(StartTutorialMessage(tutorialClear.GetComponent<UIAnim_AllFadeIn>()));
 	}
 	//インスタンス後にPlayする処理を入れないと再生されない対策。
 	IEnumerator StartTutorialMessage(UIAnim_AllFadeIn fadeObject){
