@@ -284,9 +284,9 @@ public class Menu_Status : MenuBase
 
 		go.SetActive(true);
 
-		UIStatusUnderButton uIStatus = go.GetComponent<UIStatusUnderButton>();
-		uIStatus.Present = this.messageData.mPresents;
-		uIStatus.Message = this.messageData.mRequests;
+		UIStatusUnderButton underButton = go.GetComponent<UIStatusUnderButton>();
+		underButton.Present = this.messageData.mPresents;
+		underButton.Message = this.messageData.mRequests;
 
 		go.GetComponent<UIAnim_AllFadeIn>().StartAnimation();
 	}
