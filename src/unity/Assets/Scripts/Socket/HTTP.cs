@@ -179,7 +179,7 @@ public class HTTP : Singleton<HTTP>
     }
 
 	public static string CreateAssetBundleURL(string assetName){
-		string asset = ".android";
+		string postFix = ".android";
 		string assetType = string.Empty;
 		if (assetName.StartsWith ("w_")) {
 			assetType = "weapon";
@@ -188,7 +188,7 @@ public class HTTP : Singleton<HTTP>
 		} else if (assetName.StartsWith ("b_")) {
 			assetType = "body";
 		}
-		return  "http://" + GetInstance().AssetHostName + GetInstance().AssetPrefix + "/" + assetType + "/" + assetName + asset + ".unity3d";
+		return  "http://" + GetInstance().AssetHostName + GetInstance().AssetPrefix + "/" + assetType + "/" + assetName + postFix + ".unity3d";
 	}
 
 	public static string CreateAssetImageURL(string assetName){
