@@ -258,17 +258,17 @@ public class GameUIController : MonoBehaviour {
 	/// </summary>
 	/// <param name="_mode">モードの判別</param>
 	public void setRankObjPosition(int _mode){
-		if (1 == _mode) {																		//タイマーモード
+		if ((int)StageModel.LimitType.TIME == _mode) {																		//タイマーモード
 			for (int i = 0; i < 3; i++) {
 				var xpos = Singleton<GameBase>.GetInstance ().getRankPer (i + 1) * gaugeScale;
-				((exPlane)RankObj [i]).offset = new Vector2 (xpos, 0f);
+				RankObj [i].offset = new Vector2 (xpos, 0f);
 				RankObj [i].SetSprite (RankObj [i].atlas, RankObj [i].atlas.GetIndexByName ("gameUI_star_on"),false);	//初期状態必ず表示
 				RankObj [i].Commit ();
 			}
-		}else if( 2 == _mode ){																//バレットモード
+		}else if( (int)StageModel.LimitType.SHOT == _mode ){																//バレットモード
 			for (int i = 0; i < 3; i++) {
 				var xpos = Singleton<GameBase>.GetInstance ().getRankPer (i + 1) * gaugeScale;
-				((exPlane)RankObj [i]).offset = new Vector2 (xpos, 0f);
+				RankObj [i].offset = new Vector2 (xpos, 0f);
 				RankObj [i].SetSprite (RankObj [i].atlas, RankObj [i].atlas.GetIndexByName ("gameUI_star_on"),false);	//初期状態必ず表示
 				RankObj [i].Commit ();
 			}
@@ -608,7 +608,7 @@ public class GameUIController : MonoBehaviour {
 		float flashcolor = 1f;
 		bool IscolorvalUp = false;
 		while( !IsFlashStop ){
-			if (Singleton<GameBase>.GetInstance ().getLimitType () == 1) {																	//タイム
+			if (Singleton<GameBase>.GetInstance ().getLimitType () == (int)StageModel.LimitType.TIME) {																	//タイム
 				if (getLeastTimeBasic () >= 0f) {																					//0秒以上
 					if (getLeastTimeBasic () <= 10f) {																				//10秒以下
 						if (!IscolorvalUp) {
@@ -641,13 +641,13 @@ public class GameUIController : MonoBehaviour {
 				if (b_count >= 0) {
 					if (b_count < b_redLine) {																					//6個未満
 						if (!IscolorvalUp) {
-							flashcolor -= (((float)b_redLine / 10f) - ((float)b_count / 10f))*0.5f;												//演算してフォントの色を決定
+							flashcolor -= ((b_redLine / 10f) - (b_count / 10f))*0.5f;												//演算してフォントの色を決定
 							if (flashcolor <= 0f) {
 								flashcolor = 0f;
 								IscolorvalUp = true;
 							}
 						} else {
-							flashcolor += (((float)b_redLine / 10f) - ((float)b_count / 10f))*0.5f;												//演算してフォントの色を決定
+							flashcolor += ((b_redLine / 10f) - (b_count / 10f))*0.5f;												//演算してフォントの色を決定
 							if (flashcolor >= 1f) {
 								flashcolor = 1f;
 								IscolorvalUp = false;
@@ -751,9 +751,9 @@ public class GameUIController : MonoBehaviour {
 	public void setTypeIcon(){
 		int _type = Singleton<GameBase>.GetInstance ().getLimitType ();
 		string _icon = string.Empty;
-		if (1 == _type) {
+		if ((int)StageModel.LimitType.TIME == _type) {
 			_icon = "gameUI_icon_time";
-		} else if (2 == _type) {
+		} else if ((int)StageModel.LimitType.SHOT == _type) {
 			_icon = "gameUI_icon_shot";
 		}
 
@@ -827,17 +827,17 @@ public class GameUIController : MonoBehaviour {
 	/// </summary>
 	/// <param name="number">Message.Common_msgでキャストしてください</param>
 	public void DispTutorialClearMessage( int number ){
-		GameObject obj;
+		GameObject tutorialClear;
 		if( 0 > number ){
 			return;
 		}
 		
-		obj = Instantiate( prefabTutorialClear ) as GameObject;
+		tutorialClear = Instantiate( prefabTutorialClear ) as GameObject;
 		//上の座標だけは位置を修正できるように
-		obj.transform.parent = transform;
-		obj.transform.localPosition = prefabTutorialClear.transform.localPosition;
-		obj.GetComponent<Tutorial_Clear>().tutorialMessage = (Message.Common_msg)number;
-		StartCoroutine(StartTutorialMessage(obj.GetComponent<UIAnim_AllFadeIn>()));
+		tutorialClear.transform.parent = transform;
+		tutorialClear.transform.localPosition = prefabTutorialClear.transform.localPosition;
+		tutorialClear.GetComponent<Tutorial_Clear>().tutorialMessage = (Message.Common_msg)number;
+		StartCoroutine(StartTutorialMessage(tutorialClear.GetComponent<UIAnim_AllFadeIn>()));
 	}
 	//インスタンス後にPlayする処理を入れないと再生されない対策。
 	IEnumerator StartTutorialMessage(UIAnim_AllFadeIn fadeObject){
