@@ -1,4 +1,4 @@
-// Stands in for LitJson's JsonWriter and IJsonWrapper, the only LitJson types that src/Vallario.LitJson names and does not hold.
+// Stands in for LitJson's JsonWriter and IJsonWrapper, the only LitJson types that src/LitJson names and does not hold.
 namespace LitJson
 {
 	public class JsonWriter { }
