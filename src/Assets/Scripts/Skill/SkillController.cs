@@ -269,9 +269,9 @@ public class SkillController : Singleton <SkillController>
 
                 float per = 1.0f;
 
-                if (Singleton<GameBase>.GetInstance().getLimitType () == 1) {
+                if (Singleton<GameBase>.GetInstance().getLimitType () == (int)StageModel.LimitType.TIME) {
                     per = perCulc (skillWait, skillWaitLimit);
-                } else if (Singleton<GameBase>.GetInstance().getLimitType () == 2) {
+                } else if (Singleton<GameBase>.GetInstance().getLimitType () == (int)StageModel.LimitType.SHOT) {
                     if (BulletRecoveryGauge > skillWaitBullet * 10) {
                         Debug.Log("BulletRecoveryGauge : " + BulletRecoveryGauge * 10 );
                         Debug.Log("skillWaitBullet : " + skillWaitBullet * 10 );
@@ -430,9 +430,9 @@ public class SkillController : Singleton <SkillController>
 
 		SkillFinish ();
 		
-        if (Singleton<GameBase>.GetInstance().getLimitType () == 1) {
+        if (Singleton<GameBase>.GetInstance().getLimitType () == (int)StageModel.LimitType.TIME) {
 	        StartCoroutine ("RecoverTimer");	
-        }else if( Singleton<GameBase>.GetInstance().getLimitType () == 2 ){
+        }else if( Singleton<GameBase>.GetInstance().getLimitType () == (int)StageModel.LimitType.SHOT){
         }
 	}
 
@@ -792,19 +792,19 @@ public class SkillController : Singleton <SkillController>
         
         if (breakerDigits[0] == 1)
         {
-            IsBlockBreakerParam[1] = true;
+            IsBlockBreakerParam[(int)BreakerParam.BREAKER_BLUE] = true;
         }
         if (breakerDigits[1] == 1)
         {
-            IsBlockBreakerParam[2] = true;
+            IsBlockBreakerParam[(int)BreakerParam.BREAKER_YELLOW] = true;
         }
         if (breakerDigits[2] == 1)
         {
-            IsBlockBreakerParam[3] = true;
+            IsBlockBreakerParam[(int)BreakerParam.BREAKER_RED] = true;
         }
         if (breakerDigits[3] == 1)
         {
-            IsBlockBreakerParam[4] = true;
+            IsBlockBreakerParam[(int)BreakerParam.BREAKER_GREEN] = true;
         }                
     }
 
