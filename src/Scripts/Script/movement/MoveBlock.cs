@@ -103,16 +103,16 @@ public class MoveBlock : MonoBehaviour {
 
 	private int checkIsTraceColor(){
 		int esc_count = 0;
-		if(SkillController.GetInstance().getIsBlockBreakerParam()[2] && (gameObject.GetComponent<BlockInfo>().getBlockType() == (int)GameBase.BlockType.NORMAL_TARGET_YELLOW)){
+		if(SkillController.GetInstance().getIsBlockBreakerParam()[(int)SkillController.BreakerParam.BREAKER_YELLOW] && (gameObject.GetComponent<BlockInfo>().getBlockType() == (int)GameBase.BlockType.NORMAL_TARGET_YELLOW)){
 			esc_count+=1;
 		}
-		if(SkillController.GetInstance().getIsBlockBreakerParam()[3] && (gameObject.GetComponent<BlockInfo>().getBlockType() == (int)GameBase.BlockType.NORMAL_TARGET_RED)){
+		if(SkillController.GetInstance().getIsBlockBreakerParam()[(int)SkillController.BreakerParam.BREAKER_RED] && (gameObject.GetComponent<BlockInfo>().getBlockType() == (int)GameBase.BlockType.NORMAL_TARGET_RED)){
 			esc_count+=1;
 		}
-		if(SkillController.GetInstance().getIsBlockBreakerParam()[4] && (gameObject.GetComponent<BlockInfo>().getBlockType() == (int)GameBase.BlockType.NORMAL_TARGET_GREEN)){
+		if(SkillController.GetInstance().getIsBlockBreakerParam()[(int)SkillController.BreakerParam.BREAKER_GREEN] && (gameObject.GetComponent<BlockInfo>().getBlockType() == (int)GameBase.BlockType.NORMAL_TARGET_GREEN)){
 			esc_count+=1;
 		}
-		if(SkillController.GetInstance().getIsBlockBreakerParam()[1] && (gameObject.GetComponent<BlockInfo>().getBlockType() == (int)GameBase.BlockType.NORMAL_TARGET_BLUE)){
+		if(SkillController.GetInstance().getIsBlockBreakerParam()[(int)SkillController.BreakerParam.BREAKER_BLUE] && (gameObject.GetComponent<BlockInfo>().getBlockType() == (int)GameBase.BlockType.NORMAL_TARGET_BLUE)){
 			esc_count+=1;
 		}
 		return esc_count;
